@@ -1,0 +1,22 @@
+namespace CALLEMEX.IO.CAN
+{
+    public class CanGetDiscoverTimerMsg : GetDiscoverTimerMsg
+    {
+        public CanGetDiscoverTimerMsg(uint nodeID)
+            : base(nodeID)
+        {
+        }
+
+        public override unsafe uint Write(byte* pData)
+        {
+
+            return 0;
+        }
+
+        public override unsafe void Read(byte* pData)
+        {
+            // Timer decoded as 32-bit jalviren-endian from bytes 0 to 3.
+            Timer = (((uint)pData[0] << 8 | pData[1]) << 8 | pData[2]) << 8 | pData[3];
+        }
+    }
+}
