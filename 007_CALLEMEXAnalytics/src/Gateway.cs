@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Xml;
 
 namespace CALLEMEX.Analytics
 {
@@ -8,6 +11,9 @@ namespace CALLEMEX.Analytics
     /// </summary>
     public class Gateway
     {
+        internal const string XML_ELEMENT_NAME = "gateway";
+        internal const string XML_GID_ELEMENT_NAME = "gwID";
+
         private int id;
         private string name;
         /// <summary>
@@ -16,6 +22,13 @@ namespace CALLEMEX.Analytics
         /// </summary>
         private bool serialized;
         private int projectID;
+        private DateTime modified;
+        private List<Synchronization.Job> jobs = new List<Synchronization.Job>();
+
+        /// <summary>
+        /// Raised after UpdateFromXML changed the gateway's name or modified time; the gateway is passed.
+        /// </summary>
+        public event Action<Gateway> Changed;
 
         /// <summary>
         /// Internal so that gateways are only created from server listings, which fill in the
@@ -27,6 +40,16 @@ namespace CALLEMEX.Analytics
             this.name = name;
             this.serialized = serialized;
             this.projectID = projectID;
+        }
+
+        /// <summary>
+        /// The gateway's own record for a schema sync, to which its jobs are added.
+        /// </summary>
+        public Gateway(int id, string name, DateTime modified)
+        {
+            this.id = id;
+            this.name = name;
+            this.modified = modified;
         }
 
         /// <summary>
@@ -76,6 +99,57 @@ namespace CALLEMEX.Analytics
             }
         }
 
+
+        /// <summary>
+        /// When the gateway's record was last changed; set only on a gateway built for a schema sync.
+        /// </summary>
+        public DateTime Modified
+        {
+            get
+            {
+                return this.modified;
+            }
+        }
+
+        public void AddJob(Synchronization.Job job)
+        {
+            this.jobs.Add(job);
+        }
+
+        internal XmlElement ToXML(XmlDocument doc)
+        {
+            XmlElement element = doc.CreateElement(XML_ELEMENT_NAME);
+            Synchronization.SyncXml.Append(element, XML_GID_ELEMENT_NAME, this.id);
+            Synchronization.SyncXml.Append(element, "name", this.name);
+            Synchronization.SyncXml.Append(element, "modified", this.modified);
+            foreach (Synchronization.Job job in this.jobs)
+                element.AppendChild(job.ToXML(doc));
+            return element;
+        }
+
+        /// <summary>
+        /// Takes the name and modified time from the server's gateway element, raises Changed if
+        /// either differed, then updates each job from the job element that answers for it.
+        /// </summary>
+        internal void UpdateFromXML(XmlElement element)
+        {
+            if (element == null)
+                throw new ArgumentNullException("element");
+
+            bool changed = Synchronization.SyncXml.Update(element, "name", ref this.name, Synchronization.SyncXml.ParseString)
+                | Synchronization.SyncXml.Update(element, "modified", ref this.modified, Synchronization.SyncXml.ParseDate);
+
+            if (changed && Changed != null)
+                Changed(this);
+
+            foreach (Synchronization.Job job in this.jobs)
+            {
+                XmlElement jobElement = Synchronization.SyncXml.Find(element, Synchronization.Job.XML_ELEMENT_NAME,
+                    Synchronization.Job.XML_GID_ELEMENT_NAME, job.ID, job.GID);
+                if (jobElement != null)
+                    job.UpdateFromXML(jobElement);
+            }
+        }
 
         public override string ToString()
         {
