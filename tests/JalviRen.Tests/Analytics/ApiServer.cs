@@ -1,0 +1,66 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using CALLEMEX.Analytics;
+
+namespace JalviRen.Tests.Analytics
+{
+    /// <summary>
+    /// An HTTP listener on 127.0.0.1 that answers each request to /api/ with the XML a test's
+    /// responder builds from the request and its raw body.
+    /// </summary>
+    internal sealed class ApiServer : IDisposable
+    {
+        private readonly HttpListener listener = new HttpListener();
+        private readonly Func<HttpListenerRequest, byte[], string> respond;
+
+        public ApiServer(Func<HttpListenerRequest, byte[], string> respond)
+        {
+            this.respond = respond;
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+
+            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            listener.Start();
+            Destination = new APIClientInfo { Name = "test", URL = "127.0.0.1:" + port, HTTPS = false };
+            new Thread(Serve) { IsBackground = true }.Start();
+        }
+
+        public APIClientInfo Destination { get; private set; }
+
+        private void Serve()
+        {
+            while (true)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = listener.GetContext();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+
+                MemoryStream body = new MemoryStream();
+                context.Request.InputStream.CopyTo(body);
+                string xml = context.Request.QueryString["action"] == "logout" ? "<logout>success</logout>"
+                    : respond(context.Request, body.ToArray());
+                byte[] answer = Encoding.UTF8.GetBytes(xml);
+                context.Response.ContentType = "text/xml";
+                context.Response.OutputStream.Write(answer, 0, answer.Length);
+                context.Response.Close();
+            }
+        }
+
+        public void Dispose()
+        {
+            listener.Close();
+        }
+    }
+}
