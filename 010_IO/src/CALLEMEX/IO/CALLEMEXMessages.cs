@@ -70,11 +70,18 @@ namespace CALLEMEX.IO
 	{
 		public CALLEMEXUnicastMsg(UInt32 recipient) : base(recipient)
 		{
+			TimeoutPeriod = DefaultTimeoutPeriod;
 		}
 
 		public CALLEMEXUnicastMsg()
 		{
+			TimeoutPeriod = DefaultTimeoutPeriod;
 		}
+
+		/// <summary>
+		/// How long a request waits for its reply unless its own constructor sets another period.
+		/// </summary>
+		private static readonly TimeSpan DefaultTimeoutPeriod = TimeSpan.FromSeconds(5);
 
 		/// <summary>
 		/// Defaults to true, so every unicast request waits for a reply unless a subclass overrides
@@ -121,6 +128,14 @@ namespace CALLEMEX.IO
 	{
 		private CALLEMEXMsg m_Message;
 
+		/// <summary>
+		/// Reported for message, from its recipient.
+		/// </summary>
+		public CALLEMEXTimeoutMsg(CALLEMEXMsg message) : base(message.Recipient)
+		{
+			Message = message;
+		}
+
 		public CALLEMEXMsg Message
 		{
 			get { return m_Message; }
@@ -135,6 +150,10 @@ namespace CALLEMEX.IO
 
 	public abstract class IdentifyMsg : CALLEMEXUnicastMsg
 	{
+		public IdentifyMsg(UInt32 nodeID) : base(nodeID)
+		{
+		}
+
 		public override CommandType GetCommandCode()
 		{
 			return CommandType.Identify;
@@ -146,6 +165,10 @@ namespace CALLEMEX.IO
 		private UInt32 m_HardwareVersion;
 		private UInt32 m_FirmwareVersion;
 		private UInt32 m_BootloaderVersion;
+
+		public GetVersionMsg(UInt32 nodeID) : base(nodeID)
+		{
+		}
 
 		public UInt32 HardwareVersion
 		{
@@ -177,6 +200,12 @@ namespace CALLEMEX.IO
 		private Polarity m_Polarity;
 		private UInt32 m_Value;
 		private Byte m_NodeTypeID;
+
+		public GetReadingMsg(UInt32 nodeID, Byte input, Polarity polarity) : base(nodeID)
+		{
+			Input = input;
+			this.Polarity = polarity;
+		}
 
 		public virtual Byte Input
 		{
@@ -291,6 +320,10 @@ namespace CALLEMEX.IO
 		private bool m_bWatchdogTimeout;
 		private bool m_bResetInstruction;
 
+		public GetResetStatusMsg(UInt32 nodeID) : base(nodeID)
+		{
+		}
+
 		public bool BrownOutReset
 		{
 			get { return m_bBrownOutReset; }
@@ -329,6 +362,10 @@ namespace CALLEMEX.IO
 
 	public abstract class ResetMsg : CALLEMEXUnicastMsg
 	{
+		public ResetMsg(UInt32 nodeID) : base(nodeID)
+		{
+		}
+
 		public override CommandType GetCommandCode()
 		{
 			return CommandType.Reset;
@@ -338,6 +375,11 @@ namespace CALLEMEX.IO
 	public abstract class SetNodeIDMsg : CALLEMEXUnicastMsg
 	{
 		private UInt32 m_NewID;
+
+		public SetNodeIDMsg(UInt32 nodeID, UInt32 newID) : base(nodeID)
+		{
+			NewID = newID;
+		}
 
 		public UInt32 NewID
 		{
@@ -359,6 +401,13 @@ namespace CALLEMEX.IO
 		private MemoryType m_Type;
 		private UInt32 m_Address;
 		private Byte m_Value;
+
+		public WriteMemoryMsg(UInt32 nodeID, MemoryType type, UInt32 address, Byte value) : base(nodeID)
+		{
+			Type = type;
+			Address = address;
+			Value = value;
+		}
 
 		public MemoryType Type
 		{
@@ -393,6 +442,12 @@ namespace CALLEMEX.IO
 		private UInt32 m_Address;
 		private Byte m_Value;
 
+		public ReadMemoryMsg(UInt32 nodeID, MemoryType type, UInt32 address) : base(nodeID)
+		{
+			Type = type;
+			Address = address;
+		}
+
 		public MemoryType Type
 		{
 			get { return m_Type; }
@@ -421,6 +476,10 @@ namespace CALLEMEX.IO
 	{
 		private UInt32 m_Mask;
 
+		public GetInputToCheckMsg(UInt32 nodeID) : base(nodeID)
+		{
+		}
+
 		public UInt32 Mask
 		{
 			get { return m_Mask; }
@@ -440,6 +499,11 @@ namespace CALLEMEX.IO
 	{
 		private UInt32 m_Mask;
 
+		public SetInputToCheckMsg(UInt32 nodeID, UInt32 mask) : base(nodeID)
+		{
+			Mask = mask;
+		}
+
 		public UInt32 Mask
 		{
 			get { return m_Mask; }
@@ -456,6 +520,11 @@ namespace CALLEMEX.IO
 	{
 		private Byte m_Input;
 		private UInt32 m_Value;
+
+		public GetNoiseMsg(UInt32 nodeID, Byte input) : base(nodeID)
+		{
+			Input = input;
+		}
 
 		public Byte Input
 		{
