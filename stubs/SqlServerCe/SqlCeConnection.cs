@@ -24,6 +24,7 @@ namespace System.Data.SqlServerCe
         #region Fields
         private string m_connectionString;
         private SqliteConnection m_inner;
+        private int m_lockTimeoutSeconds;
         /// <summary>
         /// Open transactions, outermost first; nested ones are SQLite savepoints.
         /// </summary>
@@ -96,13 +97,7 @@ namespace System.Data.SqlServerCe
         /// </summary>
         internal int LockTimeoutSeconds
         {
-            get
-            {
-                object value;
-                int milliseconds = TryGetKey(m_connectionString, "Default Lock Timeout", out value)
-                    ? Convert.ToInt32(value) : DEFAULT_LOCK_TIMEOUT;
-                return Math.Max(1, (milliseconds + 999) / 1000);
-            }
+            get { return m_lockTimeoutSeconds; }
         }
         #endregion
 
@@ -118,7 +113,8 @@ namespace System.Data.SqlServerCe
             if (!File.Exists(path))
                 throw new SqlCeException("The database file cannot be found. [ Data Source = " + path + " ]",
                     (int)SQLiteErrorCode.CantOpen, null);
-            m_inner = OpenFile(path, LockTimeoutSeconds);
+            m_lockTimeoutSeconds = GetLockTimeoutSeconds(m_connectionString);
+            m_inner = OpenFile(path, m_lockTimeoutSeconds);
             OnStateChange(new StateChangeEventArgs(ConnectionState.Closed, ConnectionState.Open));
         }
 
@@ -264,6 +260,18 @@ namespace System.Data.SqlServerCe
             if (Path.DirectorySeparatorChar != '\\')
                 path = path.Replace('\\', Path.DirectorySeparatorChar);
             return Path.GetFullPath(path);
+        }
+
+        /// <summary>
+        /// The lock timeout of a connection string ("Default Lock Timeout", in milliseconds, 2000
+        /// when not given), rounded up to whole seconds.
+        /// </summary>
+        internal static int GetLockTimeoutSeconds(string connectionString)
+        {
+            object value;
+            int milliseconds = TryGetKey(connectionString, "Default Lock Timeout", out value)
+                ? Convert.ToInt32(value) : DEFAULT_LOCK_TIMEOUT;
+            return Math.Max(1, (milliseconds + 999) / 1000);
         }
 
         /// <summary>

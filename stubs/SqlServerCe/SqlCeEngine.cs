@@ -35,14 +35,24 @@ namespace System.Data.SqlServerCe
         #endregion
 
         #region Properties
+        /// <summary>
+        /// The database file, which must exist.
+        /// </summary>
         private string DatabasePath
         {
-            get { return SqlCeConnection.GetPath(m_connectionString); }
+            get
+            {
+                string path = SqlCeConnection.GetPath(m_connectionString);
+                if (!File.Exists(path))
+                    throw new SqlCeException("The database file cannot be found. [ Data Source = " + path + " ]",
+                        (int)SQLiteErrorCode.CantOpen, null);
+                return path;
+            }
         }
 
         private int LockTimeoutSeconds
         {
-            get { return new SqlCeConnection(m_connectionString).LockTimeoutSeconds; }
+            get { return SqlCeConnection.GetLockTimeoutSeconds(m_connectionString); }
         }
         #endregion
 
@@ -52,7 +62,7 @@ namespace System.Data.SqlServerCe
         /// </summary>
         public void CreateDatabase()
         {
-            string path = DatabasePath;
+            string path = SqlCeConnection.GetPath(m_connectionString);
             if (File.Exists(path))
                 throw new SqlCeException("The database file already exists. [ Data Source = " + path + " ]",
                     (int)SQLiteErrorCode.CantOpen, null);
@@ -65,9 +75,10 @@ namespace System.Data.SqlServerCe
         /// </summary>
         public bool Verify()
         {
+            string path = DatabasePath;
             try
             {
-                using (SqliteConnection connection = SqlCeConnection.OpenFile(DatabasePath, LockTimeoutSeconds))
+                using (SqliteConnection connection = SqlCeConnection.OpenFile(path, LockTimeoutSeconds))
                 using (SqliteCommand command = connection.CreateCommand())
                 {
                     command.CommandText = "PRAGMA integrity_check";
