@@ -162,9 +162,11 @@ namespace System.Data.SqlServerCe
             SqliteCommand last = Inner(statements.Count > 0 ? statements[statements.Count - 1] : "SELECT NULL WHERE 0");
             try
             {
-                SqliteDataReader reader = Run(() => last.ExecuteReader(behavior & ~CommandBehavior.CloseConnection));
-                return new SqlCeDataReader(reader, last,
+                SqlCeDataReader reader = new SqlCeDataReader(
+                    Run(() => last.ExecuteReader(behavior & ~CommandBehavior.CloseConnection)), last,
                     (behavior & CommandBehavior.CloseConnection) != 0 ? m_connection : null);
+                m_connection.Track(reader);
+                return reader;
             }
             catch
             {

@@ -29,6 +29,10 @@ namespace System.Data.SqlServerCe
         /// Open transactions, outermost first; nested ones are SQLite savepoints.
         /// </summary>
         private readonly List<SqlCeTransaction> m_transactions = new List<SqlCeTransaction>();
+        /// <summary>
+        /// The readers opened on the connection, closed with it.
+        /// </summary>
+        private readonly List<WeakReference> m_readers = new List<WeakReference>();
         #endregion
 
         #region Constructors
@@ -119,10 +123,17 @@ namespace System.Data.SqlServerCe
         }
 
         /// <summary>
-        /// Closes the file; an open transaction is rolled back.
+        /// Closes the file with the readers still open on it; an open transaction is rolled back.
         /// </summary>
         public override void Close()
         {
+            if (m_inner == null)
+                return;
+            WeakReference[] readers = m_readers.ToArray();
+            m_readers.Clear();
+            foreach (WeakReference reader in readers)
+                if (reader.Target != null)
+                    ((SqlCeDataReader)reader.Target).Close();
             if (m_inner == null)
                 return;
             foreach (SqlCeTransaction transaction in m_transactions)
@@ -147,6 +158,15 @@ namespace System.Data.SqlServerCe
         #endregion
 
         #region Commands and Transactions
+        /// <summary>
+        /// Keeps a reader to close with the connection.
+        /// </summary>
+        internal void Track(SqlCeDataReader reader)
+        {
+            m_readers.RemoveAll(r => r.Target == null || ((SqlCeDataReader)r.Target).IsClosed);
+            m_readers.Add(new WeakReference(reader));
+        }
+
         public new SqlCeCommand CreateCommand()
         {
             return new SqlCeCommand(null, this);
