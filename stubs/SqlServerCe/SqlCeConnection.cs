@@ -32,7 +32,7 @@ namespace System.Data.SqlServerCe
         /// <summary>
         /// The readers opened on the connection, closed with it.
         /// </summary>
-        private readonly List<WeakReference> m_readers = new List<WeakReference>();
+        private readonly List<SqlCeDataReader> m_readers = new List<SqlCeDataReader>();
         #endregion
 
         #region Constructors
@@ -129,11 +129,10 @@ namespace System.Data.SqlServerCe
         {
             if (m_inner == null)
                 return;
-            WeakReference[] readers = m_readers.ToArray();
+            SqlCeDataReader[] readers = m_readers.ToArray();
             m_readers.Clear();
-            foreach (WeakReference reader in readers)
-                if (reader.Target != null)
-                    ((SqlCeDataReader)reader.Target).Close();
+            foreach (SqlCeDataReader reader in readers)
+                reader.Close();
             if (m_inner == null)
                 return;
             foreach (SqlCeTransaction transaction in m_transactions)
@@ -163,8 +162,8 @@ namespace System.Data.SqlServerCe
         /// </summary>
         internal void Track(SqlCeDataReader reader)
         {
-            m_readers.RemoveAll(r => r.Target == null || ((SqlCeDataReader)r.Target).IsClosed);
-            m_readers.Add(new WeakReference(reader));
+            m_readers.RemoveAll(r => r.IsClosed);
+            m_readers.Add(reader);
         }
 
         public new SqlCeCommand CreateCommand()

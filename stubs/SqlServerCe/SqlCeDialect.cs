@@ -166,6 +166,14 @@ namespace System.Data.SqlServerCe
         }
 
         /// <summary>
+        /// True when the token at index is the word or symbol.
+        /// </summary>
+        private static bool At(List<Token> tokens, int index, string symbolOrWord)
+        {
+            return index < tokens.Count && tokens[index].Is(symbolOrWord);
+        }
+
+        /// <summary>
         /// The significant words and symbols of a range, upper case, spaces left out.
         /// </summary>
         private static List<string> Words(List<Token> tokens, int start, int end)
@@ -207,26 +215,26 @@ namespace System.Data.SqlServerCe
             int what = Next(tokens, verb + 1, end);
             string tableName = tokens[table].Text;
             List<string> statements = new List<string>();
-            if (tokens[what].Is("CONSTRAINT"))
+            if (At(tokens, what, "CONSTRAINT") && Next(tokens, what + 1, end) < end)
             {
                 int name = Next(tokens, what + 1, end);
                 int kind = Next(tokens, name + 1, end);
                 if (tokens[verb].Is("DROP"))
                     statements.Add("DROP INDEX IF EXISTS " + tokens[name].Text);
-                else if (tokens[verb].Is("ADD") && (tokens[kind].Is("PRIMARY") || tokens[kind].Is("UNIQUE")))
+                else if (tokens[verb].Is("ADD") && (At(tokens, kind, "PRIMARY") || At(tokens, kind, "UNIQUE")))
                 {
                     int open = kind;
                     while (open < end && !tokens[open].Is("(")) open++;
                     statements.Add("CREATE UNIQUE INDEX " + tokens[name].Text + " ON " + tableName + " "
-                        + Rewrite(tokens, open, Close(tokens, open, end) + 1));
+                        + Rewrite(tokens, open, Math.Min(end, Close(tokens, open, end) + 1)));
                 }
                 else if (!tokens[verb].Is("ADD"))
                     statements.Add(Rewrite(tokens, 0, end));
                 return statements;
             }
-            if (tokens[verb].Is("ADD"))
+            if (tokens[verb].Is("ADD") && what < end)
             {
-                int first = tokens[what].Is("COLUMN") ? what + 1 : what;
+                int first = At(tokens, what, "COLUMN") ? what + 1 : what;
                 foreach (int[] column in Split(tokens, first, end))
                     statements.Add("ALTER TABLE " + tableName + " ADD COLUMN " + Rewrite(tokens, column[0], column[1]).Trim());
                 return statements;
@@ -259,6 +267,8 @@ namespace System.Data.SqlServerCe
             {
                 int first = Next(tokens, element[0], element[1]);
                 List<string> words = Words(tokens, element[0], element[1]);
+                if (words.Count == 0)
+                    continue;
                 bool named = words[0] == "CONSTRAINT" && words.Count > 2;
                 string kind = words[named ? 2 : 0];
                 if (words.Contains("IDENTITY"))
@@ -270,12 +280,13 @@ namespace System.Data.SqlServerCe
                     int columns = first;
                     while (columns < element[1] && !tokens[columns].Is("(")) columns++;
                     List<string> keys = Words(tokens, columns + 1, Close(tokens, columns, element[1]));
+                    keys.RemoveAll(key => key == "ASC" || key == "DESC");
                     if (kind == "PRIMARY" && identity != null && keys.Count == 1
                         && string.Equals(Unquote(keys[0]), identity, StringComparison.OrdinalIgnoreCase))
                         continue;
                     if (named)
                         indexes.Add("CREATE UNIQUE INDEX " + tokens[Next(tokens, first + 1, element[1])].Text + " ON " + tableName + " "
-                            + Rewrite(tokens, columns, Close(tokens, columns, element[1]) + 1));
+                            + Rewrite(tokens, columns, Math.Min(element[1], Close(tokens, columns, element[1]) + 1)));
                     else
                         definitions.Add(Rewrite(tokens, element[0], element[1]).Trim());
                 }
