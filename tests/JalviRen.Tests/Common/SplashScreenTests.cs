@@ -1,0 +1,35 @@
+using System.Threading;
+using CALLEMEX.JalviRen.SplashScreen;
+using Xunit;
+
+namespace JalviRen.Tests.Common
+{
+    public class SplashScreenTests
+    {
+        /// <summary>
+        /// The 90 frames are embedded under the names that GetFrames asks for.
+        /// </summary>
+        [Fact]
+        public void GetFrames_LoadsTheNinetyFrames()
+        {
+            Assert.Equal(90, SplashType.GetFrames().Count);
+        }
+
+        /// <summary>
+        /// As Program.Main uses it: the splash runs on its own thread, takes its status from the
+        /// starting thread, and Done closes it so that Dispose can follow.
+        /// </summary>
+        [Fact]
+        public void StartupSplash_RunsOnItsOwnThreadUntilDone()
+        {
+            SplashScreen splash = SplashScreen.StartupSplash();
+
+            Assert.True(splash.Visible && splash.InvokeRequired);
+            splash.Status = "Initializing database";
+            splash.Done();
+            splash.Dispose();
+
+            Assert.True(splash.IsDisposed);
+        }
+    }
+}
