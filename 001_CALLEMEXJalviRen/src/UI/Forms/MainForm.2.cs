@@ -13,13 +13,12 @@ using CALLEMEX.Common.UI.Controls;
 using CALLEMEX.Common.Util;
 using CALLEMEX.IO;
 using CALLEMEX.JalviRen.DB;
-using CALLEMEX.JalviRen.DB.Extensions;
-using CALLEMEX.JalviRen.Messages;
 using CALLEMEX.JalviRen.Data;
 using CALLEMEX.JalviRen.Engine;
 using CALLEMEX.JalviRen.UI.Controls;
-using CALLEMEX.JalviRen.UI.Controls.Binders;
 using CALLEMEX.JalviRen.Actions;
+using Action = System.Action;
+using Alarm = CALLEMEX.JalviRen.DB.Alarm;
 
 namespace CALLEMEX.JalviRen.UI.Forms
 {
@@ -129,7 +128,7 @@ namespace CALLEMEX.JalviRen.UI.Forms
 					sensor.Name,
 					((uint)sensor.Node.PhyID).ToString(),
 					(sensor.Input+1).ToString(),
-					sensor.PollingState == PollingState.Continuous ? "yes" : "no",
+					sensor.PollingState == PollingState.Polling ? "yes" : "no",
 					hasData ? rs.Converted.ToString("N") : "--",
 					hasData ? rs.LocalDate.ToString(DATEFORMAT_SORTABLE) : "--"
 				}, isAlarm ? (int)Images.SensorAlarm : (int)Images.Sensor);

@@ -8,23 +8,17 @@ using System.Linq;
 using System.Windows.Forms;
 using CALLEMEX.JalviRen.DB;
 using CALLEMEX.JalviRen.UI.Controls;
-using CALLEMEX.JalviRen.UI.Forms.Wizards;
 using CALLEMEX.JalviRen.Engine;
 using CALLEMEX.JalviRen.Plugins;
-using CALLEMEX.JalviRen.UI.Forms.Documents;
-using CALLEMEX.Collections.Generic;
 using CALLEMEX.Common;
 using CALLEMEX.Common.UI.Controls;
 using CALLEMEX.Common.UI.Forms;
 using CALLEMEX.Common.Util;
-using CALLEMEX.Data.Linq;
-using CALLEMEX.Modeling;
-using CALLEMEX.JalviRen.UI.Forms.Nodes;
 using CALLEMEX.JalviRen.Data;
 using CALLEMEX.JalviRen.Actions;
 using CALLEMEX.IO;
 using CALLEMEX.Analytics;
-using CALLEMEX.Common.Extensions;
+using Sensor = CALLEMEX.JalviRen.DB.Sensor;
 
 namespace CALLEMEX.JalviRen.UI.Forms
 {
@@ -166,7 +160,7 @@ namespace CALLEMEX.JalviRen.UI.Forms
 
 		private void menuHelpAbout_Click( object sender, EventArgs e )
 		{
-			using ( SplashScreen aboutForm = new SplashScreen() )
+			using ( SplashScreen.SplashScreen aboutForm = new SplashScreen.SplashScreen() )
 			{
 				aboutForm.ShowLoading = false;
 				aboutForm.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;

@@ -15,6 +15,7 @@ namespace CALLEMEX.JalviRen.UI.Forms
     using CALLEMEX.Common.UI.Controls;
     using CALLEMEX.Common.UI.Forms;
     using CALLEMEX.IO;
+    using Alarm = CALLEMEX.JalviRen.DB.Alarm;
 
     public partial class MainForm : Form
     {
@@ -498,7 +499,7 @@ namespace CALLEMEX.JalviRen.UI.Forms
                     if (!found)
                     {
                         Node node = sensor.Node;
-                        ListViewItem lvi = this.NodeLVI(context, node);
+                        ListViewItem lvi = NodeLVI(context, node);
                         lvwGrouping.Items.Add(lvi);
                         if (lvwGrouping.ListViewItemSorter != null)
                         {
