@@ -21,6 +21,8 @@ namespace CALLEMEX.JalviRen.UI.Forms
     {
         private void NodeStateMonitor_NodeStateChanged(int phyID, NodeState newState)
         {
+            // Only node mode has node rows; a group row's Tag is not a Node.
+            if (groupingMode != GroupingMode.Node) return;
             if (this.InvokeRequired && groupingMode == GroupingMode.Node)
             {
                 // BeginInvoke queues the call on the UI thread and returns at once, so the
