@@ -1171,6 +1171,7 @@ namespace CALLEMEX.JalviRen.UI.Forms
 				RecheckAlarms(sensorID);
 			}
 			RefreshGlobalAlarms();
+			RefreshGatewayInfo();
 			sensorControl.RefreshSensors();
 			if (sensorAlarmBinder.SensorID.HasValue)
 			{
@@ -1441,10 +1442,18 @@ namespace CALLEMEX.JalviRen.UI.Forms
 				return;
 			}
 
+			// Like commissioning, decommissioning is done by an Analytics user, not by the gateway.
+			string username = AskCredential("Please enter your Analytics user name", false);
+			string password = username != null ? AskCredential("Please enter your Analytics password", true) : null;
+			if (password == null)
+			{
+				return;
+			}
+
 			Cursor = Cursors.WaitCursor;
 			try
 			{
-				using (AnalyticsClient client = CreateGatewayClient())
+				using (AnalyticsClient client = new AnalyticsClient(GetAnalyticsDestination(), username, password, Program.UserAgent))
 				{
 					client.Decommission(AppSettings.GatewayID);
 				}
@@ -1485,6 +1494,7 @@ namespace CALLEMEX.JalviRen.UI.Forms
 				{
 					List<int> known = db.Job.Where(j => j.AnalyticsID.HasValue).Select(j => j.AnalyticsID.Value).ToList();
 					List<KeyValuePair<Sensor, int>> temperatureLinks = new List<KeyValuePair<Sensor, int>>();
+					Dictionary<int, Sensor> importedSensors = new Dictionary<int, Sensor>();
 
 					foreach (CALLEMEX.Analytics.Job analyticsJob in client.ListJobs(AppSettings.AnalyticsProjectID))
 					{
@@ -1511,6 +1521,7 @@ namespace CALLEMEX.JalviRen.UI.Forms
 								sensor.Import(analyticsSensor);
 								node.Sensor.Add(sensor);
 								db.Sensor.InsertOnSubmit(sensor);
+								importedSensors[analyticsSensor.SensorID] = sensor;
 								if (analyticsSensor.TempCompSensorID.HasValue)
 								{
 									temperatureLinks.Add(new KeyValuePair<Sensor, int>(sensor, analyticsSensor.TempCompSensorID.Value));
@@ -1519,17 +1530,15 @@ namespace CALLEMEX.JalviRen.UI.Forms
 						}
 						imported++;
 					}
-					db.SubmitChanges();
 
-					// Temperature sensors are known by their Analytics ID, which a local sensor has
-					// only once it is stored.
+					// A temperature sensor is named by its Analytics ID; it is linked when it came in
+					// with this import.
 					foreach (KeyValuePair<Sensor, int> link in temperatureLinks)
 					{
-						int analyticsID = link.Value;
-						Sensor temperature = db.Sensor.SingleOrDefault(s => s.AnalyticsID == analyticsID);
-						if (temperature != null)
+						Sensor temperature;
+						if (importedSensors.TryGetValue(link.Value, out temperature))
 						{
-							link.Key.TempSensorID = temperature.ID;
+							link.Key.TempSensor = temperature;
 						}
 					}
 					db.SubmitChanges();
@@ -1783,16 +1792,40 @@ namespace CALLEMEX.JalviRen.UI.Forms
 		}
 
 		/// <summary>
-		/// Logs in to the Analytics server that the gateway was commissioned on, as the gateway.
+		/// The Analytics server that the gateway was commissioned on.
 		/// </summary>
-		private static AnalyticsClient CreateGatewayClient()
+		private static APIClientInfo GetAnalyticsDestination()
 		{
 			APIClientInfo destination = APIDestinationConfigurationHandler.GetAPIDestinaton(AppSettings.APIServerName);
 			if (destination == null)
 			{
 				throw new InvalidOperationException("No Analytics server has been chosen for this gateway");
 			}
-			return new AnalyticsClient(destination, AppSettings.GatewayID, AppSettings.GatewayKey, Program.UserAgent);
+			return destination;
+		}
+
+		/// <summary>
+		/// Logs in to the gateway's Analytics server as the gateway.
+		/// </summary>
+		private static AnalyticsClient CreateGatewayClient()
+		{
+			return new AnalyticsClient(GetAnalyticsDestination(), AppSettings.GatewayID, AppSettings.GatewayKey, Program.UserAgent);
+		}
+
+		/// <summary>
+		/// Asks for a user name or, hidden as it is typed, a password; null when cancelled.
+		/// </summary>
+		private string AskCredential(string prompt, bool secret)
+		{
+			using (InputForm form = new InputForm(prompt, string.Empty))
+			{
+				form.Text = "Analytics Login";
+				foreach (TextBox box in form.Controls.OfType<TextBox>())
+				{
+					box.UseSystemPasswordChar = secret;
+				}
+				return form.ShowDialog(this) == DialogResult.OK ? form.Value : null;
+			}
 		}
 
 		/// <summary>
