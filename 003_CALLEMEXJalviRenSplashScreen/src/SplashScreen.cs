@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Threading;
 using System.Windows.Forms;
 
 namespace CALLEMEX.JalviRen.SplashScreen
@@ -24,11 +23,6 @@ namespace CALLEMEX.JalviRen.SplashScreen
         /// </summary>
         private int m_frame;
 
-        /// <summary>
-        /// The thread that runs a start-up splash; null for a splash shown by its caller.
-        /// </summary>
-        private Thread m_thread;
-
         #endregion
 
         #region Constructor
@@ -48,16 +42,14 @@ namespace CALLEMEX.JalviRen.SplashScreen
         #region Properties
 
         /// <summary>
-        /// Sets the start-up status; may be set from any thread.
+        /// Sets the start-up status and lets the splash draw it.
         /// </summary>
         public string Status
         {
             set
             {
-                if (InvokeRequired)
-                    Invoke(new Action(() => lblStatus.Text = value));
-                else
-                    lblStatus.Text = value;
+                lblStatus.Text = value;
+                Application.DoEvents();
             }
         }
 
@@ -74,45 +66,23 @@ namespace CALLEMEX.JalviRen.SplashScreen
         #region Methods
 
         /// <summary>
-        /// Shows a splash screen on a thread of its own, so that it keeps drawing while the
-        /// calling thread starts the program, and returns it once it is on screen.
+        /// Shows a splash screen and returns it once it is on screen. It draws whenever the
+        /// calling thread sets its status (Windows Forms under Mono keeps to one UI thread).
         /// </summary>
         public static SplashScreen StartupSplash()
         {
-            SplashScreen splash = null;
-            using (ManualResetEvent shown = new ManualResetEvent(false))
-            {
-                Thread thread = new Thread(() =>
-                {
-                    splash = new SplashScreen();
-                    splash.m_thread = Thread.CurrentThread;
-                    splash.Shown += (sender, e) => shown.Set();
-                    Application.Run(splash);
-                });
-                thread.Name = "Splash screen";
-                thread.IsBackground = true;
-                thread.SetApartmentState(ApartmentState.STA);
-                thread.Start();
-                shown.WaitOne();
-            }
+            SplashScreen splash = new SplashScreen();
+            splash.Show();
+            Application.DoEvents();
             return splash;
         }
 
         /// <summary>
-        /// Closes the splash screen; a start-up splash is closed on its own thread, and the call
-        /// returns when that thread has ended.
+        /// Closes the splash screen.
         /// </summary>
         public void Done()
         {
-            if (InvokeRequired)
-            {
-                Invoke(new Action(Close));
-                m_thread.Join();
-            }
-            else
-            {
-                Close();
-            }
+            Close();
         }
 
         #endregion

@@ -15,6 +15,9 @@ namespace JalviRen.Tests.Common
         [Fact]
         public void ProgressForm_RunsTheWorkerWithItsArgumentAndClosesWhenDone()
         {
+            // The worker reports completion on the UI thread only under the context a Windows Forms
+            // program has; xunit's own context would run it on a pool thread.
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             using (BackgroundWorker worker = new BackgroundWorker())
             using (ProgressForm form = new ProgressForm(worker, "3,7,12"))
             using (Timer guard = new Timer { Interval = 10000 })

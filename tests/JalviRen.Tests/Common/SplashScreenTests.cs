@@ -1,4 +1,3 @@
-using System.Threading;
 using CALLEMEX.JalviRen.SplashScreen;
 using Xunit;
 
@@ -16,20 +15,19 @@ namespace JalviRen.Tests.Common
         }
 
         /// <summary>
-        /// As Program.Main uses it: the splash runs on its own thread, takes its status from the
-        /// starting thread, and Done closes it so that Dispose can follow.
+        /// As Program.Main uses it: the splash is on screen once StartupSplash returns, takes its
+        /// status, and Done closes it so that Dispose can follow.
         /// </summary>
         [Fact]
-        public void StartupSplash_RunsOnItsOwnThreadUntilDone()
+        public void StartupSplash_ShowsUntilDone()
         {
             SplashScreen splash = SplashScreen.StartupSplash();
 
-            Assert.True(splash.Visible && splash.InvokeRequired);
+            Assert.True(splash.Visible);
             splash.Status = "Initializing database";
             splash.Done();
+            Assert.False(splash.Visible);
             splash.Dispose();
-
-            Assert.True(splash.IsDisposed);
         }
     }
 }

@@ -80,6 +80,9 @@ namespace JalviRen.Tests.Monitors
                     ((Button)form.Controls[button]).PerformClick();
                 };
                 form.ShowDialog();
+                // Mono creates the text box's menu from a posted message: let it run before the
+                // form is disposed, or it throws in the next test's message loop.
+                Application.DoEvents();
             }
         }
 
