@@ -7,9 +7,9 @@
  * 1. waits for process <pid> (JalviRen) to exit;
  * 2. puts every file of a "files" or "dynamic" folder into its own folder: a .zip is unpacked
  *    there keeping its paths, any other file is copied there under its name (for "dynamic", the
- *    name without the number LiveUpdater put in front of it). A new Update.exe is
- *    written as Update.exe.update, since the running updater cannot replace itself: JalviRen swaps
- *    it in with ReplaceUpdater.exe at its next start;
+ *    name without the number LiveUpdater put in front of it). A new Update.exe is written as
+ *    Update.exe.update, since the running updater cannot replace itself: JalviRen swaps it in
+ *    with ReplaceUpdater.exe at its next start;
  * 3. runs no SQL script: JalviRen upgrades its database itself at start (DBUpdater);
  * 4. starts Autoupdate.xml's /AutoUpdate/Product/Executable again with its own process ID as the
  *    argument, so that JalviRen waits for it to exit before it replaces it;
@@ -167,7 +167,6 @@ namespace Stubs.Updater
         {
             string line = string.Format("{0:yyyy-MM-dd HH:mm:ss} {1}", DateTime.Now, message);
             File.AppendAllText(Path.Combine(s_installDir, AUTOUPDATE_LOG_FILENAME), line + Environment.NewLine);
-            Console.WriteLine(line);
         }
     }
 }
