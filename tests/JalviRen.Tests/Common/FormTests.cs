@@ -15,25 +15,27 @@ namespace JalviRen.Tests.Common
         [Fact]
         public void ProgressForm_RunsTheWorkerWithItsArgumentAndClosesWhenDone()
         {
-            // The worker reports completion on the UI thread only under the context a Windows Forms
-            // program has; xunit's own context would run it on a pool thread.
-            System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            // Lets what earlier dialogs left in the queue run before this one's loop starts.
+            Application.DoEvents();
             using (BackgroundWorker worker = new BackgroundWorker())
-            using (ProgressForm form = new ProgressForm(worker, "3,7,12"))
-            using (Timer guard = new Timer { Interval = 10000 })
             {
+                // As the program's callers do: the worker is set up before the form is made.
                 object argument = null;
                 bool completed = false;
                 worker.DoWork += (o, e) => argument = e.Argument;
-                form.Prompt = "Deleting jobs...";
                 worker.RunWorkerCompleted += (o, e) => completed = true;
-                // ends a dialog that would never close
-                guard.Tick += (o, e) => form.DialogResult = DialogResult.Abort;
-                guard.Start();
+                using (ProgressForm form = new ProgressForm(worker, "3,7,12"))
+                using (Timer guard = new Timer { Interval = 10000 })
+                {
+                    form.Prompt = "Deleting jobs...";
+                    // ends a dialog that would never close
+                    guard.Tick += (o, e) => form.DialogResult = DialogResult.Abort;
+                    guard.Start();
 
-                Assert.NotEqual(DialogResult.Abort, form.ShowDialog());
-                Assert.Equal("3,7,12", argument);
-                Assert.True(completed);
+                    Assert.NotEqual(DialogResult.Abort, form.ShowDialog());
+                    Assert.Equal("3,7,12", argument);
+                    Assert.True(completed);
+                }
             }
         }
 
