@@ -53,7 +53,7 @@ namespace CALLEMEX.JalviRen.DB {
 		internal void Import(CALLEMEX.Analytics.Node node)
 		{
 			AnalyticsID = node.NodeID;
-			PhyID = node.PhyID;
+			PhyID = (int)node.PhyID;
 			Name = node.Name;
 			Modified = node.Modified;
 			Created = node.Created;
@@ -237,7 +237,7 @@ namespace CALLEMEX.JalviRen.DB {
 			}
 		}
 		
-		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_Timer", DbType="JalvirenInt")]
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_Timer", DbType="BigInt")]
 		public System.Nullable<long> Timer
 		{
 			get

@@ -461,7 +461,7 @@ namespace CALLEMEX.JalviRen.DB
             }
         }
 
-        [Column(Storage = "_Offset", DbType = "JalvirenInt NOT NULL")]
+        [Column(Storage = "_Offset", DbType = "BigInt NOT NULL")]
         public long Offset
         {
             get { return this._Offset; }

@@ -91,7 +91,7 @@ namespace CALLEMEX.JalviRen.DB
 
 		private long _Value;
 		
-		[Column(Storage="_Value", DbType="JalvirenInt NOT NULL")]
+		[Column(Storage="_Value", DbType="BigInt NOT NULL")]
 		public long Value
 		{
 			get        				
