@@ -16,7 +16,7 @@ using CALLEMEX.Common.UI.Forms;
 
 namespace CALLEMEX.JalviRen
 {
-    internal static class Program
+    internal static partial class Program
     {
         /// <summary>
         /// 0x8001 is WM_APP + 1, the first message ID reserved for application-defined messages.
@@ -335,11 +335,6 @@ namespace CALLEMEX.JalviRen
             return launchErrorMsg;
         }
 
-        internal static string DataDirectory
-        {
-            // All user datafiles should be placed somewhere consistent across reboots
-            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "JalviRen"); }
-        }
         private static string AutoupdaterPath
         {
             get { return Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), AUTOUPDATER_NAME); }
@@ -347,10 +342,6 @@ namespace CALLEMEX.JalviRen
         internal static string LockFilePath
         {
             get { return Path.Combine(DataDirectory, "lock"); }
-        }
-        internal static string DBPath
-        {
-            get { return Path.Combine(DataDirectory, "Database.sdf"); }
         }
 
         /// <summary>
@@ -557,11 +548,6 @@ namespace CALLEMEX.JalviRen
         {
             get { return s_shutdown; }
             set { s_shutdown = value; }
-        }
-
-        public static Version Version
-        {
-            get { return System.Reflection.Assembly.GetExecutingAssembly().GetName().Version; }
         }
 
         public static String UserAgent

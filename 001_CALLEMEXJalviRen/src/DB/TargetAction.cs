@@ -15,7 +15,7 @@ namespace CALLEMEX.JalviRen.DB
     /// Links one Target to one Action and holds the settings XML for that pairing.
     /// </summary>
     [Table]
-    public class TargetAction : ISettingsManager, INotifyPropertyChanging, INotifyPropertyChanged
+    public partial class TargetAction : ISettingsManager, INotifyPropertyChanging, INotifyPropertyChanged
     {
         private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
 
@@ -196,21 +196,6 @@ namespace CALLEMEX.JalviRen.DB
         #endregion
 
         #region ACTION LOGIC
-
-        /// <summary>
-        /// Each read builds a new IAction from ActionID and initializes it with this object as its
-        /// settings manager. Nothing is cached, so two reads give two instances. Only ActionID is
-        /// used, so the Action row need not be loaded.
-        /// </summary>
-        public IAction ActionLogic
-        {
-            get
-            {
-                IAction action = ActionLibrary.Create(ActionID);
-                action.Initialize(this);
-                return action;
-            }
-        }
 
         #endregion
 

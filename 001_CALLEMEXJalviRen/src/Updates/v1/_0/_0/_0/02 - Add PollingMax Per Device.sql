@@ -1,0 +1,1 @@
+ALTER TABLE [Device] ADD [PollingMax] int NOT NULL DEFAULT 0;

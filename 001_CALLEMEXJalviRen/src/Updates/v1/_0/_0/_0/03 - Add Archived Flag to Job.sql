@@ -1,0 +1,1 @@
+ALTER TABLE [Job] ADD [Archived] bit NOT NULL DEFAULT 0;

@@ -1,0 +1,1 @@
+UPDATE [SensorType] SET [Unit] = N'°C' WHERE [IsTemperature] = 1;

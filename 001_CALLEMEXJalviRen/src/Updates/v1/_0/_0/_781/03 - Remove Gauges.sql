@@ -1,0 +1,2 @@
+-- Gauges are now drawn by sensor type category (02).
+DROP TABLE [Gauge];

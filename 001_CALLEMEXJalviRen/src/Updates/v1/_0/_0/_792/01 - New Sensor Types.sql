@@ -1,0 +1,14 @@
+INSERT INTO [SensorType] ([ID], [Name], [PowerConsumption], [AllowTempComp], [IsTemperature], [SensorTypeCategoryID], [Unit]) VALUES (18, 'Type 18', 0, 0, 0, 6, N'');
+INSERT INTO [SensorType] ([ID], [Name], [PowerConsumption], [AllowTempComp], [IsTemperature], [SensorTypeCategoryID], [Unit]) VALUES (19, 'Thermistor', 0, 0, 1, 2, N'°C');
+INSERT INTO [SensorType] ([ID], [Name], [PowerConsumption], [AllowTempComp], [IsTemperature], [SensorTypeCategoryID], [Unit]) VALUES (20, '10K Thermistor', 0, 0, 1, 2, N'°C');
+INSERT INTO [SensorType] ([ID], [Name], [PowerConsumption], [AllowTempComp], [IsTemperature], [SensorTypeCategoryID], [Unit]) VALUES (22, 'Color Classifier', 0, 0, 0, 6, N'%');
+INSERT INTO [SensorType] ([ID], [Name], [PowerConsumption], [AllowTempComp], [IsTemperature], [SensorTypeCategoryID], [Unit]) VALUES (23, 'Proximity', 0, 0, 0, 6, N'');
+INSERT INTO [SensorType] ([ID], [Name], [PowerConsumption], [AllowTempComp], [IsTemperature], [SensorTypeCategoryID], [Unit]) VALUES (24, 'Absolute Humidity', 0, 0, 0, 3, N'');
+INSERT INTO [SensorType] ([ID], [Name], [PowerConsumption], [AllowTempComp], [IsTemperature], [SensorTypeCategoryID], [Unit]) VALUES (26, 'GP2Y1087 Dust 0-2500 mg/m3', 0, 1, 0, 6, N'mg/m3');
+INSERT INTO [SensorType] ([ID], [Name], [PowerConsumption], [AllowTempComp], [IsTemperature], [SensorTypeCategoryID], [Unit]) VALUES (27, 'IAQ Status', 0, 0, 0, 6, N'');
+INSERT INTO [SensorType] ([ID], [Name], [PowerConsumption], [AllowTempComp], [IsTemperature], [SensorTypeCategoryID], [Unit]) VALUES (28, 'IAQ SO2', 0, 0, 0, 9, N'°');
+INSERT INTO [SensorType] ([ID], [Name], [PowerConsumption], [AllowTempComp], [IsTemperature], [SensorTypeCategoryID], [Unit]) VALUES (29, 'OSB Moisture', 0, 0, 0, 1, N'%');
+INSERT INTO [SensorType] ([ID], [Name], [PowerConsumption], [AllowTempComp], [IsTemperature], [SensorTypeCategoryID], [Unit]) VALUES (30, 'Borate Wood Moisture', 0, 0, 0, 1, N'%');
+INSERT INTO [SensorType] ([ID], [Name], [PowerConsumption], [AllowTempComp], [IsTemperature], [SensorTypeCategoryID], [Unit]) VALUES (31, 'Type 31', 0, 0, 0, 6, N'');
+INSERT INTO [SensorType] ([ID], [Name], [PowerConsumption], [AllowTempComp], [IsTemperature], [SensorTypeCategoryID], [Unit]) VALUES (32, 'IAQ Current', 0, 0, 0, 6, N'');
+INSERT INTO [SensorType] ([ID], [Name], [PowerConsumption], [AllowTempComp], [IsTemperature], [SensorTypeCategoryID], [Unit]) VALUES (33, 'IAQ Custom Function', 0, 0, 0, 8, N'');
