@@ -1,6 +1,7 @@
 using Sharp = CALLEMEX.IO.ICallemexIOStream;
 using System.Xml;
 using System.Linq;
+using CALLEMEX.IO;
 using CALLEMEX.JalviRen.DB;
 
 namespace CALLEMEX.JalviRen.Data
