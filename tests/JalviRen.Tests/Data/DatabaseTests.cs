@@ -128,57 +128,44 @@ namespace JalviRen.Tests.Data
         }
 
         /// <summary>
-        /// Compact works on Program.DBPath, so this database is made in Program.DataDirectory; a
-        /// database already there is set aside and put back.
+        /// Compact works on Program.DBPath, so this database is made in Program.DataDirectory.
         /// </summary>
         [Fact]
         public void CompactKeepsTheData()
         {
-            string aside = Program.DBPath + ".test-aside";
-            bool setAside = File.Exists(Program.DBPath);
-            if (setAside)
-                File.Move(Program.DBPath, aside);
-            try
+            using (new TestDatabase(Program.DataDirectory))
             {
-                using (new TestDatabase(Program.DataDirectory))
+                DateTime now = new DateTime(2024, 5, 1);
+                using (JalvirenDataContext db = Database.CreateDataContext())
                 {
-                    DateTime now = new DateTime(2024, 5, 1);
-                    using (JalvirenDataContext db = Database.CreateDataContext())
-                    {
-                        Node node = db.Node.Single(n => n.PhyID == -1);
-                        Sensor sensor = new Sensor { Input = 2, Name = "M", SensorType = (byte)SensorTypeEnum.MOISTURE, WoodTypeID = -1, Created = now, Modified = now };
-                        node.Sensor.Add(sensor);
-                        for (int i = 0; i < 2000; i++)
-                            sensor.SensorData.Add(new SensorData { Date = now.AddSeconds(i), Value = i, Converted = i / 10.0 });
-                        db.SubmitChanges();
-                    }
-                    Assert.Equal(1990, TestDatabase.Execute("DELETE FROM SensorData WHERE Value >= 10"));
-
-                    // A failed compaction is only traced, and the copy taken before it put back.
-                    StringWriter trace = new StringWriter();
-                    TextWriterTraceListener listener = new TextWriterTraceListener(trace);
-                    Trace.Listeners.Add(listener);
-                    try
-                    {
-                        Database.Compact();
-                    }
-                    finally
-                    {
-                        Trace.Listeners.Remove(listener);
-                    }
-
-                    Assert.DoesNotContain("Compact failed", trace.ToString());
-                    using (JalvirenDataContext db = Database.CreateDataContext())
-                    {
-                        Assert.Equal(Enumerable.Range(0, 10).Select(i => (long)i), db.SensorData.OrderBy(sd => sd.Date).Select(sd => sd.Value));
-                        Assert.Equal("Default", db.Job.Single(j => j.ID == 0).Name);
-                    }
+                    Node node = db.Node.Single(n => n.PhyID == -1);
+                    Sensor sensor = new Sensor { Input = 2, Name = "M", SensorType = (byte)SensorTypeEnum.MOISTURE, WoodTypeID = -1, Created = now, Modified = now };
+                    node.Sensor.Add(sensor);
+                    for (int i = 0; i < 2000; i++)
+                        sensor.SensorData.Add(new SensorData { Date = now.AddSeconds(i), Value = i, Converted = i / 10.0 });
+                    db.SubmitChanges();
                 }
-            }
-            finally
-            {
-                if (setAside)
-                    File.Move(aside, Program.DBPath);
+                Assert.Equal(1990, TestDatabase.Execute("DELETE FROM SensorData WHERE Value >= 10"));
+
+                // A failed compaction is only traced, and the copy taken before it put back.
+                StringWriter trace = new StringWriter();
+                TextWriterTraceListener listener = new TextWriterTraceListener(trace);
+                Trace.Listeners.Add(listener);
+                try
+                {
+                    Database.Compact();
+                }
+                finally
+                {
+                    Trace.Listeners.Remove(listener);
+                }
+
+                Assert.DoesNotContain("Compact failed", trace.ToString());
+                using (JalvirenDataContext db = Database.CreateDataContext())
+                {
+                    Assert.Equal(Enumerable.Range(0, 10).Select(i => (long)i), db.SensorData.OrderBy(sd => sd.Date).Select(sd => sd.Value));
+                    Assert.Equal("Default", db.Job.Single(j => j.ID == 0).Name);
+                }
             }
         }
     }

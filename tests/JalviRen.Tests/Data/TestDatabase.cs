@@ -1,21 +1,26 @@
 using System;
 using System.IO;
 using System.Reflection;
+using CALLEMEX.JalviRen;
 using CALLEMEX.JalviRen.Data;
 
 namespace JalviRen.Tests.Data
 {
     /// <summary>
     /// A new database made by Database.CheckAndCreateDB in a data directory of its own, set as the
-    /// AppDomain's "DataDirectory" as Program.Main does. AppSettings keeps a process-wide cache of
-    /// the Settings table and Database a connection per thread, so both are dropped on the way in
-    /// and out.
+    /// AppDomain's "DataDirectory" as Program.Main does. CheckAndCreateDB makes one only when
+    /// Program.DBPath does not exist, so a database found there (with SQLite's -wal and -shm files)
+    /// is set aside until Dispose.
+    /// AppSettings keeps a process-wide cache of the Settings table and Database a connection per
+    /// thread, so both are dropped on the way in and out.
     /// </summary>
     internal sealed class TestDatabase : IDisposable
     {
         public readonly string Directory;
         public readonly bool Created;
+        private static readonly string[] DB_FILES = { "", "-wal", "-shm" };
         private readonly bool m_temporary;
+        private readonly string m_aside;
 
         public TestDatabase()
             : this(Path.Combine(Path.GetTempPath(), "jalviren-db-" + Guid.NewGuid().ToString("N")))
@@ -30,9 +35,24 @@ namespace JalviRen.Tests.Data
         {
             Directory = directory;
             System.IO.Directory.CreateDirectory(directory);
+            if (Array.Exists(DB_FILES, file => File.Exists(Program.DBPath + file)))
+            {
+                m_aside = "." + Guid.NewGuid().ToString("N");
+                foreach (string file in DB_FILES)
+                    if (File.Exists(Program.DBPath + file))
+                        File.Move(Program.DBPath + file, Program.DBPath + file + m_aside);
+            }
             AppDomain.CurrentDomain.SetData("DataDirectory", directory);
             Reset();
-            Created = Database.CheckAndCreateDB();
+            try
+            {
+                Created = Database.CheckAndCreateDB();
+            }
+            catch (Exception)
+            {
+                Dispose();
+                throw;
+            }
         }
 
         public string FilePath
@@ -75,8 +95,13 @@ namespace JalviRen.Tests.Data
             Reset();
             if (m_temporary)
                 System.IO.Directory.Delete(Directory, true);
-            else if (File.Exists(FilePath))
-                File.Delete(FilePath);
+            else
+                foreach (string file in DB_FILES)
+                    File.Delete(FilePath + file);
+            if (m_aside != null)
+                foreach (string file in DB_FILES)
+                    if (File.Exists(Program.DBPath + file + m_aside))
+                        File.Move(Program.DBPath + file + m_aside, Program.DBPath + file);
         }
     }
 }
