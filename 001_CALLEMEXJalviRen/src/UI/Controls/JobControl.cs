@@ -155,7 +155,7 @@ namespace CALLEMEX.JalviRen.UI.Controls
 
                         // The copied setup is added to the same context as the new job, so both
                         // are stored by the single SubmitChanges below.
-                        if (newJobForm.ImportOptions != Job.JobPasteOptions.None)
+                        if (newJobForm.ImportOptions != JobImportOptions.None)
                         {
                             // Paste options...
                             Job.Paste(job, db, newJobForm.ImportJobID, newJobForm.ImportOptions, null, null, null);

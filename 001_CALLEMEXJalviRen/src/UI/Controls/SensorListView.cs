@@ -396,7 +396,7 @@ namespace CALLEMEX.JalviRen.UI.Controls
                     else
                     {
                         // Image 4 is DownArrow and image 5 is UpArrow in both image lists.
-                        this.Columns[i].ImageIndex = (orderer.Direction == SensorOrderer.SensorOrderDirection.ASC) ? 4 : 5;
+                        this.Columns[i].ImageIndex = (orderer.Direction == SensorOrderer.SortDirection.Ascending) ? 4 : 5;
                     }
                 }
 

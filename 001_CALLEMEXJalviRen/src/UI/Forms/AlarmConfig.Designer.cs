@@ -224,8 +224,8 @@ namespace CALLEMEX.JalviRen.UI.Forms
 		{
 			cboBox.Items.Add(new KeyValuePair<string, Data.AlarmOperatorEnum>("Greater Than", (Data.AlarmOperatorEnum)Data.AlarmOperatorEnum.GreaterThan));
 			cboBox.Items.Add(new KeyValuePair<string, Data.AlarmOperatorEnum>("Greater Than and Equal To", (Data.AlarmOperatorEnum)Data.AlarmOperatorEnum.GreaterThanEqualTo));
-			cboBox.Items.Add(new KeyValuePair<string, Data.AlarmOperatorEnum>("Equal To", (Data.AlarmOperatorEnum)Data.AlarmOperatorEnum.EqualTo));
-			cboBox.Items.Add(new KeyValuePair<string, Data.AlarmOperatorEnum>("Not Equal To", (Data.AlarmOperatorEnum)Data.AlarmOperatorEnum.NotEqualTo));
+			cboBox.Items.Add(new KeyValuePair<string, Data.AlarmOperatorEnum>("Equal To", (Data.AlarmOperatorEnum)Data.AlarmOperatorEnum.Equal));
+			cboBox.Items.Add(new KeyValuePair<string, Data.AlarmOperatorEnum>("Not Equal To", (Data.AlarmOperatorEnum)Data.AlarmOperatorEnum.NotEqual));
 			cboBox.Items.Add(new KeyValuePair<string, Data.AlarmOperatorEnum>("Less Than and Equal To", (Data.AlarmOperatorEnum)Data.AlarmOperatorEnum.LessThanEqualTo));
 			cboBox.Items.Add(new KeyValuePair<string, Data.AlarmOperatorEnum>("Less Than", (Data.AlarmOperatorEnum)Data.AlarmOperatorEnum.LessThan));
 

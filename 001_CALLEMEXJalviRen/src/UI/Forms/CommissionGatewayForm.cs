@@ -874,7 +874,7 @@ namespace CALLEMEX.JalviRen.UI.Forms
                         // listeners never see rows that are later rolled back.
                         foreach (int id in alteredSensors)
                         {
-                            BiG.DB.Sensor.InvokeSensorCreated(id);
+                            DB.Sensor.InvokeSensorCreated(id);
                         }
                     }
                     catch (Exception ex)
@@ -972,9 +972,9 @@ namespace CALLEMEX.JalviRen.UI.Forms
                 analyticsJobs = (from aj in analyticsJobs where aj.GatewayID == AppSettings.GatewayID select aj).ToList();
             }
 
-            using (BigDataContext ctx = Database.CreateDataContext())
+            using (JalvirenDataContext ctx = Database.CreateDataContext())
             {
-                foreach (BiG.DB.Job dbJob in from dbJob in ctx.Job select dbJob)
+                foreach (DB.Job dbJob in from dbJob in ctx.Job select dbJob)
                 {
                     DataGridViewRow row = new DataGridViewRow();
 

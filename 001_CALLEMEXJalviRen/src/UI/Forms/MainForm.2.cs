@@ -129,7 +129,7 @@ namespace CALLEMEX.JalviRen.UI.Forms
 					sensor.Name,
 					((uint)sensor.Node.PhyID).ToString(),
 					(sensor.Input+1).ToString(),
-					sensor.PollingState == PollingState.Continuous ? "yes" : "no",
+					sensor.PollingState == PollingState.Polling ? "yes" : "no",
 					hasData ? rs.Converted.ToString("N") : "--",
 					hasData ? rs.LocalDate.ToString(DATEFORMAT_SORTABLE) : "--"
 				}, isAlarm ? (int)Images.SensorAlarm : (int)Images.Sensor);

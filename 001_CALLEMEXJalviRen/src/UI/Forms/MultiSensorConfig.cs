@@ -400,7 +400,7 @@ namespace CALLEMEX.JalviRen.UI.Forms
             }
             else
             {
-                chkPollingEnabled.CheckState = (PollingState)curPolled == PollingState.Enabled ?
+                chkPollingEnabled.CheckState = (PollingState)curPolled == PollingState.Polling ?
                     CheckState.Checked : CheckState.Unchecked;
                 chkApplyPolled.Checked = true;
             }
