@@ -1,4 +1,5 @@
 using System;
+using System.Data.SqlServerCe;
 using System.IO;
 using System.Reflection;
 using CALLEMEX.JalviRen;
@@ -75,7 +76,7 @@ namespace JalviRen.Tests.Data
         /// </summary>
         public static object Scalar(string sql)
         {
-            using (var command = Database.NewCommand(sql))
+            using (SqlCeCommand command = Database.NewCommand(sql))
                 return command.ExecuteScalar();
         }
 
@@ -86,7 +87,7 @@ namespace JalviRen.Tests.Data
 
         public static int Execute(string sql)
         {
-            using (var command = Database.NewCommand(sql))
+            using (SqlCeCommand command = Database.NewCommand(sql))
                 return command.ExecuteNonQuery();
         }
 
@@ -101,7 +102,10 @@ namespace JalviRen.Tests.Data
             if (m_aside != null)
                 foreach (string file in DB_FILES)
                     if (File.Exists(Program.DBPath + file + m_aside))
+                    {
+                        File.Delete(Program.DBPath + file);
                         File.Move(Program.DBPath + file + m_aside, Program.DBPath + file);
+                    }
         }
     }
 }
