@@ -7,6 +7,8 @@ namespace CALLEMEX.JalviRen.DB
     /// </summary>
     public partial class TargetAction
     {
+        #region ACTION LOGIC
+
         /// <summary>
         /// Each read builds a new IAction from ActionID and initializes it with this object as its
         /// settings manager. Nothing is cached, so two reads give two instances. Only ActionID is
@@ -21,5 +23,7 @@ namespace CALLEMEX.JalviRen.DB
                 return action;
             }
         }
+
+        #endregion
     }
 }

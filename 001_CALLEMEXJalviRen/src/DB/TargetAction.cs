@@ -195,10 +195,6 @@ namespace CALLEMEX.JalviRen.DB
 
         #endregion
 
-        #region ACTION LOGIC
-
-        #endregion
-
         #region ISettingsManager Members
 
         XmlDocument ISettingsManager.Settings

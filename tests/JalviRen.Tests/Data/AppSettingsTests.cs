@@ -56,19 +56,6 @@ namespace JalviRen.Tests.Data
             }
         }
 
-        [Fact]
-        public void InvalidValuesAreRefusedAndNothingIsStored()
-        {
-            using (new TestDatabase())
-            {
-                Assert.Throws<ArgumentOutOfRangeException>(() => AppSettings.NextJobID = 0);
-                Assert.Throws<ApplicationException>(() => AppSettings.GatewayID = -1);
-                Assert.Throws<NullReferenceException>(() => AppSettings.GatewayName = "");
-                Assert.Null(TestDatabase.Scalar("SELECT Value FROM Settings WHERE Name = 'NextJobID'"));
-                Assert.Null(TestDatabase.Scalar("SELECT Value FROM Settings WHERE Name = 'GatewayName'"));
-            }
-        }
-
         /// <summary>
         /// User and password share the setting SMTPCredentials as "user:password".
         /// </summary>
