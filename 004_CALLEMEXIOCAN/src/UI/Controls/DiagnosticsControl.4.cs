@@ -9,8 +9,6 @@ using System.Windows.Forms;
 
 using CALLEMEX.IO.CAN;
 using CALLEMEX.IO.CAN.COM;
-using CALLEMEX.IO.CAN.Utilities.Encoding;
-using CALLEMEX.IO.CAN.UI.Forms;
 #endregion
 
 namespace CALLEMEX.IO.CAN.UI.Controls
