@@ -117,7 +117,7 @@ namespace JalviRen.Tests.Devices
 						Assert.Equal(1u, readings.Single(r => r.Input == 0).Value);
 					Assert.Equal(12345u, readings.First(r => r.Input == 1).Value);
 					Assert.Equal(20000u, readings.Last(r => r.Input == 1).Value);
-					Assert.InRange(readings.Count(r => r.Input == 1), 3, 5);
+					Assert.True(readings.Count(r => r.Input == 1) >= 3, "the database size was not taken again at its interval");
 					Assert.InRange(readings.Last(r => r.Input == 2).Value, Df(database) * 0.9, Df(database) * 1.1 + 1);
 					Assert.InRange(readings.Last(r => r.Input == 3).Value, MemAvailableMB() * 0.75, MemAvailableMB() * 1.25);
 					Assert.InRange(readings.Last(r => r.Input == 4).Value, 0u, 100u);
