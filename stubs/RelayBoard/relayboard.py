@@ -35,7 +35,7 @@ def main():
     port = os.path.abspath(sys.argv[1])
     board_end = port + ".board"
     socat = subprocess.Popen(["socat", "pty,raw,echo=0,link=" + port, "pty,raw,echo=0,link=" + board_end])
-    atexit.register(socat.terminate)
+    atexit.register(lambda: (socat.terminate(), socat.wait()))
     for link in sys.argv[2:]:
         if os.path.lexists(link):
             os.remove(link)

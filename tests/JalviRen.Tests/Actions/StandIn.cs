@@ -9,7 +9,8 @@ namespace JalviRen.Tests.Actions
 {
     /// <summary>
     /// A server or device stand-in run as a process of its own, with its standard output kept line
-    /// by line; it is killed on Dispose.
+    /// by line; Dispose stops it with SIGTERM, so that it can clean up (the relay board stops its
+    /// socat), and kills it if it is still running after five seconds.
     /// </summary>
     internal sealed class StandIn : IDisposable
     {
@@ -67,6 +68,9 @@ namespace JalviRen.Tests.Actions
         public void Dispose()
         {
             if (!m_process.HasExited)
+                using (Process kill = Process.Start("kill", m_process.Id.ToString()))
+                    kill.WaitForExit();
+            if (!m_process.WaitForExit(5000))
                 m_process.Kill();
             m_process.WaitForExit();
             m_process.Dispose();
