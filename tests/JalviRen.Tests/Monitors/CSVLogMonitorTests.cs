@@ -73,16 +73,18 @@ namespace JalviRen.Tests.Monitors
             using (Form form = monitor.CreateConfigurationForm(out isModal))
             {
                 Assert.True(isModal);
-                form.Shown += delegate
+                // Pressed a moment after showing, as a user would, once the messages of its
+                // showing have run (Mono creates the text box's menu from a posted message).
+                Timer press = new Timer { Interval = 200 };
+                press.Tick += delegate
                 {
+                    press.Dispose();
                     ((CheckBox)form.Controls["chkEnabled"]).Checked = enabled;
                     form.Controls["txtLogPath"].Text = path;
                     ((Button)form.Controls[button]).PerformClick();
                 };
+                form.Shown += delegate { press.Start(); };
                 form.ShowDialog();
-                // Mono creates the text box's menu from a posted message: let it run before the
-                // form is disposed, or it throws in the next test's message loop.
-                Application.DoEvents();
             }
         }
 
