@@ -665,8 +665,13 @@ namespace CALLEMEX.JalviRen.UI.Forms
 
 			if (mode != groupingMode)
 			{
+				// Group rows have no state or version columns to sort by, so the sort is dropped.
 				groupingMode = mode;
 				lvwGrouping.ListViewItemSorter = null;
+				foreach (ColumnHeader column in lvwGrouping.Columns)
+				{
+					column.Text = column.Text.TrimStart('*');
+				}
 				ReloadGrouping();
 			}
 		}
