@@ -222,6 +222,9 @@ INSERT INTO [Job] ([ID], [Name], [Created], [Modified], [Archived]) VALUES (0, '
 -- The default node schema of job 0 (PhyID -1), hidden from the node lists.
 INSERT INTO [Node] ([JobID], [PhyID], [Name], [Hidden], [Created], [Modified]) VALUES (0, -1, 'Default', 1, GETDATE(), GETDATE());
 
+-- The node clipboard of job 0 (PhyID 0), hidden from the node lists; copy and paste use it.
+INSERT INTO [Node] ([JobID], [PhyID], [Name], [Hidden], [Created], [Modified]) VALUES (0, 0, 'Clipboard', 1, GETDATE(), GETDATE());
+
 -- One row per AlarmOperatorEnum value.
 INSERT INTO [AlarmOperator] ([ID], [SqlOperator]) VALUES (0, '<');
 INSERT INTO [AlarmOperator] ([ID], [SqlOperator]) VALUES (1, '<=');

@@ -107,9 +107,9 @@ namespace CALLEMEX.JalviRen.Data {
 
                     if (overwrite) {
                         job.Name = (string)row["Name"];
-                        job.Address = (string)row["Address"];
-                        job.ContactPerson = (string)row["ContactPerson"];
-                        job.ContactPhone = (string)row["ContactPhone"];
+                        job.Address = row["Address"] as string;
+                        job.ContactPerson = row["ContactPerson"] as string;
+                        job.ContactPhone = row["ContactPhone"] as string;
                         job.Modified = DateTime.UtcNow;
                     }
                     foreach (DataRow node in row.GetChildRows("FK_Node_JobID")) {

@@ -77,6 +77,9 @@ namespace JalviRen.Tests.Data
                 var woods = db.WoodTypes.Select(w => w.ID).ToList();
                 foreach (int wood in new[] { -1, 26, 27, 28, 29, 30, 31 })
                     Assert.Contains(wood, woods);
+
+                // NodeClipboard's default schema (PhyID -1) and clipboard (PhyID 0) nodes of job 0.
+                Assert.Equal(new[] { -1, 0 }, db.Node.Where(n => n.JobID == 0 && n.Hidden).Select(n => n.PhyID).OrderBy(p => p).ToArray());
             }
         }
 
@@ -122,7 +125,7 @@ namespace JalviRen.Tests.Data
                 {
                     Assert.Equal("Renamed", db.Sensor.Single(s => s.ID == sensorID).Name);
                     Assert.Equal(2, db.SensorData.Count(sd => sd.Sensor == sensorID));
-                    Assert.Equal(2, db.Node.Count());
+                    Assert.Equal(1, db.Node.Count(n => n.JobID != 0));
                 }
             }
         }
