@@ -4,6 +4,7 @@ using System.Linq;
 using CALLEMEX.JalviRen.Data;
 using CALLEMEX.JalviRen.DB;
 using System.Threading;
+using Monitor = System.Threading.Monitor;
 using CALLEMEX.JalviRen;
 using CALLEMEX.JalviRen.Engine;
 using CALLEMEX.JalviRen.Actions;

@@ -4,6 +4,7 @@ using System.Linq;
 using CALLEMEX.JalviRen.DB;
 using CALLEMEX.Analytics.Synchronization;
 using System.Threading;
+using Monitor = System.Threading.Monitor;
 using CALLEMEX.JalviRen.Data;
 using CALLEMEX.IO;
 using CALLEMEX.Analytics;
@@ -23,7 +24,7 @@ namespace CALLEMEX.JalviRen.Engine
         private const int READINGS_PER_EVENT = 100;
 
         private static object lockObj = new object();
-        internal static event Action BeginMarkReadings;
+        internal static event System.Action BeginMarkReadings;
         
         /// <summary>
         /// Set and disposed by SchemaSync; the Changed handlers use it and assume it is not null.
@@ -383,14 +384,14 @@ namespace CALLEMEX.JalviRen.Engine
         /// committed only after the upload call returns; if it throws, Dispose rolls them back and
         /// the readings stay unexported.
         /// </summary>
-        internal static void UploadData(AnalyticsClient client, int chunk, Action<int> progressDelegate)
+        internal static void UploadData(AnalyticsClient client, int chunk, int attempt, Action<int> progressDelegate)
         {
             using (var enumerator = new UploadDataEnumerator(chunk))
             {
                 if (progressDelegate != null)
                     enumerator.Iterated += progressDelegate;
 
-                client.UploadData<IReading>(enumerator, DateTimeKind.Utc);
+                client.UploadData<IReading>(enumerator, DateTimeKind.Utc, attempt);
 
                 if (BeginMarkReadings != null)
                     BeginMarkReadings();
@@ -563,7 +564,7 @@ namespace CALLEMEX.JalviRen.Engine
             // Unknown never overwrites the local type.
             if (db.SensorType.Count(st => st.ID == sensor.Type) == 1)
             {
-                if (sensor.Type != SensorTypeEnum.Unknown && sensor.Type != depSensor.SensorType)
+                if ((SensorTypeEnum)sensor.Type != SensorTypeEnum.Unknown && sensor.Type != depSensor.SensorType)
                     {
                         depSensor.SensorType = sensor.Type;
 

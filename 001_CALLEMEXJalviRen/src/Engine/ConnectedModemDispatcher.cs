@@ -1,5 +1,4 @@
 using CALLEMEX.IO;
-using CALLEMEX.IO.Messages;
 
 namespace CALLEMEX.JalviRen.Engine
 {

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CALLEMEX.Analytics;
 using CALLEMEX.JalviRen.DB;
-using DataPoint = CALLEMEX.Analytics.DataPoint;
 using System.Management;
 
 namespace CALLEMEX.JalviRen.Engine
@@ -109,7 +108,7 @@ namespace CALLEMEX.JalviRen.Engine
         internal static bool Convert(SensorData dataPt)
         {
             double temp = DEFAULT_TEMPERATURE;
-            Sensor s = dataPt.SensorSensor;
+            DB.Sensor s = dataPt.SensorSensor;
 
             if (s.SensorTypeSensorType.AllowTempComp)
             {                   

@@ -80,7 +80,7 @@ namespace CALLEMEX.JalviRen.Engine
 		private static DateTimeOffset nextExport;
 		private static System.Timers.Timer exportTimer;
 
-		public static event Action NextExportChanged;
+		public static event System.Action NextExportChanged;
 		public static event Action<int> ProgressChanged;
 		public static event Action<string> StatusChanged;
 

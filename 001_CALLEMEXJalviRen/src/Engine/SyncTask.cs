@@ -205,7 +205,7 @@ namespace CALLEMEX.JalviRen.Engine
 					OnBeginUpload();
 					// Per-chunk progress is offset by the readings already done, so the percentage
 					// keeps rising across chunks.
-					AnalyticsSync.UploadData(client, chunk, progress => OnDataUploadProgressChanged(Math.Min(99, (int)Math.Round((double)(MIN_CHUNK * (progress + cur)) / total))));
+					AnalyticsSync.UploadData(client, chunk, curAttempt, progress => OnDataUploadProgressChanged(Math.Min(99, (int)Math.Round((double)(MIN_CHUNK * (progress + cur)) / total))));
 					// With chunk 0 the single upload covers everything, so the loop ends after one
 					// pass.
 					if (chunk == 0)

@@ -110,7 +110,7 @@ namespace CALLEMEX.JalviRen.Monitors
                     sd.SensorSensor.Node.Name
                     , (uint)sd.SensorSensor.Node.PhyID
                     , sd.SensorSensor.Name
-                    , (uint)sd.SensorSensor.Input
+                    , (byte)sd.SensorSensor.Input
                     , sd.Date
                     , (uint)sd.Value
                     , sd.Converted

@@ -49,7 +49,7 @@ namespace CALLEMEX.JalviRen.Plugins
         private static Dictionary<int, ICallemexIOStream> idToDevice;
         private static Dictionary<ICallemexIOStream, int> deviceToId;
 
-        internal static int LookupID(ICallemexIOStream device)
+        internal static int LookupID(this ICallemexIOStream device)
         {
             return deviceToId[device];
         }
