@@ -21,8 +21,7 @@ namespace CALLEMEX.JalviRen.Engine
         internal static event System.Action<string> DeviceAdded;
         internal static event System.Action<string> DeviceRemoved;
 
-        [DllImport("hid.dll", SetLastError = true)]
-        private static extern void HidD_GetHidGuid(ref Guid HidGuid);
+        private static void HidD_GetHidGuid(ref Guid HidGuid) { DeviceNotificationMethods.HidD_GetHidGuid(ref HidGuid); }
 
         [DllImport("hid.dll", SetLastError = true)]
         private static extern bool HidD_GetAttributes(SafeFileHandle HidDeviceObject, ref HIDD_ATTRIBUTES Attributes);
@@ -57,15 +56,13 @@ namespace CALLEMEX.JalviRen.Engine
         [DllImport("setupapi.dll", SetLastError = true)]
         internal static extern int SetupDiDestroyDeviceInfoList(IntPtr DeviceInfoSet);
 
-        [DllImport("user32.dll", CharSet = CharSet.Auto, SetLastError = true)]
-        private static extern IntPtr RegisterDeviceNotification(
+        private static IntPtr RegisterDeviceNotification(
             IntPtr hRecipient,
             IntPtr NotificationFilter,
             Int32 Flags
-        );
+        ) { return DeviceNotificationMethods.RegisterDeviceNotification(hRecipient, NotificationFilter, Flags); }
 
-        [DllImport("user32.dll", SetLastError = true)]
-        private static extern bool UnregisterDeviceNotification(IntPtr Handle);
+        private static bool UnregisterDeviceNotification(IntPtr Handle) { return DeviceNotificationMethods.UnregisterDeviceNotification(Handle); }
 
         [StructLayout(LayoutKind.Sequential)]
         private class DEV_BROADCAST_DEVICEINTERFACE
