@@ -108,12 +108,14 @@ namespace CALLEMEX.JalviRen.Engine
             MonitorManager.LoadMonitors();
             LastReadingCache.Init();
             NodeStateMonitor.Start();
-            // Alarms fire from the event handler's thread, so the action runner listens first.
-            ActionRunner.Start();
             EventHandler.Start();
             EventHandler.LogReadingReceived += EventHandler_LogReadingReceived;
             ScheduledSync.Init();
             IO.Relay.Initialize();
+            // Alarms fire from the event handler's thread once a device sends readings, so the
+            // action runner listens before any device connects; its thread is the only one that
+            // keeps the process alive, so it starts after every step that can fail.
+            ActionRunner.Start();
 
             List<IPlugin> plugins = Loader.GetPlugins<IPlugin>(AppDomain.CurrentDomain, (ld, t) =>
             {
