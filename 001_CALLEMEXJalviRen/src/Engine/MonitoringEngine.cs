@@ -16,7 +16,7 @@ namespace CALLEMEX.JalviRen.Engine
     /// device they provide. Every message any known adapter receives is raised as IODemux, on that
     /// adapter's thread. A plug-in device's adapter stays known from start (or plug-in) until stop
     /// (or unplug), connected or not; any other adapter, such as an import file's, is known from
-    /// Connect to Disconnect.
+    /// Connect to Disconnect, and is not one of Adapters.
     /// </summary>
     internal static class MonitoringEngine
     {
@@ -68,14 +68,14 @@ namespace CALLEMEX.JalviRen.Engine
         }
 
         /// <summary>
-        /// A copy of the adapters now known.
+        /// A copy of the plug-in devices' adapters, the devices that the Devices tab lists.
         /// </summary>
         internal static IEnumerable<CallemexIOStreamAdapter> Adapters
         {
             get
             {
                 lock (s_lock)
-                    return s_adapters.ToArray();
+                    return s_adapters.Where(a => s_devices.ContainsKey(a)).ToArray();
             }
         }
 
@@ -163,7 +163,10 @@ namespace CALLEMEX.JalviRen.Engine
             USBManager.DeviceAdded -= USBManager_DeviceAdded;
             USBManager.DeviceRemoved -= USBManager_DeviceRemoved;
 
-            foreach (CallemexIOStreamAdapter adapter in Adapters)
+            CallemexIOStreamAdapter[] known;
+            lock (s_lock)
+                known = s_adapters.ToArray();
+            foreach (CallemexIOStreamAdapter adapter in known)
             {
                 try
                 {
