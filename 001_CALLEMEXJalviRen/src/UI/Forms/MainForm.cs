@@ -15,11 +15,14 @@ namespace CALLEMEX.JalviRen.UI.Forms
     using CALLEMEX.Common.UI.Controls;
     using CALLEMEX.Common.UI.Forms;
     using CALLEMEX.IO;
+    using Alarm = CALLEMEX.JalviRen.DB.Alarm;
 
     public partial class MainForm : Form
     {
         private void NodeStateMonitor_NodeStateChanged(int phyID, NodeState newState)
         {
+            // Only node mode has node rows; a group row's Tag is not a Node.
+            if (groupingMode != GroupingMode.Node) return;
             if (this.InvokeRequired && groupingMode == GroupingMode.Node)
             {
                 // BeginInvoke queues the call on the UI thread and returns at once, so the
@@ -498,7 +501,7 @@ namespace CALLEMEX.JalviRen.UI.Forms
                     if (!found)
                     {
                         Node node = sensor.Node;
-                        ListViewItem lvi = this.NodeLVI(context, node);
+                        ListViewItem lvi = NodeLVI(context, node);
                         lvwGrouping.Items.Add(lvi);
                         if (lvwGrouping.ListViewItemSorter != null)
                         {
