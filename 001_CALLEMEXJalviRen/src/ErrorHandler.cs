@@ -22,6 +22,11 @@ namespace CALLEMEX.JalviRen
     {
         private const String ERROR_REPORT_URI = "https://analytics.vendor.example/errorReport.php?product=JalviRen&gwID={0}&token={1}&hash={2}";
         internal const String EVENT_LOG_SOURCE = "JalviRen";
+
+        /// <summary>
+        /// The error report's address: the app config's ErrorReportURI setting, else the code's own.
+        /// </summary>
+        private static string ErrorReportURI { get { return System.Configuration.ConfigurationManager.AppSettings["ErrorReportURI"] ?? ERROR_REPORT_URI; } }
         
         private static EventLog eventLog;
 
@@ -306,7 +311,7 @@ namespace CALLEMEX.JalviRen
                 {
                     using (System.Net.WebClient wc = new System.Net.WebClient())
                     {
-                        string uri = String.Format(ERROR_REPORT_URI, gwID, token, hash);
+                        string uri = String.Format(ErrorReportURI, gwID, token, hash);
                         wc.UploadString(uri, errorMsg);
                     }
                 }

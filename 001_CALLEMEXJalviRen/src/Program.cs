@@ -16,7 +16,7 @@ using CALLEMEX.Common.UI.Forms;
 
 namespace CALLEMEX.JalviRen
 {
-    internal static partial class Program
+    internal static class Program
     {
         /// <summary>
         /// 0x8001 is WM_APP + 1, the first message ID reserved for application-defined messages.
@@ -31,7 +31,7 @@ namespace CALLEMEX.JalviRen
         internal const string MANUAL_FILENAME = "Manual.pdf";
         internal const string AUTOUPDATE_CONFIG_FILENAME = "Autoupdate.xml";
 
-        private static SplashScreen splashScreen;
+        private static SplashScreen.SplashScreen splashScreen;
         private static volatile bool s_shutdown = false;
 
         private static bool s_hasUpdater = false;
@@ -90,7 +90,7 @@ namespace CALLEMEX.JalviRen
                 }
                                
                 // Show splashscreen
-                splashScreen = SplashScreen.StartupSplash();
+                splashScreen = SplashScreen.SplashScreen.StartupSplash();
 
                 // Initialize database
                 splashScreen.Status = "Initializing database";
@@ -335,6 +335,11 @@ namespace CALLEMEX.JalviRen
             return launchErrorMsg;
         }
 
+        internal static string DataDirectory
+        {
+            // All user datafiles should be placed somewhere consistent across reboots
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "JalviRen"); }
+        }
         private static string AutoupdaterPath
         {
             get { return Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), AUTOUPDATER_NAME); }
@@ -342,6 +347,10 @@ namespace CALLEMEX.JalviRen
         internal static string LockFilePath
         {
             get { return Path.Combine(DataDirectory, "lock"); }
+        }
+        internal static string DBPath
+        {
+            get { return Path.Combine(DataDirectory, "Database.sdf"); }
         }
 
         /// <summary>
@@ -548,6 +557,11 @@ namespace CALLEMEX.JalviRen
         {
             get { return s_shutdown; }
             set { s_shutdown = value; }
+        }
+
+        public static Version Version
+        {
+            get { return System.Reflection.Assembly.GetExecutingAssembly().GetName().Version; }
         }
 
         public static String UserAgent

@@ -14,7 +14,7 @@ namespace CALLEMEX.JalviRen.DB
 	/// appears once per relay.
 	/// </summary>
 	[Table]
-	public partial class RelayOutput : INotifyPropertyChanging, INotifyPropertyChanged
+	public class RelayOutput : INotifyPropertyChanging, INotifyPropertyChanged
 	{	
 		private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
 
@@ -127,6 +127,22 @@ namespace CALLEMEX.JalviRen.DB
 				}
 			}
 		}
+        /// <summary>
+        /// Casts between the stored byte and the Input enum without a range check. A stored byte
+        /// that matches no named member still comes back as an enum value.
+        /// </summary>
+        public CALLEMEX.JalviRen.IO.Relay.Input InitialInput
+        {
+            get
+            {
+                return (CALLEMEX.JalviRen.IO.Relay.Input)InitialState;
+            }
+            set
+            {
+                InitialState = (byte)value;
+            }
+        }
+
 		public event PropertyChangingEventHandler PropertyChanging;
 
 		public event PropertyChangedEventHandler PropertyChanged;

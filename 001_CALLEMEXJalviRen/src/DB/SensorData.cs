@@ -16,7 +16,7 @@ namespace CALLEMEX.JalviRen.DB
 	/// for the same sensor at the same instant collides with the first.
 	/// </summary>
 	[Table]
-	public partial class SensorData : CALLEMEX.Analytics.IReading, INotifyPropertyChanging, INotifyPropertyChanged
+	public class SensorData : CALLEMEX.Analytics.IReading, INotifyPropertyChanging, INotifyPropertyChanged
 	{
 		private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
 
@@ -205,6 +205,32 @@ namespace CALLEMEX.JalviRen.DB
 
 		#endregion
 
+		#region METHODS
+
+        public static void Reconvert(int sensorID)
+        {
+            Reconvert(sensorID, null);
+        }
+
+        /// <summary>
+        /// Loads every reading of the sensor into a new context and converts each one. All changes
+        /// are written in a single SubmitChanges. When tx is given, the work joins that transaction
+        /// and rolls back with it. A sensor with no readings submits nothing.
+        /// </summary>
+        public static void Reconvert(int sensorID, SqlCeTransaction tx)
+        {
+            using (JalvirenDataContext ctx = new JalvirenDataContext(CALLEMEX.JalviRen.Data.Database.Connection))
+            {
+                if (tx != null) ctx.Transaction = tx;
+                foreach (SensorData reading in ctx.SensorData.Where(sd => sd.Sensor == sensorID))
+                {
+                    CALLEMEX.JalviRen.Engine.Converter.Convert(reading);
+                }
+                ctx.SubmitChanges();
+            }
+        }
+
+		#endregion
         #region IReading Members
 
         uint CALLEMEX.Analytics.IReading.Raw

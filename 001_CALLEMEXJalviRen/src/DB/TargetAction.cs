@@ -15,7 +15,7 @@ namespace CALLEMEX.JalviRen.DB
     /// Links one Target to one Action and holds the settings XML for that pairing.
     /// </summary>
     [Table]
-    public partial class TargetAction : ISettingsManager, INotifyPropertyChanging, INotifyPropertyChanged
+    public class TargetAction : ISettingsManager, INotifyPropertyChanging, INotifyPropertyChanged
     {
         private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
 
@@ -190,6 +190,25 @@ namespace CALLEMEX.JalviRen.DB
                     }
                     this.SendPropertyChanged("Target");
                 }
+            }
+        }
+
+        #endregion
+
+        #region ACTION LOGIC
+
+        /// <summary>
+        /// Each read builds a new IAction from ActionID and initializes it with this object as its
+        /// settings manager. Nothing is cached, so two reads give two instances. Only ActionID is
+        /// used, so the Action row need not be loaded.
+        /// </summary>
+        public IAction ActionLogic
+        {
+            get
+            {
+                IAction action = ActionLibrary.Create(ActionID);
+                action.Initialize(this);
+                return action;
             }
         }
 

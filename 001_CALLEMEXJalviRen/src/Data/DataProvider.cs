@@ -8,7 +8,6 @@ using CALLEMEX.JalviRen.DB;
 using CALLEMEX.JalviRen.Engine;
 using CALLEMEX.Common.Data;
 using CALLEMEX.Common.UI.Controls;
-using CALLEMEX.Common.UI.Controls.TimeGraph;
 using CALLEMEX.IO;
 using System.Data;
 using EventHandler = CALLEMEX.JalviRen.Engine.EventHandler;

@@ -135,7 +135,8 @@ namespace CALLEMEX.JalviRen.IO
 
             public void Close()
             {
-                this.oTcpConnect.Close();
+                if (this.oTcpConnect != null)
+                    this.oTcpConnect.Close();
             }
 
             public Int32 Port

@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using CALLEMEX.JalviRen.IO;
 using CALLEMEX.JalviRen.Actions;
 using CALLEMEX.JalviRen.DB;
 using Xunit;
@@ -42,6 +46,18 @@ namespace JalviRen.Tests.Actions
             {
                 File.Delete(record);
             }
+        }
+
+        [Fact]
+        public void Send_ToAHostThatCannotBeReached_SaysSo()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+
+            Exception ex = Assert.ThrowsAny<Exception>(() => SNPP.Send("127.0.0.1", port, new List<string> { "5551234567" }, "m", null, null));
+            Assert.Equal("The host could not be reached.", ex.Message);
         }
     }
 }

@@ -13,6 +13,7 @@ using CALLEMEX.JalviRen.DB;
 using System.Threading;
 using System.Data.Linq;
 using CALLEMEX.JalviRen.Data;
+using Action = System.Action;
 
 #endregion
 

@@ -8,6 +8,7 @@ using CALLEMEX.Common.Util;
 using CALLEMEX.JalviRen.Engine;
 using CALLEMEX.IO;
 using CALLEMEX.JalviRen.Data;
+using Action = System.Action;
 
 namespace CALLEMEX.JalviRen.UI.Controls
 {

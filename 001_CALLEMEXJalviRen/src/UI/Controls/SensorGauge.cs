@@ -11,6 +11,7 @@ using CALLEMEX.JalviRen.Engine;
 using CALLEMEX.JalviRen.Actions;
 using System.Threading;
 using EventHandler = CALLEMEX.JalviRen.Engine.EventHandler;
+using Action = System.Action;
 
 namespace CALLEMEX.JalviRen.UI.Controls
 {

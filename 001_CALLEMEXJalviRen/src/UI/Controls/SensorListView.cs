@@ -12,6 +12,7 @@ using CALLEMEX.IO;
 using System.Collections.ObjectModel;
 using CALLEMEX.JalviRen.Actions;
 using System.Threading;
+using EventHandler = CALLEMEX.JalviRen.Engine.EventHandler;
 
 namespace CALLEMEX.JalviRen.UI.Controls
 {
@@ -134,7 +135,7 @@ namespace CALLEMEX.JalviRen.UI.Controls
 
         #region ISensorControl methods
   
-        public event EventHandler SelectedSensorsChanged;
+        public event System.EventHandler SelectedSensorsChanged;
 
         protected virtual void OnSelectedSensorsChanged(EventArgs e)
         {

@@ -507,7 +507,7 @@ namespace CALLEMEX.JalviRen.UI.Forms
                                                             cmdGenerateSensor.Parameters["@jobID"].Value = id;
                                                             cmdGenerateSensor.Parameters["@phyID"].Value = n.PhyID;
                                                             cmdGenerateSensor.Parameters["@input"].Value = s.Input;
-                                                            cmdGenerateSensor.Parameters["@sensorTypeID"].Value = s.BiGSensorType;
+                                                            cmdGenerateSensor.Parameters["@sensorTypeID"].Value = s.JalviRenSensorType;
                                                             cmdGenerateSensor.Parameters["@woodTypeID"].Value = s.WoodSpeciesID;
                                                             cmdGenerateSensor.Parameters["@analyticsID"].Value = s.SensorID;
                                                             cmdGenerateSensor.Parameters["@comments"].Value = s.Comments;
@@ -677,7 +677,7 @@ namespace CALLEMEX.JalviRen.UI.Forms
                                 // with used IDs 3 and 7 and a stored NextJobID of 5, numbering
                                 // continues at 8; with no such jobs it continues at the stored
                                 // value.
-                                List<int> mergedIDs = (from aj in this.analyticsJobs where aj.GatewayID == AppSettings.GatewayID select aj.BiGJobID).ToList();
+                                List<int> mergedIDs = (from aj in this.analyticsJobs where aj.GatewayID == AppSettings.GatewayID select aj.JalviRenJobID).ToList();
                                 nextJobID = AppSettings.NextJobID;
                                 if (mergedIDs.Count > 0)
                                     nextJobID = Math.Max((mergedIDs.Max() + 1), nextJobID);
@@ -761,13 +761,13 @@ namespace CALLEMEX.JalviRen.UI.Forms
                                                 if (j.Archived)
                                                     continue;
 
-                                                cmdVerifyID.Parameters["@id"].Value = j.BiGJobID;
+                                                cmdVerifyID.Parameters["@id"].Value = j.JalviRenJobID;
                                                 // Keeps the project's local job ID when no local row
                                                 // has it yet; otherwise the job gets the next free
                                                 // ID. For example, with nextJobID 9, a job with
-                                                // BiGJobID 4 and a local job 4 already present
+                                                // JalviRenJobID 4 and a local job 4 already present
                                                 // becomes 9.
-                                                int id = ((int)cmdVerifyID.ExecuteScalar() > 0) ? (nextJobID++) : j.BiGJobID;
+                                                int id = ((int)cmdVerifyID.ExecuteScalar() > 0) ? (nextJobID++) : j.JalviRenJobID;
                                                 // A kept ID can lie above the counter, so the
                                                 // counter is pushed past it. For example, a kept ID
                                                 // of 12 with the counter at 10 moves the counter to
@@ -806,7 +806,7 @@ namespace CALLEMEX.JalviRen.UI.Forms
                                                             cmdGenerateSensor.Parameters["@jobID"].Value = id;
                                                             cmdGenerateSensor.Parameters["@phyID"].Value = n.PhyID;
                                                             cmdGenerateSensor.Parameters["@input"].Value = s.Input;
-                                                            cmdGenerateSensor.Parameters["@sensorTypeID"].Value = s.BiGSensorType;
+                                                            cmdGenerateSensor.Parameters["@sensorTypeID"].Value = s.JalviRenSensorType;
                                                             cmdGenerateSensor.Parameters["@woodTypeID"].Value = s.WoodSpeciesID;
                                                             cmdGenerateSensor.Parameters["@analyticsID"].Value = s.SensorID;
                                                             cmdGenerateSensor.Parameters["@comments"].Value = s.Comments;
@@ -1008,7 +1008,7 @@ namespace CALLEMEX.JalviRen.UI.Forms
                         bool isActiveJob = (AppSettings.ActiveJobID == dbJob.ID);
                         // NEW is offered for every job except local job 0. Job 0 gets NEW only
                         // when this gateway has no project job with local ID 0.
-                        if (dbJob.ID != 0 || this.analyticsJobs.Count(j => j.GatewayID == AppSettings.GatewayID && j.BiGJobID == 0) == 0)
+                        if (dbJob.ID != 0 || this.analyticsJobs.Count(j => j.GatewayID == AppSettings.GatewayID && j.JalviRenJobID == 0) == 0)
                         {
                             actionCell.Items.Add(MergeAction.NEW);
                             offset++;
@@ -1024,15 +1024,15 @@ namespace CALLEMEX.JalviRen.UI.Forms
                         // ID are listed.
                         if (this.rbMergeMatchOnly.Checked)
                         {
-                            lst = lst.Where(aj => aj.MergeJob.BiGJobID == dbJob.ID);
+                            lst = lst.Where(aj => aj.MergeJob.JalviRenJobID == dbJob.ID);
                         }
-                        List<MergeAction> menu = lst.OrderBy(ma => ma.MergeJob.GatewayID).ThenBy(ma => ma.MergeJob.BiGJobID).ToList();
+                        List<MergeAction> menu = lst.OrderBy(ma => ma.MergeJob.GatewayID).ThenBy(ma => ma.MergeJob.JalviRenJobID).ToList();
                         actionCell.Items.AddRange(menu.ToArray());
                         // Preselects this gateway's project job with the same local ID. The menu
                         // index is shifted past the NEW and DELETE entries. For example, with both
                         // entries present, a match at menu position 1 is item 3. With no match,
                         // the first item is chosen.
-                        int index = menu.FindIndex(ma => ma.MergeJob.GatewayID == AppSettings.GatewayID && ma.MergeJob.BiGJobID == dbJob.ID);
+                        int index = menu.FindIndex(ma => ma.MergeJob.GatewayID == AppSettings.GatewayID && ma.MergeJob.JalviRenJobID == dbJob.ID);
                         if (index < 0)
                         {
                             index = 0;
@@ -1199,7 +1199,7 @@ namespace CALLEMEX.JalviRen.UI.Forms
 
                     // Picks this gateway's project job that carries the same local ID. Rows
                     // without such a job keep their current value.
-                    if (act.MergeJob.BiGJobID == int.Parse(item.Cells[0].Value.ToString()) && act.MergeJob.GatewayID == AppSettings.GatewayID)
+                    if (act.MergeJob.JalviRenJobID == int.Parse(item.Cells[0].Value.ToString()) && act.MergeJob.GatewayID == AppSettings.GatewayID)
                     {
                         patternMatch = act;
                         break;

@@ -6,7 +6,6 @@ using System.Data.Linq;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using CALLEMEX.JalviRen.Presentation.Controls;
 using CALLEMEX.JalviRen.DB;
 using CALLEMEX.IO;
 using System.Text.RegularExpressions;
@@ -14,9 +13,7 @@ using CALLEMEX.Common.UI.Forms;
 using CALLEMEX.JalviRen.Data;
 using System.Data.SqlServerCe;
 using CALLEMEX.JalviRen.UI.Controls;
-using CALLEMEX.Common.Exceptions;
 using CALLEMEX.Common.Util;
-using CALLEMEX.JalviRen.Common.Util;
 
 namespace CALLEMEX.JalviRen.UI.Forms
 {
