@@ -15,8 +15,6 @@ namespace JalviRen.Tests.Common
         [Fact]
         public void ProgressForm_RunsTheWorkerWithItsArgumentAndClosesWhenDone()
         {
-            // Lets what earlier dialogs left in the queue run before this one's loop starts.
-            Application.DoEvents();
             using (BackgroundWorker worker = new BackgroundWorker())
             {
                 // As the program's callers do: the worker is set up before the form is made.

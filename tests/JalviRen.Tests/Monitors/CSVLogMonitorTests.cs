@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 using System.Xml;
 using CALLEMEX.JalviRen.Monitors;
@@ -73,18 +74,33 @@ namespace JalviRen.Tests.Monitors
             using (Form form = monitor.CreateConfigurationForm(out isModal))
             {
                 Assert.True(isModal);
-                // Pressed a moment after showing, as a user would, once the messages of its
-                // showing have run (Mono creates the text box's menu from a posted message).
+                // Pressed a moment after showing, as a user would.
                 Timer press = new Timer { Interval = 200 };
+                ExceptionDispatchInfo thrown = null;
                 press.Tick += delegate
                 {
                     press.Dispose();
                     ((CheckBox)form.Controls["chkEnabled"]).Checked = enabled;
                     form.Controls["txtLogPath"].Text = path;
-                    ((Button)form.Controls[button]).PerformClick();
+                    try
+                    {
+                        ((Button)form.Controls[button]).PerformClick();
+                    }
+                    catch (Exception e)
+                    {
+                        // What a click throws goes to the program's Application.ThreadException
+                        // handler and the dialog ends. Mono fires timers outside that route: left
+                        // to unwind through its modal loop, the exception would leave the loop's
+                        // context installed on the thread, and the form's disposal would then post
+                        // a quit that ends the next test's dialog or message box at once.
+                        thrown = ExceptionDispatchInfo.Capture(e);
+                        form.Hide();
+                    }
                 };
                 form.Shown += delegate { press.Start(); };
                 form.ShowDialog();
+                if (thrown != null)
+                    thrown.Throw();
             }
         }
 
