@@ -22,7 +22,11 @@ namespace System.Data.SqlServerCe
     /// <item>ALTER TABLE: ADD CONSTRAINT name PRIMARY KEY/UNIQUE (cols) creates that index, DROP
     /// CONSTRAINT name drops it, ADD of several columns adds each; ADD CONSTRAINT ... FOREIGN KEY
     /// adds nothing, as foreign keys are not enforced (SQLite's default);</item>
-    /// <item>SET IDENTITY_INSERT: nothing (SQLite takes given identity values anyway).</item>
+    /// <item>SET IDENTITY_INSERT: nothing (SQLite takes given identity values anyway);</item>
+    /// <item>OUTER APPLY and CROSS APPLY of a select that gives at most one row (TOP (1), or an
+    /// aggregate without GROUP BY), as LINQ to SQL emits them for FirstOrDefault and Count in a
+    /// query: each column of the applied row that the query uses becomes a correlated sub-select
+    /// (see Unapply).</item>
     /// </list>
     /// The rest (brackets, @parameters, joins, subqueries, UNION ALL, ...) SQLite reads as it is.
     /// </summary>
@@ -174,6 +178,30 @@ namespace System.Data.SqlServerCe
         }
 
         /// <summary>
+        /// The index of the last token before index that is not a space, or -1.
+        /// </summary>
+        private static int Previous(List<Token> tokens, int index)
+        {
+            do index--; while (index >= 0 && tokens[index].Kind == TokenKind.Space);
+            return index;
+        }
+
+        /// <summary>
+        /// The index of the word at the level of start (outside parentheses) in a range, or end.
+        /// </summary>
+        private static int Find(List<Token> tokens, string word, int start, int end)
+        {
+            for (int i = start; i < end; i++)
+            {
+                if (tokens[i].Is("("))
+                    i = Close(tokens, i, end);
+                else if (tokens[i].Is(word))
+                    return i;
+            }
+            return end;
+        }
+
+        /// <summary>
         /// The significant words and symbols of a range, upper case, spaces left out.
         /// </summary>
         private static List<string> Words(List<Token> tokens, int start, int end)
@@ -193,7 +221,7 @@ namespace System.Data.SqlServerCe
         /// </summary>
         internal static List<string> Translate(string sql)
         {
-            List<Token> tokens = Tokenize(sql ?? string.Empty);
+            List<Token> tokens = Unapply(Tokenize(sql ?? string.Empty));
             List<string> words = Words(tokens, 0, tokens.Count);
             if (words.Count > 1 && words[0] == "SET" && words[1] == "IDENTITY_INSERT")
                 return new List<string>();
@@ -303,6 +331,197 @@ namespace System.Data.SqlServerCe
         private static string Unquote(string name)
         {
             return name.Trim('[', ']', '"');
+        }
+        #endregion
+
+        #region APPLY
+        /// <summary>
+        /// The aggregate functions that make a select without GROUP BY give exactly one row.
+        /// </summary>
+        private static readonly HashSet<string> s_aggregates = new HashSet<string>
+        {
+            "COUNT", "COUNT_BIG", "SUM", "MIN", "MAX", "AVG"
+        };
+
+        /// <summary>
+        /// Rewrites each OUTER APPLY and CROSS APPLY, which SQLite lacks, whose select gives at most
+        /// one row; the others stay as they are.
+        /// </summary>
+        private static List<Token> Unapply(List<Token> tokens)
+        {
+            for (int i = 0; i < tokens.Count; i++)
+            {
+                int kind = tokens[i].Is("APPLY") ? Previous(tokens, i) : -1;
+                if (kind >= 0 && (tokens[kind].Is("OUTER") || tokens[kind].Is("CROSS")))
+                {
+                    List<Token> rewritten = Unapply(tokens, kind, i);
+                    if (rewritten != null)
+                    {
+                        // An applied select copied into several sub-selects copies the APPLYs
+                        // within it, so the search starts again.
+                        tokens = rewritten;
+                        i = -1;
+                    }
+                }
+            }
+            return tokens;
+        }
+
+        /// <summary>
+        /// One "OUTER|CROSS APPLY (SELECT [DISTINCT] [TOP (1)] columns FROM ...) AS alias", when its
+        /// select is TOP (1) or an aggregate without GROUP BY: each alias.column in the select that
+        /// holds it becomes (SELECT [DISTINCT] [TOP (1)] column's expression FROM ...), a sub-select
+        /// that is null where OUTER APPLY joins no row. CROSS APPLY of TOP (1) keeps only the rows
+        /// for which the applied select has a row, through a join on EXISTS. Null when the APPLY is
+        /// not of that form.
+        /// </summary>
+        private static List<Token> Unapply(List<Token> tokens, int kind, int apply)
+        {
+            int end = tokens.Count;
+            int open = Next(tokens, apply + 1, end);
+            if (!At(tokens, open, "("))
+                return null;
+            int close = Close(tokens, open, end);
+            int alias = Next(tokens, close + 1, end);
+            if (At(tokens, alias, "AS"))
+                alias = Next(tokens, alias + 1, end);
+            if (alias >= end || (tokens[alias].Kind != TokenKind.Quoted && tokens[alias].Kind != TokenKind.Word))
+                return null;
+            string aliasName = Unquote(tokens[alias].Text);
+
+            // The applied select's head (SELECT [DISTINCT] [TOP (1)]), columns and the rest (FROM ...).
+            int select = Next(tokens, open + 1, close);
+            if (!At(tokens, select, "SELECT"))
+                return null;
+            int columns = Next(tokens, select + 1, close);
+            if (At(tokens, columns, "DISTINCT"))
+                columns = Next(tokens, columns + 1, close);
+            bool top = At(tokens, columns, "TOP");
+            if (top)
+            {
+                int count = Next(tokens, columns + 1, close);
+                int after = count + 1;
+                if (At(tokens, count, "("))
+                {
+                    after = Close(tokens, count, close) + 1;
+                    count = Next(tokens, count + 1, close);
+                }
+                if (count >= close || tokens[count].Text != "1")
+                    return null;
+                columns = Next(tokens, after, close);
+            }
+            int from = Find(tokens, "FROM", columns, close);
+            bool aggregate = false;
+            bool grouped = Find(tokens, "GROUP", from, close) < close;
+            for (int i = columns; i < from && !grouped; i++)
+            {
+                if (tokens[i].Is("(") && At(tokens, Next(tokens, i + 1, from), "SELECT"))
+                    i = Close(tokens, i, from);
+                else if (tokens[i].Kind == TokenKind.Word && s_aggregates.Contains(tokens[i].Upper)
+                    && At(tokens, Next(tokens, i + 1, from), "("))
+                    aggregate = true;
+            }
+            if (!top && !aggregate)
+                return null;
+
+            // Each column of the applied row by name: "expression AS name", or "[t].[name]".
+            Dictionary<string, int[]> expressions = new Dictionary<string, int[]>(StringComparer.OrdinalIgnoreCase);
+            foreach (int[] column in Split(tokens, columns, from))
+            {
+                int first = Next(tokens, column[0], column[1]);
+                int last = Previous(tokens, column[1]);
+                if (last < first || (tokens[last].Kind != TokenKind.Quoted && tokens[last].Kind != TokenKind.Word))
+                    return null;
+                int exprEnd = At(tokens, Previous(tokens, last), "AS") ? Previous(tokens, last) : last + 1;
+                expressions[Unquote(tokens[last].Text)] = new[] { first, exprEnd };
+            }
+
+            // The select that holds the APPLY: the parentheses around it, or the whole statement.
+            int scopeStart = 0;
+            int scopeEnd = end;
+            Stack<int> opened = new Stack<int>();
+            for (int i = 0; i < kind; i++)
+            {
+                if (tokens[i].Is("("))
+                    opened.Push(i);
+                else if (tokens[i].Is(")") && opened.Count > 0)
+                    opened.Pop();
+            }
+            if (opened.Count > 0)
+            {
+                scopeStart = opened.Peek() + 1;
+                scopeEnd = Close(tokens, opened.Peek(), end);
+            }
+
+            // The columns of that select that are an alias.column alone keep the column's name.
+            HashSet<int> named = new HashSet<int>();
+            int list = Math.Min(kind, Find(tokens, "SELECT", scopeStart, kind) + 1);
+            list = Next(tokens, list, kind);
+            if (At(tokens, list, "DISTINCT"))
+                list = Next(tokens, list + 1, kind);
+            if (At(tokens, list, "TOP"))
+            {
+                int count = Next(tokens, list + 1, kind);
+                list = Next(tokens, (At(tokens, count, "(") ? Close(tokens, count, kind) : count) + 1, kind);
+            }
+            foreach (int[] column in Split(tokens, list, Find(tokens, "FROM", list, kind)))
+                if (Words(tokens, column[0], column[1]).Count == 3)
+                    named.Add(Next(tokens, column[0], column[1]));
+
+            List<Token> result = new List<Token>(tokens.GetRange(0, scopeStart));
+            if (!ReplaceColumns(tokens, scopeStart, kind, aliasName, expressions, select, columns, from, close, named, result))
+                return null;
+            result.Add(new Token(TokenKind.Space, " "));
+            if (tokens[kind].Is("CROSS") && !aggregate)
+            {
+                result.AddRange(Tokenize("INNER JOIN (SELECT 1) AS "));
+                result.Add(tokens[alias]);
+                result.AddRange(Tokenize(" ON EXISTS (SELECT 1 "));
+                result.AddRange(tokens.GetRange(from, close - from));
+                result.AddRange(Tokenize(") "));
+            }
+            if (!ReplaceColumns(tokens, alias + 1, scopeEnd, aliasName, expressions, select, columns, from, close, named, result))
+                return null;
+            result.AddRange(tokens.GetRange(scopeEnd, end - scopeEnd));
+            return result;
+        }
+
+        /// <summary>
+        /// Adds a range of tokens to result, each alias.column in it replaced by the applied select
+        /// of that column's expression alone, named as the column where it starts at an index in
+        /// named; false for a column the applied select does not have.
+        /// </summary>
+        private static bool ReplaceColumns(List<Token> tokens, int start, int end, string alias, Dictionary<string, int[]> expressions,
+            int select, int columns, int from, int close, HashSet<int> named, List<Token> result)
+        {
+            for (int i = start; i < end; i++)
+            {
+                int dot = Next(tokens, i + 1, end);
+                int name = Next(tokens, dot + 1, end);
+                if ((tokens[i].Kind == TokenKind.Quoted || tokens[i].Kind == TokenKind.Word)
+                    && string.Equals(Unquote(tokens[i].Text), alias, StringComparison.OrdinalIgnoreCase)
+                    && At(tokens, dot, ".") && name < end)
+                {
+                    int[] expression;
+                    if (!expressions.TryGetValue(Unquote(tokens[name].Text), out expression))
+                        return false;
+                    result.Add(new Token(TokenKind.Symbol, "("));
+                    result.AddRange(tokens.GetRange(select, columns - select));
+                    result.AddRange(tokens.GetRange(expression[0], expression[1] - expression[0]));
+                    result.Add(new Token(TokenKind.Space, " "));
+                    result.AddRange(tokens.GetRange(from, close - from));
+                    result.Add(new Token(TokenKind.Symbol, ")"));
+                    if (named.Contains(i))
+                    {
+                        result.AddRange(Tokenize(" AS "));
+                        result.Add(tokens[name]);
+                    }
+                    i = name;
+                }
+                else
+                    result.Add(tokens[i]);
+            }
+            return true;
         }
         #endregion
 
