@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using CALLEMEX.Common.Plugins;
 using CALLEMEX.IO;
 using CALLEMEX.JalviRen.Actions;
@@ -21,6 +23,8 @@ namespace CALLEMEX.JalviRen.Engine
     internal static class MonitoringEngine
     {
         #region Fields
+
+        private const string CAN_ASSEMBLY_NAME = "CALLEMEX.IO.CAN.dll";
 
         private static readonly object s_lock = new object();
         private static List<IPlugin> s_plugins = null;
@@ -116,6 +120,12 @@ namespace CALLEMEX.JalviRen.Engine
             // action runner listens before any device connects; its thread is the only one that
             // keeps the process alive, so it starts after every step that can fail.
             ActionRunner.Start();
+
+            // The CAN plug-in's assembly sits beside the exe, where the installer puts it when a CAN
+            // adapter is chosen, not in Plugins: loaded here, the loader finds its plug-in.
+            string canAssembly = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, CAN_ASSEMBLY_NAME);
+            if (File.Exists(canAssembly))
+                Assembly.LoadFrom(canAssembly);
 
             List<IPlugin> plugins = Loader.GetPlugins<IPlugin>(AppDomain.CurrentDomain, (ld, t) =>
             {
