@@ -370,7 +370,12 @@ namespace CALLEMEX.JalviRen
                 }
 
                 // Create a lockfile to guarantee that only one instance of the application runs on a machine
-                lockFile = new StreamWriter(new FileStream(LockFilePath, FileMode.Create, FileAccess.Write, FileShare.Read));
+                // Mono keeps FileShare within one process, so the file's first byte is also locked;
+                // it is emptied only once this instance holds it.
+                FileStream lockStream = new FileStream(LockFilePath, FileMode.OpenOrCreate, FileAccess.Write, FileShare.Read);
+                lockStream.Lock(0, 1);
+                lockStream.SetLength(0);
+                lockFile = new StreamWriter(lockStream);
                 lockFile.AutoFlush = true;                
             }
             catch (Exception e)
