@@ -485,12 +485,12 @@ namespace CALLEMEX.IO.WiKey
             this.devicePath = devInt.DevicePath;
             this.interfacePath = devInt.InterfacePath;
             // Both events are created manual-reset and initially signalled.
-            this.m_handleReadEvent = Module1.CreateEventW(0, 1, 1, 0);
+            this.m_handleReadEvent = Module1.CreateEventW(null, 1, 1, null);
             if (this.m_handleReadEvent == null)
             {
                 throw new ApplicationException("WiKey() - Could not create event object");
             }
-            this.m_handleWriteEvent = Module1.CreateEventW(0, 1, 1, 0);
+            this.m_handleWriteEvent = Module1.CreateEventW(null, 1, 1, null);
             if (this.m_handleWriteEvent == null)
             {
                 throw new ApplicationException("WiKey() - Could not create event object");

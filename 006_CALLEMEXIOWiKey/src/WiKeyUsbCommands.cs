@@ -28,7 +28,7 @@ namespace CALLEMEX.IO.WiKey
         {
             // Bytes 2 to 5 hold the recipient node ID and byte 6 the payload length; every message
             // here follows this layout.
-            pData.Write4ByteData(2, this.Recipient);
+            Module1.bo(pData, 2, this.Recipient);
 
             UInt16 tmpPAN;
 
@@ -56,7 +56,7 @@ namespace CALLEMEX.IO.WiKey
 
         public override unsafe uint Write(byte* pData)
         {
-            pData.Write4ByteData(2, this.Recipient);
+            Module1.bo(pData, 2, this.Recipient);
 
             // A reset carries no payload, so the length byte is 0.
             pData[6] = 0;
@@ -84,7 +84,7 @@ namespace CALLEMEX.IO.WiKey
 
         public override unsafe uint Write(byte* pData)
         {
-            pData.Write4ByteData(2, this.Recipient);
+            Module1.bo(pData, 2, this.Recipient);
 
             UInt16 tmpAddress;
 
@@ -119,7 +119,7 @@ namespace CALLEMEX.IO.WiKey
 
         public override unsafe uint Write(byte* pData)
         {
-            pData.Write4ByteData(2, this.Recipient);
+            Module1.bo(pData, 2, this.Recipient);
 
             pData[6] = 4;
             pData[7] = (byte)Type;
@@ -154,7 +154,7 @@ namespace CALLEMEX.IO.WiKey
 
         public override unsafe uint Write(byte* pData)
         {
-            pData.Write4ByteData(2, this.Recipient);
+            Module1.bo(pData, 2, this.Recipient);
 
             pData[6] = 4;
             pData[7] = (byte)((NewID >> 24) & 0xFF);
@@ -191,7 +191,7 @@ namespace CALLEMEX.IO.WiKey
 
         public override unsafe uint Write(byte* pData)
         {
-            pData.Write4ByteData(2, this.Recipient);
+            Module1.bo(pData, 2, this.Recipient);
 
             // The payload is one byte, the input number, although Write returns 0 rather than that
             // length; the polarity is not encoded.
@@ -205,7 +205,7 @@ namespace CALLEMEX.IO.WiKey
         {
             // The reading is taken from the unsigned value starting at byte 7, and the input
             // number echoed back comes from byte 11.
-            this.Value = (double)pData.GetUnsigned(7);
+            this.Value = Module1.GetUnsigned(pData, 7);
             this.Input = pData[11];
         }
     }
@@ -227,7 +227,7 @@ namespace CALLEMEX.IO.WiKey
 
         public override unsafe uint Write(byte* pData)
         {
-            pData.Write4ByteData(2, this.Recipient);
+            Module1.bo(pData, 2, this.Recipient);
             pData[6] = 1;
             pData[7] = this.Input;
 
@@ -238,7 +238,7 @@ namespace CALLEMEX.IO.WiKey
         {
             // Same reply layout as a reading: the value starts at byte 7 and the input number is
             // at byte 11.
-            this.Value = (double)pData.GetUnsigned(7);
+            this.Value = Module1.GetUnsigned(pData, 7);
             this.Input = pData[11];
         }
     }
@@ -284,7 +284,7 @@ namespace CALLEMEX.IO.WiKey
         {
             // The reply's unsigned value at byte 7 is taken as milliseconds; 1500 becomes 1.5
             // seconds.
-            TimeSpan timerValue = TimeSpan.FromMilliseconds(pData.GetUnsigned(7));
+            TimeSpan timerValue = TimeSpan.FromMilliseconds(Module1.GetUnsigned(pData, 7));
             this.newTimer = timerValue;
         }
     }
@@ -306,7 +306,7 @@ namespace CALLEMEX.IO.WiKey
 
         public override unsafe uint Write(byte* pData)
         {
-            pData.Write4ByteData(2, this.Recipient);
+            Module1.bo(pData, 2, this.Recipient);
 
             // Byte 6 holds the payload length, which counts the length byte at 7 plus the data
             // bytes, so Length 3 gives 4; only the low byte is kept.
@@ -345,7 +345,7 @@ namespace CALLEMEX.IO.WiKey
 
         public override unsafe uint Write(byte* pData)
         {
-            pData.Write4ByteData(2, this.Recipient);
+            Module1.bo(pData, 2, this.Recipient);
             pData[6] = 3;
             // The 24-bit address is sent most significant byte first; higher bits are dropped.
             pData[7] = (byte)((Address >> 16)&0xFF);
@@ -379,7 +379,7 @@ namespace CALLEMEX.IO.WiKey
 
         public override unsafe uint Write(byte* pData)
         {
-            pData.Write4ByteData(2, this.Recipient);
+            Module1.bo(pData, 2, this.Recipient);
             // No payload; the node's reply status is read from byte 7.
             pData[6] = 0;
             return 0;
@@ -406,7 +406,7 @@ namespace CALLEMEX.IO.WiKey
 
         public override unsafe uint Write(byte* pData)
         {
-            pData.Write4ByteData(2, this.Recipient);
+            Module1.bo(pData, 2, this.Recipient);
 
             // Start and end addresses are each two bytes, high byte first, giving a 4-byte
             // payload.
@@ -427,7 +427,7 @@ namespace CALLEMEX.IO.WiKey
         public override unsafe void Read(byte* pData)
         {
             // The CRC is taken from the unsigned value starting at byte 7 of the reply.
-            crc = pData.GetUnsigned(7);
+            crc = Module1.GetUnsigned(pData, 7);
         }
     }
     public class UsbRUProgramImageMsg : RUProgramImageMsg
@@ -446,7 +446,7 @@ namespace CALLEMEX.IO.WiKey
 
         public override unsafe uint Write(byte* pData)
         {
-            pData.Write4ByteData(2, this.Recipient);
+            Module1.bo(pData, 2, this.Recipient);
             // No payload; only the recipient and a zero length are sent.
             pData[6] = 0;
             return 0;
@@ -468,7 +468,7 @@ namespace CALLEMEX.IO.WiKey
         }
         public override unsafe uint Write(byte* pData)
         {
-            pData.Write4ByteData(2, this.Recipient);
+            Module1.bo(pData, 2, this.Recipient);
             // The payload is the single acknowledgement number byte.
             pData[6] = 1;
             pData[7] = AckNum;

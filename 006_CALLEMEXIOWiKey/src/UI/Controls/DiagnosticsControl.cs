@@ -28,179 +28,35 @@ namespace CALLEMEX.IO.WiKey.UI.Controls
 		private static int[] crc_table;
 		private uint crc_remainder;
 		private uint last_crc_remainder;
-		private GroupBox grpTime;
-		private DateTimePicker dtpDate;
-		private DateTimePicker dtpTime;
-		private Button bTimeSet;
-		private Button bTimeGet;
-		private ComboBox cboMemoryType;
-		private Label lMemoryBits;
-		private RadioButton rMemoryBits32;
-		private RadioButton rMemoryBits16;
-		private RadioButton rMemoryBits8;
-		private CheckBox checkConfBlink;
-		private CheckBox checkConfClockPrescale;
-		private CheckBox checkConfEnableTime;
-		private CheckBox checkConfSyncTime;
-		private CheckBox checkConfStandAlone;
-		private CheckBox checkConfLogOverflow;
-		private CheckBox checkConfInstall;
-		private CheckBox checkConfDisableCH;
-		private CheckBox checkConfReqAT;
-		private CheckBox checkConfRoot;
-		private CheckBox checkConfRadio;
-		private CheckBox checkConfAutonomous;
-		private CheckBox checkConfDisc;
-		private CheckBox checkConf5V;
-		private Button bInputConfigSet;
-		private Button bInputConfigGet;
-		private NumericUpDown nInputConfigChannel;
-		private GroupBox grpbInputConfigMode;
-		private RadioButton radioIC_modeNoise;
-		private RadioButton radioIC_modeGndRes;
-		private RadioButton radioIC_modeComLeg;
-		private RadioButton radioIC_modeNorm;
-		private GroupBox grpbInputConfigFreq;
-		private RadioButton radioIC_speed4;
-		private RadioButton radioIC_speed16;
-		private RadioButton radioIC_speed19;
-		private RadioButton radioIC_speed62;
-		private GroupBox grpbInputConfigPolarity;
-		private RadioButton radioIC_polRev;
-		private RadioButton radioIC_polTerm;
-		private RadioButton radioIC_polForward;
-		private RadioButton radioIC_polAvg;
-		private GroupBox grpbInputConfigSamples;
-		private RadioButton radioIC_samples16;
-		private RadioButton radioIC_samples1;
-		private RadioButton radioIC_samples64;
-		private RadioButton radioIC_samples32;
-		private GroupBox grpRU;
-		private Button bRUProgramImage;
-		private Label lRemoteCRC;
-		private TextBox tRemoteCRC;
-		private Label lRULocalCRC;
-		private TextBox tLocalCRC;
-		private Button bRUGetCRC;
-		private Label lFlash;
-		private TextBox tRUFlashEnd;
-		private TextBox tRUFlashStart;
-		private Button tRUFileSel;
-		private ProgressBar progressRU;
-		private Button bRUProgram;
-		private TextBox tRUFile;
-		private OpenFileDialog openFileDialogRU;
-		private TextBox tNoise;
 		private WiKey stream;
-		private ComboBox cboDeviceID;
-		private Button bGetUsbID;
-		private TextBox tChannel;
-		private GroupBox grpChannel;
-		private Button bGetChannel;
-		private Button bSetChannel;
-		private GroupBox grpPAN;
-		private Button bSetPAN;
-		private Button bGetPAN;
-		private TextBox tPAN;
-		private GroupBox grpTimer;
-		private Button bSetTimer;
-		private Button bGetTimer;
-		private TextBox tTimer;
-		private GroupBox grpChangeID;
-		private Button bChangeID;
-		private TextBox tChangeID;
-		private Button bGetWirelessID;
-		private RadioButton radioHex;
-		private RadioButton radioDec;
-		private Button bReset;
-		private ToolTip toolUSBDiagnostics;
-		private GroupBox grpMemory;
-		private Button bSetMemory;
-		private Button bGetMemory;
-		private TextBox tMemoryAddr;
-		private Label lMemoryAddress;
-		private TextBox tMemoryValue;
-		private Label lMemoryValue;
-		private GroupBox grpConfigXML;
-		private Button bConfigXML;
-		private TextBox tConfigXML;
-		private Label lCfongXML;
-		private ProgressBar progressConfigXML;
-		private OpenFileDialog openFileDialogXMLConfig;
-		private Button bConfigXMLFile;
-		private GroupBox grpReading;
-		private Label lReadingChannelTxt;
-		private TextBox tReading;
-		private Button bReading;
-		private GroupBox grpTesting;
-		private Label lTestingFileTxt;
-		private TextBox tTestingResult;
-		private ProgressBar progressTesting;
-		private Button bTesting;
-		private Button bTestFile;
-		private TextBox tTestingFile;
-		private OpenFileDialog openFileDialogTesting;
-		private NumericUpDown nReadingChannel;
-		private GroupBox grpConfig;
-		private Button bConfigSet;
-		private Button bConfigGet;
-		private GroupBox grpChannelMask;
-		private CheckBox checkRF26;
-		private CheckBox checkRF25;
-		private CheckBox checkRF24;
-		private CheckBox checkRF23;
-		private CheckBox checkRF22;
-		private CheckBox checkRF21;
-		private CheckBox checkRF20;
-		private CheckBox checkRF19;
-		private CheckBox checkRF18;
-		private CheckBox checkRF17;
-		private CheckBox checkRF16;
-		private CheckBox checkRF15;
-		private CheckBox checkRF14;
-		private CheckBox checkRF13;
-		private CheckBox checkRF12;
-		private Button bChannelMaskSet;
-		private Button bChannelMaskGet;
-		private CheckBox checkRF11;
-		private GroupBox grpInputConfig;
-		private GroupBox grpChannelSel;
-		private Button bChannelSelSet;
-		private Button bChannelSelGet;
-		private CheckBox checkInput4;
-		private CheckBox checkInput3;
-		private CheckBox checkInput2;
-		private CheckBox checkInput1;
-		private CheckBox checkInput6;
-		private CheckBox checkInput5;
-		private CheckBox checkInput8;
-		private CheckBox checkInput7;
-		private CheckBox checkInput10;
-		private CheckBox checkInput9;
-		private CheckBox checkInput12;
-		private CheckBox checkInput11;
-		private CheckBox checkInput14;
-		private CheckBox checkInput13;
-		private CheckBox checkInput16;
-		private CheckBox checkInput15;
-		private CheckBox checkInput29_32;
-		private CheckBox checkInput25_28;
-		private CheckBox checkInput21_24;
-		private CheckBox checkInput17_20;
-		private GroupBox grpHex;
-		private GroupBox grpViewType;
-		private RadioButton rTypeUSBMote;
-		private RadioButton rTypeWiDAQ;
-		private GroupBox grpAllSettings;
-		private Button bAllSettingsClear;
-		private Button bAllSettingsSet;
-		private Button bAllSettingsGet;
-		private Label lTimerS;
-		private GroupBox grpReadFullMemory;
-		private Button bReadFullMemory;
-		private ProgressBar progressReadFullMemory;
-		private OpenFileDialog openFileDialogWriteFullMemory;
-		private SaveFileDialog saveFileDialogReadFullMemory;
+
+		/// <summary>
+		/// The kinds of scripted test, as WiDAQTest.type holds them.
+		/// </summary>
+		private static class Types
+		{
+			public const int Read = 0;
+			public const int Noise = 1;
+			public const int Message = 2;
+		}
+
+		/// <summary>
+		/// Fills crc_table: the reflected CRC-32 table (polynomial 0xEDB88320) that transmithex
+		/// folds each image byte with.
+		/// </summary>
+		static DiagnosticsControl()
+		{
+			crc_table = new int[256];
+			for (uint n = 0; n < 256; n++)
+			{
+				uint c = n;
+				for (int k = 0; k < 8; k++)
+				{
+					c = ((c & 1) != 0) ? (0xEDB88320 ^ (c >> 1)) : (c >> 1);
+				}
+				crc_table[n] = (int)c;
+			}
+		}
 
 		/// <summary>
 		/// Starts in decimal with the WiDAQ-only groups disabled. The control subscribes to the
@@ -257,6 +113,15 @@ namespace CALLEMEX.IO.WiKey.UI.Controls
             }
             stream.Disconnected -= new System.EventHandler(WiKey_Disconnected);
         }
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && (stream != null))
+			{
+				diagnosticsCtl_Disposed();
+			}
+			base.Dispose(disposing);
+		}
 
 		private void bGetUsbID_Click(object sender, System.EventArgs e)
 		{
