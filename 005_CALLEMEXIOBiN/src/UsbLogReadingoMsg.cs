@@ -1,5 +1,3 @@
-using CALLEMEX.Devices;
-
 namespace CALLEMEX.IO.BiN {
 public class UsbLogReadingoMsg : LogReadingoMsg
 {
