@@ -52,6 +52,14 @@ namespace UsbDongle
 			FirmwareVersion = firmwareVersion;
 			EUI = 0x0004A30000000000UL | id;
 			NextReport = DateTime.UtcNow.AddMilliseconds(timerMs);
+			// A node has been logging before the dongle came up.
+			for (int i = 0; i < 3; i++)
+			{
+				for (byte input = 0; input < Inputs; input++)
+				{
+					AddToLog(input, Reading(input));
+				}
+			}
 		}
 
 		/// <summary>
