@@ -30,11 +30,31 @@ namespace JalviRen.Tests.Devices
 		}
 
 		/// <summary>
-		/// Runs the handler name as a click would.
+		/// Runs the handler name as a click in the open tool window would, so that the message
+		/// boxes it shows belong to that window.
 		/// </summary>
 		public void Click(string name)
 		{
-			Control.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Control, new object[] { null, EventArgs.Empty });
+			Exception error = null;
+			// The window needs its handle before the click can be queued to it.
+			IntPtr handle = m_form.Handle;
+			m_form.BeginInvoke((MethodInvoker)delegate
+			{
+				try
+				{
+					Control.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Control, new object[] { null, EventArgs.Empty });
+				}
+				catch (TargetInvocationException e)
+				{
+					error = e.InnerException;
+				}
+				m_form.Close();
+			});
+			m_form.ShowDialog();
+			if (error != null)
+			{
+				throw error;
+			}
 		}
 
 		public T Get<T>(string field)
