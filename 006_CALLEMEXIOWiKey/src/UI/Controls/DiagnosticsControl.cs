@@ -114,6 +114,9 @@ namespace CALLEMEX.IO.WiKey.UI.Controls
             stream.Disconnected -= new System.EventHandler(WiKey_Disconnected);
         }
 
+		/// <summary>
+		/// A control made for a stream ends its Disconnected subscription when it is disposed.
+		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing && (stream != null))
