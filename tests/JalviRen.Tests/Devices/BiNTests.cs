@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CALLEMEX.Common.Plugins;
 using CALLEMEX.IO;
 using CALLEMEX.IO.BiN;
 using UsbDongle;
@@ -28,7 +29,13 @@ namespace JalviRen.Tests.Devices
 			{
 				folder.Plug(DongleKind.WiKey, "1", 200);
 				folder.Plug(DongleKind.BiN, "2", 200);
-				Plugin plugin = new Plugin();
+				Plugin plugin = (Plugin)Loader.GetPlugins<IPlugin>(AppDomain.CurrentDomain, (load, type) =>
+				{
+					if (type.Assembly == typeof(Plugin).Assembly)
+					{
+						load();
+					}
+				}).Single();
 				BiN stream = Connect(plugin);
 				Assert.Equal("1000", stream.Name);
 				Assert.True(stream.Connected);

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using System.Xml;
+using CALLEMEX.Common.Plugins;
 using CALLEMEX.IO;
 using CALLEMEX.IO.WiKey;
 using UsbDongle;
@@ -39,7 +40,14 @@ namespace JalviRen.Tests.Devices
 			using (DongleFolder folder = new DongleFolder())
 			{
 				folder.Plug(DongleKind.WiKey, "1", 200);
-				Plugin plugin = new Plugin();
+				// As the engine finds the device plug-ins.
+				IPlugin plugin = Loader.GetPlugins<IPlugin>(AppDomain.CurrentDomain, (load, type) =>
+				{
+					if (type.Assembly == typeof(Plugin).Assembly)
+					{
+						load();
+					}
+				}).Single();
 				SettingsStore settings = new SettingsStore();
 				plugin.Initialize(settings);
 				Assert.Equal("Settings", settings.Settings.DocumentElement.Name);
