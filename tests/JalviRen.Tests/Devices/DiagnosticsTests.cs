@@ -275,14 +275,24 @@ namespace JalviRen.Tests.Devices
 		[Fact]
 		public void HW18_TheNodesMemoryIsDumpedToAFile()
 		{
-			using (Screen screen = WiKeyScreen(true))
+			// The file dialog keeps the folder it saved in for the next one, so it is one that stays.
+			string file = Path.Combine(Path.GetTempPath(), "12_memory_dec.xml");
+			System.IO.File.Delete(file);
+			try
 			{
-				screen.Choose("saveFileDialogReadFullMemory", Path.Combine(m_files, "dump.xml"));
-				screen.Click("bReadFullMemory_Click");
-				Assert.Equal(new[] { "Read Sucessful" }, screen.Messages);
-				XmlDocument dump = new XmlDocument();
-				dump.Load(Path.Combine(m_files, "12_memory_dec.xml"));
-				Assert.Equal(337, dump.SelectNodes("/WiDAQConfig/Memory").Count);
+				using (Screen screen = WiKeyScreen(true))
+				{
+					screen.Choose("saveFileDialogReadFullMemory", file);
+					screen.Click("bReadFullMemory_Click");
+					Assert.Equal(new[] { "Read Sucessful" }, screen.Messages);
+					XmlDocument dump = new XmlDocument();
+					dump.Load(file);
+					Assert.Equal(337, dump.SelectNodes("/WiDAQConfig/Memory").Count);
+				}
+			}
+			finally
+			{
+				System.IO.File.Delete(file);
 			}
 		}
 
