@@ -122,10 +122,12 @@ namespace CALLEMEX.IO.WiKey
                 if (Kernel32.WaitForSingleObject(this.m_handleReadEvent, READ_WAIT_MS) != Kernel32.WAIT_OBJECT_0)
                 {
                     // The report buffer lives on this stack, so the read is cancelled and finished
-                    // before leaving.
+                    // before leaving; a report that came in before the cancel took hold is kept.
                     Kernel32.CancelIo(this.m_handle);
-                    Kernel32.GetOverlappedResult(this.m_handle, &overlapped, &read, 1);
-                    return;
+                    if (Kernel32.GetOverlappedResult(this.m_handle, &overlapped, &read, 1) == 0)
+                    {
+                        return;
+                    }
                 }
                 if (Kernel32.GetOverlappedResult(this.m_handle, &overlapped, &read, 0) == 0)
                 {
