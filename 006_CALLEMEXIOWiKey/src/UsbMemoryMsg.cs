@@ -8,9 +8,11 @@ namespace CALLEMEX.IO.WiKey
         public static class MemoryType
         {
             /// <summary>
-            /// The node's external data RAM, which holds its input selection.
+            /// The node's configuration memory, which holds its input selection beside the flags
+            /// and radio settings (NodeMemory), so that a full memory read can be written back as
+            /// a configuration file.
             /// </summary>
-            public const CALLEMEX.IO.MemoryType XRAM = CALLEMEX.IO.MemoryType.ExternalRAM;
+            public const CALLEMEX.IO.MemoryType XRAM = CALLEMEX.IO.MemoryType.NodeMemory;
         }
     }
 }

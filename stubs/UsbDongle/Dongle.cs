@@ -40,7 +40,10 @@ namespace UsbDongle
 		NwkCmdReq = 0x19,
 		AckKey = 0x1A,
 		AutonomousReading = 0x20,
+		LogHeader = 0x21,
 		LogReadingo = 0x22,
+		StartLog = 0x23,
+		EnterDiagnostics = 0x26,
 		TimerChanged = 0x28,
 		RUWriteImageData = 0x30,
 		RUSetAddress = 0x31,
@@ -226,8 +229,9 @@ namespace UsbDongle
 		}
 
 		/// <summary>
-		/// Sends each node's readings when its timer is due, to every connected host; a BiN node
-		/// also keeps them in its log.
+		/// Sends each node's readings when its timer is due, to every connected host, and keeps
+		/// them in its log; a node whose configuration has the Sync Time / Req Nwk Msg flag (bit
+		/// 0x10 of its memory byte 248) then asks for its mailbox command.
 		/// </summary>
 		private void TimerProc()
 		{
@@ -249,6 +253,10 @@ namespace UsbDongle
 							uint value = node.Reading(input);
 							node.AddToLog(input, value);
 							reports.Add(Report(Command.AutonomousReading, node.ID, Be(value), new byte[] { input, 0 }));
+						}
+						if ((node.ReadMemory(2, 248) & 0x10) != 0)
+						{
+							reports.Add(Report(Command.NwkCmdReq, node.ID));
 						}
 					}
 					foreach (byte[] report in reports)
@@ -370,6 +378,10 @@ namespace UsbDongle
 				case Command.SyncTime:
 				case Command.NwkCmdReq:
 					node.ClockOffset = s_epoch.AddSeconds(GetUnsigned(r, 7)) - DateTime.UtcNow;
+					if (command == Command.NwkCmdReq)
+					{
+						Mailbox(node, (Command)r[15], after);
+					}
 					return (command == Command.SetTime) ? Report(command, target) : null;
 				case Command.GetRTC:
 					return Report(command, target, Be(Clock(node)), Be(node.TimerMs));
@@ -405,12 +417,7 @@ namespace UsbDongle
 							{
 								remote.Log.Clear();
 							}
-							int[] offsets = new int[Node.Inputs];
-							for (int i = remote.Log.Count - 1; i >= 0; i--)
-							{
-								byte input = remote.Log[i].Key;
-								after.Insert(0, Report(Command.LogReadingo, remote.ID, Be(remote.Log[i].Value), new byte[] { input, (byte)offsets[input]++ }));
-							}
+							LogReports(remote, after);
 						}
 					}
 					return Report(command, target);
@@ -431,6 +438,44 @@ namespace UsbDongle
 					return Report(command, target);
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// Adds a node's log to after, oldest first, each reading with its offset from the newest
+		/// one of its input.
+		/// </summary>
+		private static void LogReports(Node node, List<byte[]> after)
+		{
+			int[] offsets = new int[Node.Inputs];
+			int at = after.Count;
+			for (int i = node.Log.Count - 1; i >= 0; i--)
+			{
+				byte input = node.Log[i].Key;
+				after.Insert(at, Report(Command.LogReadingo, node.ID, Be(node.Log[i].Value), new byte[] { input, (byte)offsets[input]++ }));
+			}
+		}
+
+		/// <summary>
+		/// Carries out the command that the host's answer to a mailbox request holds: a node told
+		/// to transmit its log announces the count and its timer and sends it; one told to enter
+		/// diagnostics says that it has; one told to reset starts its timer again; 0 is none.
+		/// </summary>
+		private static void Mailbox(Node node, Command command, List<byte[]> after)
+		{
+			switch (command)
+			{
+				case Command.StartLog:
+					after.Add(Report(Command.StartLog, node.ID, new byte[] { (byte)(node.Log.Count >> 8), (byte)node.Log.Count }));
+					after.Add(Report(Command.LogHeader, node.ID, Be(node.TimerMs)));
+					LogReports(node, after);
+					break;
+				case Command.EnterDiagnostics:
+					after.Add(Report(Command.EnterDiagnostics, node.ID));
+					break;
+				case Command.Reset:
+					node.NextReport = DateTime.UtcNow.AddMilliseconds(node.TimerMs);
+					break;
+			}
 		}
 
 		/// <summary>

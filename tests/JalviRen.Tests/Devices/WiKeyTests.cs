@@ -222,7 +222,7 @@ namespace JalviRen.Tests.Devices
 
 				UsbReadMemoryMsg read = new UsbReadMemoryMsg(5, UsbMemoryMsg.MemoryType.XRAM, 0x012345);
 				read.Write(p);
-				Assert.Equal(new byte[] { 4, 1, 0x01, 0x23, 0x45 }, report.Skip(6).Take(5));
+				Assert.Equal(new byte[] { 4, 2, 0x01, 0x23, 0x45 }, report.Skip(6).Take(5));
 				report[8] = 0x7E;
 				read.Read(p);
 				Assert.Equal((byte)0x7E, read.Value);

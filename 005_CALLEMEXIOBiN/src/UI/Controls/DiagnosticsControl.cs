@@ -373,16 +373,18 @@ namespace CALLEMEX.IO.BiN.UI.Controls
         {
             if (superUser)
             {
-                // The heights 475 and 247 show or cut off the advanced groups placed below the
-                // basic settings; the parent form is resized to match.
-                this.Height = 475;
+                // The height ends below the Reading group or below the RTC group (475 and 247 at
+                // the design's scale), so the advanced groups placed below the basic settings are
+                // shown or cut off whatever the font scales the groups to; the parent form is
+                // resized to match.
+                this.Height = grpReading.Bottom + 7;
                 grpEUI.Enabled = true;
                 grpMemory.Enabled = true;
                 grpReading.Enabled = true;
             }
             else
             {
-                this.Height = 247;
+                this.Height = grpRTC.Bottom + 8;
                 grpEUI.Enabled = false;
                 grpMemory.Enabled = false;
                 grpReading.Enabled = false;

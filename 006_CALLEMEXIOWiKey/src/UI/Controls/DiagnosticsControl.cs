@@ -73,6 +73,7 @@ namespace CALLEMEX.IO.WiKey.UI.Controls
             this.superUser = superUser;
             bReset.BackColor = superUser ? SystemColors.Info : Color.Transparent;
             grpChangeID.Enabled = superUser;
+            grpTime.Enabled = grpRU.Enabled = superUser;
 			toolUSBDiagnostics.SetToolTip(bGetWirelessID, "Locate devices in Diagnostics Mode (using PAN broadcast)");
 			toolUSBDiagnostics.SetToolTip(bGetUsbID, "Locates the device ID on the USB bus");
 			toolUSBDiagnostics.SetToolTip(bSetChannel, "Setting channel does not take effect until device is reset");
@@ -692,6 +693,7 @@ namespace CALLEMEX.IO.WiKey.UI.Controls
                 this.grpReadFullMemory.Enabled = this.rTypeWiDAQ.Checked && this.superUser;
                 this.grpMemory.Enabled = this.rTypeWiDAQ.Checked && this.superUser;
                 this.grpChangeID.Enabled = this.superUser;
+                this.grpTime.Enabled = this.grpRU.Enabled = this.superUser;
                 bReset.BackColor = this.superUser ? SystemColors.Info : Color.Transparent;
 		    }
 		    else
