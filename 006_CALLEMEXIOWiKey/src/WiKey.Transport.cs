@@ -225,6 +225,10 @@ namespace CALLEMEX.IO.WiKey
                     return new UsbLogReadingoMsg(node);
                 case CommandType.StartLog:
                     return new UsbStartLogMsg(node);
+                case CommandType.EndLog:
+                    return new UsbEndLogMsg(node);
+                case CommandType.EnterDiagnostics:
+                    return new UsbEnterDiagnosticsMsg(node);
                 case CommandType.TimerChanged:
                     return new UsbTimerChangedMsg(node);
                 case CommandType.SyncTime:

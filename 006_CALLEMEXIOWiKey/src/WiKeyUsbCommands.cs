@@ -265,6 +265,29 @@ namespace CALLEMEX.IO.WiKey
         }
     }
 
+    /// <summary>
+    /// A node's word that the last of its log has been sent; it carries nothing but the node.
+    /// </summary>
+    public class UsbEndLogMsg : EndLogMsg
+    {
+        public UsbEndLogMsg(UInt32 nodeID)
+            : base(nodeID)
+        {
+        }
+    }
+
+    /// <summary>
+    /// A node's word that it has entered diagnostics mode, as its mailbox told it to; it carries
+    /// nothing but the node.
+    /// </summary>
+    public class UsbEnterDiagnosticsMsg : EnterDiagnosticsMsg
+    {
+        public UsbEnterDiagnosticsMsg(UInt32 nodeID)
+            : base(nodeID)
+        {
+        }
+    }
+
     public class UsbTimerChangedMsg : TimerChangedMsg
     {
 

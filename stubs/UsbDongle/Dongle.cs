@@ -43,6 +43,7 @@ namespace UsbDongle
 		LogHeader = 0x21,
 		LogReadingo = 0x22,
 		StartLog = 0x23,
+		EndLog = 0x24,
 		EnterDiagnostics = 0x26,
 		TimerChanged = 0x28,
 		RUWriteImageData = 0x30,
@@ -457,8 +458,9 @@ namespace UsbDongle
 
 		/// <summary>
 		/// Carries out the command that the host's answer to a mailbox request holds: a node told
-		/// to transmit its log announces the count and its timer and sends it; one told to enter
-		/// diagnostics says that it has; one told to reset starts its timer again; 0 is none.
+		/// to transmit its log announces the count and its timer, sends it and ends it; one told
+		/// to enter diagnostics says that it has; one told to reset starts its timer again; 0 is
+		/// none.
 		/// </summary>
 		private static void Mailbox(Node node, Command command, List<byte[]> after)
 		{
@@ -468,6 +470,7 @@ namespace UsbDongle
 					after.Add(Report(Command.StartLog, node.ID, new byte[] { (byte)(node.Log.Count >> 8), (byte)node.Log.Count }));
 					after.Add(Report(Command.LogHeader, node.ID, Be(node.TimerMs)));
 					LogReports(node, after);
+					after.Add(Report(Command.EndLog, node.ID));
 					break;
 				case Command.EnterDiagnostics:
 					after.Add(Report(Command.EnterDiagnostics, node.ID));

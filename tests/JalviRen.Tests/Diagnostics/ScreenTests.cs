@@ -64,37 +64,39 @@ namespace JalviRen.Tests.Diagnostics
 
 		/// <summary>
 		/// HW-9: a node whose configuration asks for its mailbox gets the command that the network
-		/// provider leaves for it and carries it out: told to retransmit, it sends its whole log.
+		/// provider leaves for it and carries it out: told to retransmit, it sends its whole log and
+		/// ends it; told to enter diagnostics, it says that it has.
 		/// </summary>
 		[Fact]
-		public void HW9_ANodeCollectsItsMailboxCommandWhenItAsks()
+		public void HW9_NodesCollectTheirMailboxCommandsWhenTheyAsk()
 		{
-			m_wiKey.NetworkProvider = request =>
-			{
-				if (request.Recipient == 12)
-				{
-					request.NetworkCommand = (byte)CommandType.StartLog;
-				}
-			};
+			m_wiKey.NetworkProvider = request => request.NetworkCommand = (byte)(request.Recipient == 12 ? CommandType.StartLog : CommandType.EnterDiagnostics);
 			using (Screen screen = new Screen(m_wiKey, false))
 			{
-				screen["cboDeviceID"] = "12";
 				screen.Check("checkConfSyncTime", true);
-				screen.Click("bConfigSet_Click");
+				foreach (string node in new[] { "12", "13" })
+				{
+					screen["cboDeviceID"] = node;
+					screen.Click("bConfigSet_Click");
+				}
 			}
 			StartLogMsg start = null;
 			int logged = 0;
-			DateTime end = DateTime.UtcNow.AddSeconds(5);
-			while (DateTime.UtcNow < end && (start == null || logged < start.NumReadings))
+			CALLEMEXMsg end = null, diagnostics = null;
+			DateTime until = DateTime.UtcNow.AddSeconds(5);
+			while (DateTime.UtcNow < until && (end == null || diagnostics == null))
 			{
 				CALLEMEXMsg msg = m_wiKey.Receive(TimeSpan.FromMilliseconds(200));
 				start = start ?? msg as StartLogMsg;
 				logged += (msg is LogReadingoMsg) ? 1 : 0;
-				Assert.False(msg is StartLogMsg && msg.Recipient != 12);
+				end = end ?? msg as EndLogMsg;
+				diagnostics = diagnostics ?? msg as EnterDiagnosticsMsg;
 			}
-			Assert.NotNull(start);
+			Assert.Equal(12u, start.Recipient);
 			Assert.True(start.NumReadings >= 6);
 			Assert.Equal(start.NumReadings, logged);
+			Assert.Equal(12u, end.Recipient);
+			Assert.Equal(13u, diagnostics.Recipient);
 		}
 
 		/// <summary>
