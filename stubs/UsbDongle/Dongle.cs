@@ -2,7 +2,8 @@
 // (stubs/UsbHost) reaches it over a loopback TCP connection that carries 65-byte HID reports:
 // byte 1 the command code, 2-5 the node ID (most significant byte first), 6 the payload length,
 // payload from 7. It answers the requests that the plug-ins' message classes write, and while a
-// host is connected its nodes send their readings on their timers.
+// host is connected its nodes send their readings on their timers, then, if their configuration
+// asks for it, a mailbox request whose answer they carry out.
 using System;
 using System.Collections.Generic;
 using System.IO;
