@@ -272,7 +272,7 @@ namespace CALLEMEX.JalviRen.Data {
                     string s = sReader.ReadLine();
                     if (!string.IsNullOrEmpty(s)) {
                         string[] entries = s.Split(',');
-                        if (entries.Length >= 4) {
+                        if (entries.Length >= 5) {
                             bool valid = true;
 
                             int phyID = 0;

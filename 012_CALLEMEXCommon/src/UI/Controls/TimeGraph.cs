@@ -40,6 +40,8 @@ namespace CALLEMEX.Common.UI.Controls
             pane.XAxis.Title.IsVisible = false;
             pane.YAxis.Title.IsVisible = false;
             pane.XAxis.Type = AxisType.Date;
+            // The values are shown whole; a magnitude factor would sit in the hidden axis title.
+            pane.YAxis.Scale.MagAuto = false;
             pane.AddCurve("", m_points, Color.Lime, SymbolType.None);
 
             DateTimeOffset now = DateTimeOffset.Now;
