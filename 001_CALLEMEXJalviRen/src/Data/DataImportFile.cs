@@ -349,7 +349,7 @@ namespace CALLEMEX.JalviRen.Data {
                                         else {
                                             // skip this node
                                             xReader.Skip();
-                                            xReader.ReadEndElement();
+                                            xState = XMLState.Job;
                                         }
                                     }
                                     else xReader.Skip();
