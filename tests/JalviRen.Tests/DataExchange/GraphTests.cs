@@ -174,7 +174,8 @@ namespace JalviRen.Tests.DataExchange
 
         /// <summary>
         /// The sensor list and the dashboard of the main window, given one node: a row and a gauge
-        /// per sensor with its latest value, and the node's header above the gauges.
+        /// per sensor with its latest value, and the node's header above the gauges; both empty
+        /// again when the node is deselected.
         /// </summary>
         [Fact]
         public void SensorListAndDashboard_ShowEachSensorsLatestValue()
@@ -200,6 +201,12 @@ namespace JalviRen.Tests.DataExchange
                         .Select(i => string.Join("|", i.SubItems[0].Text, i.SubItems[1].Text, i.SubItems[2].Text, i.SubItems[4].Text)));
                     Assert.Equal(new[] { "12.0", "22.0" }, dashboard.Controls.Find("lblValue", true).Select(l => l.Text).OrderBy(t => t));
                     Assert.Equal("7", Find<Label>(dashboard, "lblPhyID").Text);
+
+                    // Another node chosen in the grouping list takes this one's sensors away.
+                    selection.RemoveNode(sensors[0].NodeID);
+                    Application.DoEvents();
+                    Assert.Empty(list.Items);
+                    Assert.Empty(dashboard.Controls.Find("lblValue", true));
                     dashboard.SensorContainer = null;
                     list.SensorContainer = null;
                     LastReadingCache.Stop();

@@ -189,7 +189,8 @@ namespace CALLEMEX.JalviRen.UI.Controls
             // Contains for each row.
             List<int> sIDs = sensorIDs.ToList();
             this.BeginUpdate();
-            foreach (ListViewItem lvi in Items)
+            // The rows are walked over a copy, since Mono's item collection moves under a removal.
+            foreach (ListViewItem lvi in Items.Cast<ListViewItem>().ToList())
             {
                 Sensor s = (Sensor)lvi.Tag;
                 if (sIDs.Contains(s.ID))
