@@ -1287,6 +1287,7 @@ namespace CALLEMEX.JalviRen.UI.Forms
 					MessageBox.Show("Could not import the schema: " + ex.Message, "Schema Import Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 
+				jobControl1.RefreshJobs();
 				ReloadGrouping();
 			}
 		}
