@@ -80,19 +80,33 @@ namespace CALLEMEX.JalviRen.Install
         }
 
         /// <summary>
-        /// A flag is true only when its value is exactly "1". A missing parameter comes back null,
-        /// and Equals then throws NullReferenceException. Each phase calls this itself instead of
-        /// relying on fields set in an earlier phase.
+        /// A flag is true only when its value is exactly "1"; a flag that is not given is off, and
+        /// without TARGETDIR the folder of this assembly is the target. Mono's installutil takes no
+        /// parameters and hands the installer no context, so an empty one stands for it. Each phase
+        /// calls this itself instead of relying on fields set in an earlier phase.
         /// </summary>
         void GetParameters()
         {
-            wikey = Context.Parameters["WIKEY"].Equals("1");
-            ican = Context.Parameters["ICAN"].Equals("1");
-            lawicel = Context.Parameters["LAWICEL"].Equals("1");
-            gateway = Context.Parameters["GATEWAY"].Equals("1");
-            autoupdate = Context.Parameters["AUTOUPDATE"].Equals("1");
-            targetDir = Context.Parameters["TARGETDIR"];
-            launchOnStart = (Context.Parameters["LAUNCHONSTART"].Equals("1"));
+            if (Context == null) Context = new InstallContext();
+            wikey = "1".Equals(Context.Parameters["WIKEY"]);
+            ican = "1".Equals(Context.Parameters["ICAN"]);
+            lawicel = "1".Equals(Context.Parameters["LAWICEL"]);
+            gateway = "1".Equals(Context.Parameters["GATEWAY"]);
+            autoupdate = "1".Equals(Context.Parameters["AUTOUPDATE"]);
+            targetDir = Context.Parameters["TARGETDIR"] ?? System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+            launchOnStart = ("1".Equals(Context.Parameters["LAUNCHONSTART"]));
+        }
+
+        /// <summary>
+        /// Set when the host is about to uninstall. Mono's installutil /u calls OnBeforeUninstall
+        /// and then Install, not Uninstall: that Install uninstalls.
+        /// </summary>
+        bool uninstalling;
+
+        protected override void OnBeforeUninstall(IDictionary savedState)
+        {
+            base.OnBeforeUninstall(savedState);
+            uninstalling = true;
         }
 
         /// <summary>
@@ -200,6 +214,12 @@ namespace CALLEMEX.JalviRen.Install
         /// </summary>
         public override void  Install(IDictionary stateSaver)
         {
+            if (uninstalling)
+            {
+                // No state was saved by this host, so none is handed on.
+                Uninstall(null);
+                return;
+            }
             base.Install(stateSaver);
 
             if (!EventLog.SourceExists("JalviRen"))
@@ -274,6 +294,10 @@ namespace CALLEMEX.JalviRen.Install
                 FileSecurity fSec = f.GetAccessControl();
                 fSec.AddAccessRule(new FileSystemAccessRule("Users", FileSystemRights.Write, AccessControlType.Allow));
                 f.SetAccessControl(fSec);
+            }
+            catch (PlatformNotSupportedException)
+            {
+                // Mono has no Windows access rules on this platform: the folder keeps its file modes.
             }
             catch (Exception ex)
             {
