@@ -497,7 +497,12 @@ namespace CALLEMEX.JalviRen
                     try
                     {
                         // The old updater gets up to 10 seconds to exit; if it is still running,
-                        // its file is locked and the replacement is skipped.
+                        // its file is locked and the replacement is skipped. Mono's WaitForExit
+                        // returns at once for a process this one did not start, so HasExited is
+                        // polled for those seconds first.
+                        Process updater = Process.GetProcessById(pid);
+                        for (int waited = 0; !updater.HasExited && waited < 10000; waited += 100)
+                            System.Threading.Thread.Sleep(100);
                         if (!Process.GetProcessById(pid).WaitForExit(10000))
                         {
                             try

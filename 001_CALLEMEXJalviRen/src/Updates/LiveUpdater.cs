@@ -12,6 +12,9 @@ using System.Text.RegularExpressions;
 
 using CALLEMEX.Common.Util;
 
+// The program is the product "JalviRen" on the update server, the name Autoupdate.xml gives it.
+[assembly: AssemblyProductUpdate("JalviRen")]
+
 namespace CALLEMEX.JalviRen.Updates
 {
     internal class LiveUpdater
