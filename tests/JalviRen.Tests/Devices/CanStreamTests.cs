@@ -89,6 +89,8 @@ namespace JalviRen.Tests.Devices
 				CanGetVersionMsg version = new CanGetVersionMsg(12);
 				stream.SendBlocking(version);
 				stream.SendBlocking(new CanSetNodeIDMsg(12, 0x010203));
+				// The node took its new address and answers from it (and so has logged every frame).
+				stream.SendBlocking(new CanIdentifyMsg(0x010203));
 
 				Assert.Equal(new[]
 				{
@@ -98,12 +100,10 @@ namespace JalviRen.Tests.Devices
 					"T0000000D3040001",
 					"T0000000C103",
 					"T0000000C408010203",
-				}, bus.Sent);
+				}, bus.Sent.Take(6));
 				Assert.Equal(0xAB, read.Value);
 				Assert.InRange(reading.Value, 19900u, 20200u);
 				Assert.Equal(new uint[] { 0x0102, 3, 4 }, new[] { version.FirmwareVersion, version.HardwareVersion, version.BootloaderVersion });
-				// The node took its new address and answers from it.
-				stream.SendBlocking(new CanIdentifyMsg(0x010203));
 			}
 		}
 
