@@ -18,11 +18,9 @@ namespace CALLEMEX.JalviRen.Actions
     /// <summary>
     /// Only one window can be locked at a time; passing IntPtr.Zero unlocks it.
     /// </summary>
-    [DllImport("user32.dll", CharSet = CharSet.Auto)]
-		private extern static bool LockWindowUpdate(IntPtr hWndLock);
+		private static bool LockWindowUpdate(IntPtr hWndLock) { return WindowUpdateMethods.LockWindowUpdate(hWndLock); }
 
-		[DllImport("user32.dll", CharSet = CharSet.Auto)]
-		private extern static int SendMessage( IntPtr hwndLock, int wMsg, int wParam, ref Point pt );
+		private static int SendMessage( IntPtr hwndLock, int wMsg, int wParam, ref Point pt ) { return WindowUpdateMethods.SendMessage(hwndLock, wMsg, wParam, ref pt); }
 
     public MacroEditor()
     {
