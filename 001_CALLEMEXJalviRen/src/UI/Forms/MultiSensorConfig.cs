@@ -701,6 +701,11 @@ namespace CALLEMEX.JalviRen.UI.Forms
                 // Keeping Custom3 here stops the change test below from seeing a difference in it.
                 custom3 = sensor.Custom3; // this wasn't changed
             }
+            else
+            {
+                // Neither box is ticked: the sensors keep their own coefficients.
+                return false;
+            }
 
             bool changed = !CompareDoubles(custom1, sensor.Custom1)
                 || !CompareDoubles(custom2, sensor.Custom2)
