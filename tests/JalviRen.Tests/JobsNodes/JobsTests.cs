@@ -116,8 +116,8 @@ namespace JalviRen.Tests.JobsNodes
         }
 
         /// <summary>
-        /// Edit... stores the new name and contact and Modified; the default job is not renamed
-        /// in place.
+        /// Edit... stores the new name and contact and Modified; the default job can be neither
+        /// edited nor renamed in place.
         /// </summary>
         [Fact]
         public void EditJobStoresItsDetailsButTheDefaultJobKeepsItsName()
@@ -140,6 +140,10 @@ namespace JalviRen.Tests.JobsNodes
 
                 tab.Select(0);
                 Assert.False(tab.Item<Button>("btnEdit").Enabled);
+                int row = tab.Jobs.Items.IndexOf(tab.Jobs.SelectedItems[0]);
+                Assert.Equal(new[] { "The default job cannot be renamed" }, Modal.Run(() => typeof(JobControl).GetMethod("lvwJobs_AfterLabelEdit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(tab.Control, new object[] { tab.Jobs, new LabelEditEventArgs(row, "Renamed") }), Modal.Click("OK")));
+                Assert.Equal("Default", TestDatabase.Scalar("SELECT Name FROM Job WHERE ID = 0"));
             }
         }
 

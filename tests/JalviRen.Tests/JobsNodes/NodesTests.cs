@@ -1,8 +1,10 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using CALLEMEX.JalviRen.Data;
+using CALLEMEX.JalviRen.DB;
 using JalviRen.Tests.Data;
 using Xunit;
 
@@ -128,7 +130,8 @@ namespace JalviRen.Tests.JobsNodes
         /// <summary>
         /// A group is made from the File menu (not with a blank name) and from the sensor menu
         /// with the selected sensors; ticking and unticking it adds and removes the selected
-        /// sensors; browsing by group lists it, and it is renamed and deleted there.
+        /// sensors; browsing by group lists it, and it is renamed, gains a dropped sensor and is
+        /// deleted there.
         /// </summary>
         [Fact]
         public void SensorGroupsGainAndLoseMembers()
@@ -153,10 +156,20 @@ namespace JalviRen.Tests.JobsNodes
 
                 window.Click("tsmiGroupByGroup");
                 AfterLabelEdit(window, Row(window, "South"), "Cellar");
+                ListView list = window.Item<ListView>("lvwGrouping");
+                Point drop = list.PointToScreen(list.Items[Row(window, "South")].Bounds.Location + new Size(5, 5));
+                Sensor dragged;
+                using (JalvirenDataContext db = CALLEMEX.JalviRen.Data.Database.CreateDataContext())
+                    dragged = db.Sensor.Single(s => s.ID == MainWindow.SensorID(13, 0));
+                typeof(CALLEMEX.JalviRen.UI.Forms.MainForm).GetMethod("lvwGrouping_DragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window.Form,
+                    new object[] { list, new DragEventArgs(new DataObject(new[] { dragged }), 0, drop.X, drop.Y, DragDropEffects.Link, DragDropEffects.Link) });
+                Assert.Equal(2, TestDatabase.Count("SELECT COUNT(*) FROM SensorGroupRel r JOIN SensorGroup g ON r.SensorGroupID = g.GroupID WHERE g.GroupName = 'Cellar'"));
+
                 window.SelectRows("Cellar");
                 window.Click("tsmiDeleteGrouping", Modal.Click("Yes"));
                 Assert.Equal(new[] { "North" }, window.Item<ListView>("lvwGrouping").Items.Cast<ListViewItem>().Skip(1).Select(i => i.Text));
                 Assert.Equal(0, TestDatabase.Count("SELECT COUNT(*) FROM SensorGroup WHERE GroupName IN ('South', 'Cellar')"));
+                Assert.Equal(2, TestDatabase.Count("SELECT COUNT(*) FROM SensorGroupRel"));
                 Assert.Equal(4, TestDatabase.Count("SELECT COUNT(*) FROM Sensor"));
             }
         }
