@@ -157,6 +157,8 @@ namespace CALLEMEX.JalviRen.UI.Forms
 
 		private FormWindowState windowStateBeforeFullScreen = FormWindowState.Normal;
 
+		private Rectangle boundsBeforeFullScreen;
+
 		#endregion
 
 		#region Constructor
@@ -1357,12 +1359,18 @@ namespace CALLEMEX.JalviRen.UI.Forms
 				windowStateBeforeFullScreen = WindowState;
 				// A maximised window keeps its old bounds unless it is restored first.
 				WindowState = FormWindowState.Normal;
+				boundsBeforeFullScreen = Bounds;
 				FormBorderStyle = FormBorderStyle.None;
+				// Without a window manager (as under Xvfb) a maximise is not carried out, so the
+				// window is also sized to its screen.
+				Bounds = Screen.FromControl(this).Bounds;
 				WindowState = FormWindowState.Maximized;
 			}
 			else
 			{
 				FormBorderStyle = FormBorderStyle.Sizable;
+				WindowState = FormWindowState.Normal;
+				Bounds = boundsBeforeFullScreen;
 				WindowState = windowStateBeforeFullScreen;
 			}
 		}
