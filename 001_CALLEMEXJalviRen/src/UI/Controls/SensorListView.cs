@@ -189,7 +189,9 @@ namespace CALLEMEX.JalviRen.UI.Controls
             // Contains for each row.
             List<int> sIDs = sensorIDs.ToList();
             this.BeginUpdate();
-            foreach (ListViewItem lvi in Items)
+            // The rows are copied first: Mono's item enumerator is live, so removing a row while
+            // it runs would skip the next one.
+            foreach (ListViewItem lvi in Items.Cast<ListViewItem>().ToList())
             {
                 Sensor s = (Sensor)lvi.Tag;
                 if (sIDs.Contains(s.ID))
