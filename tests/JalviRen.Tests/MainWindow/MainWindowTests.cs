@@ -7,9 +7,11 @@ using System.Reflection;
 using System.Windows.Forms;
 using CALLEMEX.JalviRen;
 using CALLEMEX.JalviRen.Data;
+using CALLEMEX.JalviRen.Engine;
 using CALLEMEX.JalviRen.UI.Controls;
 using CALLEMEX.JalviRen.UI.Forms;
 using JalviRen.Tests.Data;
+using JalviRen.Tests.Engine;
 using JalviRen.Tests.UI;
 using Xunit;
 
@@ -25,7 +27,12 @@ namespace JalviRen.Tests.MainWindow
 
         private static Window NewWindow()
         {
-            return new Window(Seed);
+            Window window = new Window(Seed);
+            // As the alarm form does on a save: the engine's alarm cache, made on its first start
+            // in this process, takes the alarm on this database.
+            using (CALLEMEX.JalviRen.DB.JalvirenDataContext db = Database.CreateDataContext())
+                CALLEMEX.JalviRen.DB.Alarm.InvokeAlarmUpdated(db.Alarm.Single());
+            return window;
         }
 
         private static void Seed()
@@ -81,6 +88,146 @@ namespace JalviRen.Tests.MainWindow
                 Row(grouping, "Hot").Selected = false;
                 Row(grouping, "Empty").Selected = true;
                 Window.Pump(() => sensors.Items.Count == 0, "no sensors for the empty group");
+            }
+        }
+
+        private static int Scalar(string sql)
+        {
+            return TestDatabase.Count(sql);
+        }
+
+        /// <summary>
+        /// Two readings of the value a minute apart for node 12's alarmed input from the given
+        /// minute on: with no time in its state set, an alarm switches on a reading whose
+        /// predecessor already met the condition.
+        /// </summary>
+        private static void Send(Window window, uint value, int minute)
+        {
+            window.Plugin.Streams[0].Push(new TestReadingMsg(12, 1, value, new DateTime(2024, 6, 1, 9, minute, 0)));
+            window.Plugin.Streams[0].Push(new TestReadingMsg(12, 1, value, new DateTime(2024, 6, 1, 9, minute + 1, 0)));
+        }
+
+        /// <summary>
+        /// MW-2: the status bar names the active job and the Jobs tab counts its sensors, open
+        /// alarms and unsynced readings; a reading while the tab is shown adds one, and one that
+        /// comes while another tab is shown is counted when the tab is clicked.
+        /// </summary>
+        [Fact]
+        public void StatusBarAndJobsTabCountTheJob()
+        {
+            using (Window window = NewWindow())
+            {
+                TabControl tabs = window.Get<TabControl>("MainTab");
+                Label queue = window.Get<Label>("lblExportQueue");
+                Assert.Equal("Job: [0] Default", window.Get<ToolStripStatusLabel>("tsslActiveJob").Text);
+                Assert.Equal(Scalar("SELECT COUNT(*) FROM [Sensor] JOIN [Node] ON [Node].[ID] = [NodeID] WHERE [JobID] = 0 AND [Hidden] = 0").ToString(), window.Get<Label>("lblGatewayTotalSensors").Text);
+                Assert.Equal("1", window.Get<Label>("lblGatewayActiveAlarms").Text);
+
+                tabs.SelectedTab = window.Get<TabPage>("tabGateway");
+                int before = int.Parse(queue.Text);
+                window.Plugin.Streams[0].Push(new TestReadingMsg(13, 0, 100, new DateTime(2024, 6, 1, 8, 0, 0)));
+                Window.Pump(() => queue.Text == (before + 1).ToString(), "the unsynced count to go up");
+
+                tabs.SelectedIndex = 0;
+                window.Plugin.Streams[0].Push(new TestReadingMsg(13, 0, 101, new DateTime(2024, 6, 1, 8, 1, 0)));
+                Window.Pump(() => Scalar("SELECT COUNT(*) FROM [SensorData] WHERE [Exported] = 0") == before + 2, "the second reading");
+                Assert.Equal((before + 1).ToString(), queue.Text);
+                tabs.SelectedTab = window.Get<TabPage>("tabGateway");
+                typeof(MainForm).GetMethod("tabControl1_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window.Form, new object[] { tabs, EventArgs.Empty });
+                Assert.Equal((before + 2).ToString(), queue.Text);
+            }
+        }
+
+        /// <summary>
+        /// MW-3: the events tab lists the job's events, open ones pink; a reading that clears the
+        /// alarm fills in Time Cleared and takes the pink away, and one that sets it again adds a
+        /// pink row at the top. A header click reloads them in its order.
+        /// </summary>
+        [Fact]
+        public void EventsTabShowsEventsAsTheyAreSetAndCleared()
+        {
+            using (Window window = NewWindow())
+            {
+                ListView events = window.Get<ListView>("lvwEvents");
+                window.Get<TabControl>("MainTab").SelectedTab = window.Get<TabPage>("tabEvents");
+                Window.Pump(() => events.Items.Count == 1 && events.Enabled, "the stored event");
+                Color plain = new ListViewItem().BackColor;
+                Assert.NotEqual(plain, events.Items[0].BackColor);
+                Assert.Equal("High", events.Items[0].SubItems[2].Text);
+
+                Send(window, 1000, 0);
+                Window.Pump(() => events.Items[0].BackColor == plain, "the event to be cleared");
+                Assert.StartsWith("24/06/01", events.Items[0].SubItems[1].Text);
+
+                Send(window, 6000, 5);
+                Window.Pump(() => events.Items.Count == 2, "the new event");
+                Assert.NotEqual(plain, events.Items[0].BackColor);
+                Assert.Equal(2, Scalar("SELECT COUNT(*) FROM [Event]"));
+
+                typeof(MainForm).GetMethod("lvwEvents_ColumnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window.Form, new object[] { events, new ColumnClickEventArgs(1) });
+                Window.Pump(() => events.Items.Count == 2 && events.Enabled, "the events in Time Cleared order");
+                Assert.NotEqual(plain, events.Items[0].BackColor);
+            }
+        }
+
+        /// <summary>
+        /// MW-4: while the job has an open event the window shows the alarm state and the node
+        /// its alarm icon, and the window and tray icons change together. (Without a window
+        /// manager, as under Xvfb, a window cannot be minimised, so the balloon is not reached.)
+        /// </summary>
+        [Fact]
+        public void AlarmStateIsShownInTheWindowAndTray()
+        {
+            using (Window window = NewWindow())
+            {
+                Func<bool> alarm = () => window.Get<bool>("alarmActive");
+                ListViewItem node = Row(window.Get<ListView>("lvwGrouping"), "Boiler room");
+                Assert.True(alarm());
+
+                Send(window, 1000, 0);
+                Window.Pump(() => !alarm(), "the alarm state to clear");
+                Assert.Equal(0, node.ImageIndex);
+                Assert.Same(window.Form.Icon, window.Get<NotifyIcon>("trayIcon").Icon);
+
+                Send(window, 6000, 5);
+                Window.Pump(alarm, "the alarm state");
+                Assert.Equal(1, node.ImageIndex);
+            }
+        }
+
+        /// <summary>
+        /// MW-5: a node sending its log shows TxLog in green with a progress pop-up until its
+        /// EndLog; a node in diagnostics shows cyan.
+        /// </summary>
+        [Fact]
+        public void NodeStateAndLogTransferAreShown()
+        {
+            using (Window window = NewWindow())
+            {
+                ListView grouping = window.Get<ListView>("lvwGrouping");
+                ListViewItem boiler = Row(grouping, "Boiler room");
+                ListViewItem roof = Row(grouping, "Roof");
+                Func<bool> progress = () => Application.OpenForms.OfType<CALLEMEX.Common.UI.Forms.ProgressNotificationForm>().Any();
+                try
+                {
+                    window.Plugin.Streams[0].Push(new TestStartLogMsg(12, 500));
+                    Window.Pump(() => boiler.SubItems[2].Text == "TxLog", "TxLog");
+                    Assert.Equal(Color.Green, boiler.SubItems[2].BackColor);
+                    Assert.True(progress());
+
+                    window.Plugin.Streams[0].Push(new TestEndLogMsg(12));
+                    Window.Pump(() => boiler.SubItems[2].Text == "Normal", "the end of the log");
+                    Assert.False(progress());
+
+                    window.Plugin.Streams[0].Push(new TestEnterDiagnosticsMsg(13));
+                    Window.Pump(() => roof.SubItems[2].Text == "Diagnostics", "diagnostics");
+                    Assert.Equal(Color.Cyan, roof.SubItems[2].BackColor);
+                }
+                finally
+                {
+                    NodeStateMonitor.SetNodeState(12, NodeState.Normal);
+                    NodeStateMonitor.SetNodeState(13, NodeState.Normal);
+                }
             }
         }
 
