@@ -122,19 +122,25 @@ namespace JalviRen.Tests.MainWindow
                 Assert.Equal("Job: [0] Default", window.Get<ToolStripStatusLabel>("tsslActiveJob").Text);
                 Assert.Equal(Scalar("SELECT COUNT(*) FROM [Sensor] JOIN [Node] ON [Node].[ID] = [NodeID] WHERE [JobID] = 0 AND [Hidden] = 0").ToString(), window.Get<Label>("lblGatewayTotalSensors").Text);
                 Assert.Equal("1", window.Get<Label>("lblGatewayActiveAlarms").Text);
+                int count = 0;
 
+                // The gateway's own node may send readings too, so the label is compared with
+                // the count of unsynced readings once the test's reading is stored.
+                Func<bool> stored = () => Scalar("SELECT COUNT(*) FROM [SensorData] JOIN [Sensor] ON [Sensor].[ID] = [Sensor] WHERE [Name] = 'S13-0'") == count;
                 tabs.SelectedTab = window.Get<TabPage>("tabGateway");
-                int before = int.Parse(queue.Text);
+                count = 1;
                 window.Plugin.Streams[0].Push(new TestReadingMsg(13, 0, 100, new DateTime(2024, 6, 1, 8, 0, 0)));
-                Window.Pump(() => queue.Text == (before + 1).ToString(), "the unsynced count to go up");
+                Window.Pump(() => stored() && queue.Text == AnalyticsSync.UploadCount().ToString(), "the unsynced count to go up");
 
                 tabs.SelectedIndex = 0;
+                count = 2;
                 window.Plugin.Streams[0].Push(new TestReadingMsg(13, 0, 101, new DateTime(2024, 6, 1, 8, 1, 0)));
-                Window.Pump(() => Scalar("SELECT COUNT(*) FROM [SensorData] WHERE [Exported] = 0") == before + 2, "the second reading");
-                Assert.Equal((before + 1).ToString(), queue.Text);
+                Window.Pump(stored, "the second reading");
+                Application.DoEvents();
+                Assert.True(int.Parse(queue.Text) < AnalyticsSync.UploadCount());
                 tabs.SelectedTab = window.Get<TabPage>("tabGateway");
                 typeof(MainForm).GetMethod("tabControl1_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window.Form, new object[] { tabs, EventArgs.Empty });
-                Assert.Equal((before + 2).ToString(), queue.Text);
+                Assert.Equal(AnalyticsSync.UploadCount().ToString(), queue.Text);
             }
         }
 
