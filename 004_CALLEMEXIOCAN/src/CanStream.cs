@@ -214,6 +214,15 @@ namespace CALLEMEX.IO.CAN
 
 		#endregion
 
+		#region ICallemexSchedulableIOStream Members
+
+		public virtual GetReadingMsg CreateGetReadingMsg(uint nodeID, byte input)
+		{
+			return new CanGetReadingMsg(nodeID, input, Polarity.Both);
+		}
+
+		#endregion
+
 		public void Dispose()
 		{
 			Disconnect();

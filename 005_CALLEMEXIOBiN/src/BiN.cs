@@ -239,9 +239,7 @@ public partial class BiN : ICallemexIOStream, IWiDAQConfig, INetworkProvider, ID
 					if (!ready)
 					{
 						index++;
-						// If every queued message is blocked, nothing is sent on this pass, and
-						// the thread goes around again without waiting because the queue is not
-						// empty.
+						// If every queued message is blocked, nothing is sent on this pass.
 						if (index >= m_outQueue.Count)
 						{
 							break;
@@ -254,6 +252,12 @@ public partial class BiN : ICallemexIOStream, IWiDAQConfig, INetworkProvider, ID
 				}
 			}
 			Monitor.Exit(m_pendingUni);
+			// Every queued message is held back: wait a little for a reply, a timeout or a new
+			// message rather than going around again at once.
+			if (pendingMsg == null)
+			{
+				Monitor.Wait(m_outQueue, 10);
+			}
 		}
 		else
 		{

@@ -432,6 +432,12 @@ namespace CALLEMEX.IO.WiKey
                     }
                 }
                 Monitor.Exit(this.m_pendingUni);
+                // Every queued message is held back: wait a little for a reply, a timeout or a new
+                // message rather than going around again at once.
+                if (nextMsg == null)
+                {
+                    Monitor.Wait(this.m_outQueue, 10);
+                }
             }
             else
             {

@@ -253,7 +253,11 @@ namespace CALLEMEX.JalviRen.Engine
         internal static bool Disconnect(CallemexIOStreamAdapter adapter)
         {
             lock (s_lock)
+            {
+                foreach (Scheduler scheduler in s_schedulers.Where(s => s.Adapter == adapter))
+                    scheduler.Stop();
                 s_schedulers.RemoveAll(s => s.Adapter == adapter);
+            }
 
             bool disconnected = adapter.Stream.Disconnect() >= 0;
 

@@ -144,6 +144,19 @@ namespace CALLEMEX.JalviRen.Engine
         }
 
         /// <summary>
+        /// The device (its PluginLibrary ID) that the node's last message came through; null for a
+        /// node not heard from.
+        /// </summary>
+        internal static int? GetNodeDevice(int phyID)
+        {
+            lock (s_nodes)
+            {
+                NodeStatus status;
+                return s_nodes.TryGetValue(phyID, out status) ? status.DeviceID : null;
+            }
+        }
+
+        /// <summary>
         /// The counts of the node's current or last log transfer; all 0 for a node never heard of.
         /// </summary>
         internal static void GetLogStatus(int phyID, out int received, out int total, out int duplicates)

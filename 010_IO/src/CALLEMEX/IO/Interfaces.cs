@@ -80,6 +80,11 @@ namespace CALLEMEX.IO
 	/// </summary>
 	public interface ICallemexSchedulableIOStream : ICallemexIOStream
 	{
+		/// <summary>
+		/// The request that polls one input of a node; its reply, sent with Send, comes back
+		/// through Receive as the reading.
+		/// </summary>
+		GetReadingMsg CreateGetReadingMsg(UInt32 nodeID, Byte input);
 	}
 
 	/// <summary>
