@@ -2,10 +2,19 @@
 // HidD_GetHidGuid and user32's RegisterDeviceNotification and UnregisterDeviceNotification.
 // Windows is the host of these calls and is not rebuilt. Under Mono on Linux no WM_DEVICECHANGE
 // message ever reaches a form, so this plain stand-in gives the HID interface class, accepts a
-// window's registration with a handle of its own, takes that handle back, and sends no notice.
+// window's registration with a handle of its own and takes that handle back. While a window is
+// registered it looks each second at the plugged-in stand-in dongles (the "*.dongle" files in
+// $JALVIREN_USB_DIR that stubs/UsbHost lists) and, as Windows does for a HID interface, hands the
+// window's WndProc a WM_DEVICECHANGE with DBT_DEVICEARRIVAL or DBT_DEVICEREMOVECOMPLETE and the
+// interface's path for each dongle that came or went. No other device is noticed.
 // It is compiled into JalviRen.exe (see 001_CALLEMEXJalviRen/JalviRen.csproj).
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Threading;
+using System.Windows.Forms;
 
 namespace CALLEMEX.JalviRen.Engine
 {
@@ -19,7 +28,38 @@ namespace CALLEMEX.JalviRen.Engine
         /// </summary>
         private static readonly Guid HID_INTERFACE_CLASS = new Guid("4d1e55b2-f16f-11cf-88cb-001111000030");
 
-        private static readonly HashSet<IntPtr> s_registrations = new HashSet<IntPtr>();
+        private const int WM_DEVICECHANGE = 0x0219, DBT_DEVTYP_DEVICEINTERFACE = 5;
+        private const int DBT_DEVICEARRIVAL = 0x8000, DBT_DEVICEREMOVECOMPLETE = 0x8004;
+        private static readonly TimeSpan SCAN_PERIOD = TimeSpan.FromSeconds(1);
+        private static readonly MethodInfo s_wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        /// <summary>
+        /// A registered window, the dongles it last heard of (interface path by file) and the
+        /// timer that looks for changes.
+        /// </summary>
+        private class Registration
+        {
+            public IntPtr Window;
+            public Dictionary<string, string> Present;
+            public System.Threading.Timer Timer;
+        }
+
+        /// <summary>
+        /// The layout of a device interface notice, as USBManager reads it.
+        /// </summary>
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
+        private class DEV_BROADCAST_DEVICEINTERFACE_1
+        {
+            internal int dbcc_size;
+            internal int dbcc_devicetype;
+            internal int dbcc_reserved;
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst = 16, ArraySubType = UnmanagedType.U1)]
+            internal byte[] dbcc_classguid;
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst = 255)]
+            internal char[] dbcc_name;
+        }
+
+        private static readonly Dictionary<IntPtr, Registration> s_registrations = new Dictionary<IntPtr, Registration>();
         private static long s_lastHandle;
 
         /// <summary>hid.dll HidD_GetHidGuid.</summary>
@@ -37,7 +77,9 @@ namespace CALLEMEX.JalviRen.Engine
             lock (s_registrations)
             {
                 IntPtr handle = new IntPtr(++s_lastHandle);
-                s_registrations.Add(handle);
+                Registration registration = new Registration() { Window = hRecipient, Present = ListDongles() };
+                registration.Timer = new System.Threading.Timer(Scan, registration, SCAN_PERIOD, SCAN_PERIOD);
+                s_registrations.Add(handle, registration);
                 return handle;
             }
         }
@@ -46,7 +88,106 @@ namespace CALLEMEX.JalviRen.Engine
         internal static bool UnregisterDeviceNotification(IntPtr handle)
         {
             lock (s_registrations)
+            {
+                Registration registration;
+                if (!s_registrations.TryGetValue(handle, out registration))
+                    return false;
+                registration.Timer.Dispose();
                 return s_registrations.Remove(handle);
+            }
+        }
+
+        /// <summary>
+        /// Notifies the window of each dongle that came or went since the last look.
+        /// </summary>
+        private static void Scan(object state)
+        {
+            Registration registration = (Registration)state;
+            // An exception would end the process from this timer's thread: a folder that has just
+            // gone, or a window whose handle has, is looked at again on the next tick.
+            lock (registration)
+            {
+                try
+                {
+                    Dictionary<string, string> present = ListDongles();
+                    foreach (KeyValuePair<string, string> dongle in present)
+                        if (!registration.Present.ContainsKey(dongle.Key))
+                            Notify(registration.Window, DBT_DEVICEARRIVAL, dongle.Value);
+                    foreach (KeyValuePair<string, string> dongle in registration.Present)
+                        if (!present.ContainsKey(dongle.Key))
+                            Notify(registration.Window, DBT_DEVICEREMOVECOMPLETE, dongle.Value);
+                    registration.Present = present;
+                }
+                catch (IOException)
+                {
+                }
+                catch (InvalidOperationException)
+                {
+                }
+            }
+        }
+
+        /// <summary>
+        /// The interface path of each plugged-in dongle, by its file: \\?\hid#vid_..&amp;pid_..#serial#{class}.
+        /// </summary>
+        private static Dictionary<string, string> ListDongles()
+        {
+            Dictionary<string, string> result = new Dictionary<string, string>();
+            string folder = Environment.GetEnvironmentVariable("JALVIREN_USB_DIR");
+            if (string.IsNullOrEmpty(folder))
+                folder = Path.Combine(Path.GetTempPath(), "jalviren-usb");
+            if (!Directory.Exists(folder))
+                return result;
+            foreach (string file in Directory.GetFiles(folder, "*.dongle"))
+            {
+                Dictionary<string, string> values = new Dictionary<string, string>();
+                try
+                {
+                    foreach (string line in File.ReadAllLines(file))
+                    {
+                        int eq = line.IndexOf('=');
+                        if (eq > 0)
+                            values[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
+                    }
+                }
+                catch (IOException)
+                {
+                    continue;
+                }
+                if (values.ContainsKey("vid") && values.ContainsKey("pid") && values.ContainsKey("serial"))
+                    result[file] = (@"\\?\hid#vid_" + values["vid"] + "&pid_" + values["pid"] + "#" + values["serial"] + "#{" + HID_INTERFACE_CLASS + "}").ToLowerInvariant();
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Hands the window's WndProc, on its own thread, the notice for one interface.
+        /// </summary>
+        private static void Notify(IntPtr window, int eventType, string interfacePath)
+        {
+            Control target = Control.FromHandle(window);
+            if (target == null || target.IsDisposed)
+                return;
+            target.BeginInvoke((MethodInvoker)delegate
+            {
+                DEV_BROADCAST_DEVICEINTERFACE_1 broadcast = new DEV_BROADCAST_DEVICEINTERFACE_1();
+                // As Windows counts it: three ints, the class GUID and the name with its terminator.
+                broadcast.dbcc_size = 28 + 2 * (interfacePath.Length + 1);
+                broadcast.dbcc_devicetype = DBT_DEVTYP_DEVICEINTERFACE;
+                broadcast.dbcc_classguid = HID_INTERFACE_CLASS.ToByteArray();
+                broadcast.dbcc_name = new char[255];
+                interfacePath.CopyTo(0, broadcast.dbcc_name, 0, interfacePath.Length);
+                IntPtr buffer = Marshal.AllocHGlobal(Marshal.SizeOf(broadcast));
+                try
+                {
+                    Marshal.StructureToPtr(broadcast, buffer, false);
+                    s_wndProc.Invoke(target, new object[] { Message.Create(window, WM_DEVICECHANGE, new IntPtr(eventType), buffer) });
+                }
+                finally
+                {
+                    Marshal.FreeHGlobal(buffer);
+                }
+            });
         }
     }
 }

@@ -217,6 +217,8 @@ namespace CALLEMEX.JalviRen.UI.Forms
 			Alarm.AlarmDeleted += Alarm_AlarmModified;
 			Sensor.SensorCreated += Sensor_SensorCreated;
 			MonitoringEngine.IODemux += IO_Received;
+			USBManager.DeviceAdded += USBManager_DeviceChanged;
+			USBManager.DeviceRemoved += USBManager_DeviceChanged;
 			ErrorHandler.EventLog.EntryWritten += EventLog_EntryWritten;
 
 			// The check waits until the window is up, so a slow update server does not hold it back.
@@ -1647,6 +1649,8 @@ namespace CALLEMEX.JalviRen.UI.Forms
 			Alarm.AlarmDeleted -= Alarm_AlarmModified;
 			Sensor.SensorCreated -= Sensor_SensorCreated;
 			MonitoringEngine.IODemux -= IO_Received;
+			USBManager.DeviceAdded -= USBManager_DeviceChanged;
+			USBManager.DeviceRemoved -= USBManager_DeviceChanged;
 			ErrorHandler.EventLog.EntryWritten -= EventLog_EntryWritten;
 
 			foreach (CallemexIOStreamAdapter adapter in MonitoringEngine.Adapters)
@@ -1762,6 +1766,15 @@ namespace CALLEMEX.JalviRen.UI.Forms
 			}
 			lvwDevices.EndUpdate();
 			RefreshDeviceMenus();
+		}
+
+		/// <summary>
+		/// A device was plugged or unplugged; the engine, which heard of it first, has taken it up
+		/// or let it go, so the Devices tab lists the engine's devices again.
+		/// </summary>
+		private void USBManager_DeviceChanged(string devicePath)
+		{
+			PopulateDevices();
 		}
 
 		/// <summary>
