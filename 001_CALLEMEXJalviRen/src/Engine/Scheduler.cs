@@ -102,7 +102,8 @@ namespace CALLEMEX.JalviRen.Engine
 
         /// <summary>
         /// Sends a poll for each sensor that is due, as long as fewer than MaxPending nodes await
-        /// a reply. A node last heard through another device is left to that device.
+        /// a reply, one poll a node at a time. A node last heard through another device is left to
+        /// that device.
         /// </summary>
         private void Poll(object state)
         {
@@ -120,7 +121,9 @@ namespace CALLEMEX.JalviRen.Engine
                                    where n.JobID == jobID && s.State == (byte)PollingState.Polling
                                    select new { s.ID, n.PhyID, s.Input, s.PollingFreq }).ToList();
 
-                    foreach (var sensor in sensors)
+                    // The sensor polled longest ago goes first, so a small MaxPending reaches
+                    // every node in turn.
+                    foreach (var sensor in sensors.OrderBy(s => m_lastPolled.ContainsKey(s.ID) ? m_lastPolled[s.ID] : DateTime.MinValue))
                     {
                         int? device = NodeStateMonitor.GetNodeDevice(sensor.PhyID);
                         DateTime last;
