@@ -153,6 +153,10 @@ namespace JalviRen.Tests.Devices
 		{
 			Form.Invoke(new Action(() =>
 			{
+				// The Devices tab is hidden and painted over before the window goes, so that no
+				// paint of it is left for the windows that Close destroys.
+				Get<TabControl>("MainTab").SelectedIndex = 0;
+				Application.DoEvents();
 				typeof(MainForm).GetField("promptOnClose", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Form, false);
 				Form.Close();
 			}));
