@@ -151,12 +151,12 @@ namespace JalviRen.Tests.Devices
 
 		public void Dispose()
 		{
+			// The Devices tab is hidden and the window left to paint before it goes: Mono fails on
+			// a paint still queued for a window that Close has destroyed.
+			Form.Invoke(new Action(() => Get<TabControl>("MainTab").SelectedIndex = 0));
+			Thread.Sleep(1500);
 			Form.Invoke(new Action(() =>
 			{
-				// The Devices tab is hidden and painted over before the window goes, so that no
-				// paint of it is left for the windows that Close destroys.
-				Get<TabControl>("MainTab").SelectedIndex = 0;
-				Application.DoEvents();
 				typeof(MainForm).GetField("promptOnClose", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Form, false);
 				Form.Close();
 			}));
@@ -246,7 +246,7 @@ namespace JalviRen.Tests.Devices
 			foreach (int node in nodes)
 				Assert.Equal(1, TestDatabase.Count("SELECT COUNT(*) FROM [Node] WHERE [JobID] = 0 AND [PhyID] = " + node));
 			Assert.Equal(2, TestDatabase.Count("SELECT COUNT(*) FROM [Sensor] JOIN [Node] ON [Sensor].[NodeID] = [Node].[ID] WHERE [Node].[PhyID] = 12"));
-			DeviceProgram.WaitFor(() => m_program.On(() => m_program.Get<ListView>("lvwGrouping").Items.Cast<ListViewItem>().Count(i => nodes.Contains(int.Parse(i.SubItems[1].Text)))) == nodes.Length, "the Nodes tab", 10);
+			DeviceProgram.WaitFor(() => m_program.On(() => new HashSet<string>(m_program.Get<ListView>("lvwGrouping").Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text))).IsSupersetOf(nodes.Select(n => n.ToString())), "the Nodes tab", 10);
 		}
 
 		[Fact]

@@ -192,6 +192,8 @@ namespace CALLEMEX.JalviRen.UI.Forms
 			bShutdown.Visible = AppSettings.ShowShutdownButton;
 			ApplyTouchUI();
 
+			// A node that the engine registers while the lists fill is added by the handler.
+			Sensor.SensorCreated += Sensor_SensorCreated;
 			PopulateListViewGrouping();
 			PopulateContextMenuGroups();
 			PopulateContextMenuAlarms();
@@ -215,7 +217,6 @@ namespace CALLEMEX.JalviRen.UI.Forms
 			SensorAlarm.Deleted += SensorAlarm_Deleted;
 			Alarm.AlarmUpdated += Alarm_AlarmModified;
 			Alarm.AlarmDeleted += Alarm_AlarmModified;
-			Sensor.SensorCreated += Sensor_SensorCreated;
 			MonitoringEngine.IODemux += IO_Received;
 			USBManager.DeviceAdded += USBManager_DeviceChanged;
 			USBManager.DeviceRemoved += USBManager_DeviceChanged;
