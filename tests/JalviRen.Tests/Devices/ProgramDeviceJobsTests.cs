@@ -126,7 +126,10 @@ namespace JalviRen.Tests.Devices
 						}
 					};
 					timer.Start();
-					Get<TabControl>("MainTab").SelectedTab = Get<TabPage>("tabDevices");
+					// Mono keeps a selection only in a list with a window; the Devices tab stays
+					// hidden, as Mono fails on paints that reach the list's window once Close has
+					// destroyed it.
+					Assert.NotEqual(IntPtr.Zero, row.ListView.Handle);
 					foreach (ListViewItem item in row.ListView.Items)
 						item.Selected = item == row;
 					if (button != null)
@@ -151,10 +154,6 @@ namespace JalviRen.Tests.Devices
 
 		public void Dispose()
 		{
-			// The Devices tab is hidden and the window left to paint before it goes: Mono fails on
-			// a paint still queued for a window that Close has destroyed.
-			Form.Invoke(new Action(() => Get<TabControl>("MainTab").SelectedIndex = 0));
-			Thread.Sleep(1500);
 			Form.Invoke(new Action(() =>
 			{
 				typeof(MainForm).GetField("promptOnClose", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Form, false);
@@ -254,7 +253,7 @@ namespace JalviRen.Tests.Devices
 		{
 			ListViewItem row = m_program.Row<CanStream>();
 			m_program.Click(row, null);
-			Assert.True(m_program.On(() => m_program.Get<ToolStripButton>("tsbDevicePollingSettings").Visible));
+			Assert.True(m_program.On(() => m_program.Get<ToolStripButton>("tsbDevicePollingSettings").Available));
 			// "0" is refused with a message, and the prompt comes again.
 			Assert.Equal(3, m_program.Click(row, "tsbDevicePollingSettings", DeviceProgram.Answer(DialogResult.OK, "0"), f => f.Close(), DeviceProgram.Answer(DialogResult.OK, "2")));
 			Assert.Equal(2, TestDatabase.Count("SELECT [PollingMax] FROM [Device] WHERE [DeviceID] = '" + m_program.Bus.Port + "'"));
