@@ -340,7 +340,10 @@ namespace CALLEMEX.JalviRen.UI.Forms
                     }
                     else
                     {
-                        throw new InvalidOperationException();
+                        // Mono's combo cell keeps the title of the item the user picked, not its ID.
+                        act = ((DataGridViewComboBoxCell)item.Cells[2]).Items.OfType<MergeAction>().FirstOrDefault(a => a.Title == s);
+                        if (act == null)
+                            throw new InvalidOperationException();
                     }
                 }
 
@@ -1130,7 +1133,10 @@ namespace CALLEMEX.JalviRen.UI.Forms
                     }
                     else
                     {
-                        throw new InvalidOperationException();
+                        // Mono's combo cell keeps the title of the item the user picked, not its ID.
+                        act = ((DataGridViewComboBoxCell)item.Cells[2]).Items.OfType<MergeAction>().FirstOrDefault(a => a.Title == s);
+                        if (act == null)
+                            throw new InvalidOperationException();
                     }
                 }
 

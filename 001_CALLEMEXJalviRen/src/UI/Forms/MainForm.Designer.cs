@@ -94,6 +94,7 @@ namespace CALLEMEX.JalviRen.UI.Forms {
             this.menuAnalyticsImportJobs = new System.Windows.Forms.ToolStripMenuItem();
             this.menuAnalyticsCommission = new System.Windows.Forms.ToolStripMenuItem();
             this.menuAnalyticsDecommission = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuAnalyticsRegister = new System.Windows.Forms.ToolStripMenuItem();
             this.menuHelpCheckForUpdates = new System.Windows.Forms.ToolStripMenuItem();
             this.tsmiDeviceSep = new System.Windows.Forms.ToolStripSeparator();
             this.lvwDevices = new System.Windows.Forms.ListView();
@@ -1283,7 +1284,8 @@ namespace CALLEMEX.JalviRen.UI.Forms {
             menuAnalyticsSeparator1,
             this.menuAnalyticsImportJobs,
             this.menuAnalyticsCommission,
-            this.menuAnalyticsDecommission});
+            this.menuAnalyticsDecommission,
+            this.menuAnalyticsRegister});
             menuAnalytics.Name = "menuAnalytics";
             menuAnalytics.Size = new System.Drawing.Size(67, 20);
             menuAnalytics.Text = "&Analytics";
@@ -1322,6 +1324,13 @@ namespace CALLEMEX.JalviRen.UI.Forms {
             this.menuAnalyticsDecommission.Size = new System.Drawing.Size(151, 22);
             this.menuAnalyticsDecommission.Text = "Decomission...";
             this.menuAnalyticsDecommission.Click += new System.EventHandler(this.menuAnalyticsDecommission_Click);
+            // 
+            // menuAnalyticsRegister
+            // 
+            this.menuAnalyticsRegister.Name = "menuAnalyticsRegister";
+            this.menuAnalyticsRegister.Size = new System.Drawing.Size(151, 22);
+            this.menuAnalyticsRegister.Text = "Register Gateway...";
+            this.menuAnalyticsRegister.Click += new System.EventHandler(this.menuAnalyticsRegister_Click);
             // 
             // columnHeader21
             // 
@@ -1868,6 +1877,7 @@ namespace CALLEMEX.JalviRen.UI.Forms {
         private System.Windows.Forms.ToolStripMenuItem menuAnalyticsImportJobs;
         private System.Windows.Forms.ToolStripMenuItem menuAnalyticsCommission;
         private System.Windows.Forms.ToolStripMenuItem menuAnalyticsDecommission;
+        private System.Windows.Forms.ToolStripMenuItem menuAnalyticsRegister;
         private System.Windows.Forms.ToolStripMenuItem menuHelpCheckForUpdates;
         private System.Windows.Forms.ToolStripSeparator tsmiDeviceSep;
         private System.Windows.Forms.ListView lvwDevices;

@@ -1479,6 +1479,45 @@ namespace CALLEMEX.JalviRen.UI.Forms
 		}
 
 		/// <summary>
+		/// Registers this gateway with Analytics, as a new gateway or as one listed there that is
+		/// not registered. A registered gateway first releases its record, which the service
+		/// refuses while the gateway is commissioned.
+		/// </summary>
+		private void menuAnalyticsRegister_Click(object sender, EventArgs e)
+		{
+			if (Program.IsSerialized() && MessageBox.Show(string.Format("This gateway is registered as [{0}] {1}. Release that record and register it again?", AppSettings.GatewayID, AppSettings.GatewayName),
+					"Register Gateway", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+			{
+				return;
+			}
+			string username = AskCredential("Please enter your Analytics user name", false);
+			string password = username != null ? AskCredential("Please enter your Analytics password", true) : null;
+			if (password == null)
+			{
+				return;
+			}
+
+			try
+			{
+				using (AnalyticsClient client = new AnalyticsClient(GetAnalyticsDestination(), username, password, Program.UserAgent))
+				{
+					if (Program.IsSerialized())
+					{
+						client.Unserialize(AppSettings.GatewayID);
+						AppSettings.GatewayID = 0;
+					}
+					Program.Serialize(client);
+				}
+			}
+			catch (Exception ex)
+			{
+				ErrorHandler.Handle(ex, false);
+				MessageBox.Show(string.Format("An error occurred registering the gateway: {0}{0}{1}", Environment.NewLine, ex.Message), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+			RefreshGatewayInfo();
+		}
+
+		/// <summary>
 		/// Brings the project's jobs that are not here yet, with their nodes and sensors, into the
 		/// local database.
 		/// </summary>
