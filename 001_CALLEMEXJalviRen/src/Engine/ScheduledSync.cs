@@ -125,6 +125,10 @@ namespace CALLEMEX.JalviRen.Engine
 			}
 			catch( SynchronizationLockException ) {
 			}
+			// EndSync reports a success; a failed sync is reported here, or the status would stay
+			// at its last step.
+			if (!success)
+				OnStatusChanged("Failed");
 			if (AppSettings.ScheduledExportDelete)
 			{
 				// The delete runs on the thread pool, so this method returns before the delete
