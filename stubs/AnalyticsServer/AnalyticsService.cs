@@ -209,6 +209,7 @@ namespace Stubs.AnalyticsServer
             if (gateway.Serialized)
                 return Error(UNKNOWN_ERROR, "Gateway " + gwID + " is already serialized");
             gateway.Serialized = true;
+            Console.WriteLine("serialize: gateway {0} \"{1}\" again", gwID, gateway.Name);
             return new XElement("result");
         }
 
@@ -220,6 +221,7 @@ namespace Stubs.AnalyticsServer
             if (gateway.Commissioned)
                 return Error(GATEWAY_COMMISSIONED, "Gateway " + gwID + " is commissioned; decommission it first");
             gateway.Serialized = false;
+            Console.WriteLine("unserialize: gateway {0}", gwID);
             return new XElement("result");
         }
 

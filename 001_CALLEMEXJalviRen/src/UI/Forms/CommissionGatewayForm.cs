@@ -95,7 +95,7 @@ namespace CALLEMEX.JalviRen.UI.Forms
             this.cmbDestinationSrv.Items.AddRange(APIDestinationConfigurationHandler.GetAPIDestinations.ToArray());
             // Selects the last used server when one has been stored.
             if (AppSettings.APIServerName != null)
-                this.cmbDestinationSrv.SelectedValue = AppSettings.APIServerName;
+                this.cmbDestinationSrv.SelectedItem = this.cmbDestinationSrv.Items.Cast<APIClientInfo>().FirstOrDefault(d => d.Name == AppSettings.APIServerName);
         }
 
         protected override void Dispose(bool disposing)
