@@ -10,7 +10,7 @@ namespace JalviRen.Tests.Analytics
 {
     /// <summary>
     /// An HTTP listener on 127.0.0.1 that answers each request to /api/ with the XML a test's
-    /// responder builds from the request and its raw body.
+    /// responder builds from the request and its raw body, or with status 500 for null.
     /// </summary>
     internal sealed class ApiServer : IDisposable
     {
@@ -51,6 +51,13 @@ namespace JalviRen.Tests.Analytics
                 context.Request.InputStream.CopyTo(body);
                 string xml = context.Request.QueryString["action"] == "logout" ? "<logout>success</logout>"
                     : respond(context.Request, body.ToArray());
+                if (xml == null)
+                {
+                    // A responder's null is a server failure.
+                    context.Response.StatusCode = 500;
+                    context.Response.Close();
+                    continue;
+                }
                 byte[] answer = Encoding.UTF8.GetBytes(xml);
                 context.Response.ContentType = "text/xml";
                 context.Response.OutputStream.Write(answer, 0, answer.Length);
