@@ -32,10 +32,14 @@ namespace JalviRen.Tests.Analytics
 
         public AnalyticsSite()
         {
-            // The sync's failure is written to the event log that the program's start opens.
-            FieldInfo eventLog = typeof(ErrorHandler).GetField("eventLog", BindingFlags.NonPublic | BindingFlags.Static);
-            if (eventLog.GetValue(null) == null)
-                eventLog.SetValue(null, new EventLog("Application") { Source = ErrorHandler.EVENT_LOG_SOURCE });
+            // A failed sync writes to the event log that the program's start opens, with its
+            // source; a write that throws would leave the sync waiting for good.
+            FieldInfo field = typeof(ErrorHandler).GetField("eventLog", BindingFlags.NonPublic | BindingFlags.Static);
+            EventLog eventLog = (EventLog)field.GetValue(null);
+            if (eventLog == null)
+                field.SetValue(null, eventLog = new EventLog("Application"));
+            if (string.IsNullOrEmpty(eventLog.Source))
+                eventLog.Source = ErrorHandler.EVENT_LOG_SOURCE;
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
