@@ -95,7 +95,7 @@ namespace CALLEMEX.JalviRen.UI.Forms
             this.cmbDestinationSrv.Items.AddRange(APIDestinationConfigurationHandler.GetAPIDestinations.ToArray());
             // Selects the last used server when one has been stored.
             if (AppSettings.APIServerName != null)
-                this.cmbDestinationSrv.SelectedValue = AppSettings.APIServerName;
+                this.cmbDestinationSrv.SelectedItem = this.cmbDestinationSrv.Items.Cast<APIClientInfo>().FirstOrDefault(d => d.Name == AppSettings.APIServerName);
         }
 
         protected override void Dispose(bool disposing)
@@ -340,7 +340,10 @@ namespace CALLEMEX.JalviRen.UI.Forms
                     }
                     else
                     {
-                        throw new InvalidOperationException();
+                        // Mono's combo cell keeps the title of the item the user picked, not its ID.
+                        act = ((DataGridViewComboBoxCell)item.Cells[2]).Items.OfType<MergeAction>().FirstOrDefault(a => a.Title == s);
+                        if (act == null)
+                            throw new InvalidOperationException();
                     }
                 }
 
@@ -1130,7 +1133,10 @@ namespace CALLEMEX.JalviRen.UI.Forms
                     }
                     else
                     {
-                        throw new InvalidOperationException();
+                        // Mono's combo cell keeps the title of the item the user picked, not its ID.
+                        act = ((DataGridViewComboBoxCell)item.Cells[2]).Items.OfType<MergeAction>().FirstOrDefault(a => a.Title == s);
+                        if (act == null)
+                            throw new InvalidOperationException();
                     }
                 }
 
