@@ -88,7 +88,8 @@ namespace JalviRen.Tests.Diagnostics
 			{
 				CALLEMEXMsg msg = m_wiKey.Receive(TimeSpan.FromMilliseconds(200));
 				start = start ?? msg as StartLogMsg;
-				logged += (msg is LogReadingoMsg) ? 1 : 0;
+				// Node 12 asks again after each report: only its first log is counted.
+				logged += (end == null && msg is LogReadingoMsg) ? 1 : 0;
 				end = end ?? msg as EndLogMsg;
 				diagnostics = diagnostics ?? msg as EnterDiagnosticsMsg;
 			}
