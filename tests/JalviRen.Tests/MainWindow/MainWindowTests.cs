@@ -120,7 +120,8 @@ namespace JalviRen.Tests.MainWindow
                 TabControl tabs = window.Get<TabControl>("MainTab");
                 Label queue = window.Get<Label>("lblExportQueue");
                 Assert.Equal("Job: [0] Default", window.Get<ToolStripStatusLabel>("tsslActiveJob").Text);
-                Assert.Equal(Scalar("SELECT COUNT(*) FROM [Sensor] JOIN [Node] ON [Node].[ID] = [NodeID] WHERE [JobID] = 0 AND [Hidden] = 0").ToString(), window.Get<Label>("lblGatewayTotalSensors").Text);
+                // A sensor the gateway's own node registers meanwhile is counted as it comes.
+                Window.Pump(() => Scalar("SELECT COUNT(*) FROM [Sensor] JOIN [Node] ON [Node].[ID] = [NodeID] WHERE [JobID] = 0 AND [Hidden] = 0").ToString() == window.Get<Label>("lblGatewayTotalSensors").Text, "the sensor count");
                 Assert.Equal("1", window.Get<Label>("lblGatewayActiveAlarms").Text);
                 int count = 0;
 

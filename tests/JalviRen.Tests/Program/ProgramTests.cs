@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -157,12 +158,13 @@ namespace JalviRen.Tests.Startup
             {
                 Assert.Null(run.GetValue(RegistryUtils.startupAppKeyName));
                 MainForm before = Program.MainForm;
-                int forms = Application.OpenForms.Count;
+                Form[] forms = Application.OpenForms.Cast<Form>().ToArray();
 
                 s_main.Invoke(null, new object[] { new string[] { "-atboottime" } });
 
                 Assert.Same(before, Program.MainForm);
-                Assert.Equal(forms, Application.OpenForms.Count);
+                // No window opened (another test's leftover form may close meanwhile).
+                Assert.Empty(Application.OpenForms.Cast<Form>().Except(forms));
                 Assert.False(MonitoringEngine.Enabled);
                 Assert.False(File.Exists(s_lockPath));
             }
