@@ -372,7 +372,10 @@ namespace CALLEMEX.JalviRen.UI.Forms
 			// Handle GetVersions
 			try
 			{
-				GetVersionMsg vermsg = (GetVersionMsg)msg;
+				// Only versions are handled here; a window without a handle yet is called on the
+				// reader's own thread with every message.
+				GetVersionMsg vermsg = msg as GetVersionMsg;
+				if (vermsg == null) return;
 				foreach (ListViewItem lvi in lvwGrouping.Items)
 				{
 					var nodeItem = (Node)lvi.Tag;
