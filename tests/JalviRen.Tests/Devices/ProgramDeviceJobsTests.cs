@@ -49,11 +49,12 @@ namespace JalviRen.Tests.Devices
 				Assert.NotNull(plugin.Assembly);
 
 			MainForm before = Program.MainForm;
+			// As ProgramTests: Mono hands BackgroundWorker results to the first WinForms thread,
+			// which is to be this one, not Main's, which ends with the test.
+			FieldInfo invokeControl = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static);
+			object first = invokeControl.GetValue(null);
 			m_main = new Thread(() =>
 			{
-				// As ProgramTests: Mono hands BackgroundWorker results to the first WinForms thread.
-				FieldInfo invokeControl = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static);
-				object first = invokeControl.GetValue(null);
 				Control own = new Control();
 				own.CreateControl();
 				invokeControl.SetValue(null, own);

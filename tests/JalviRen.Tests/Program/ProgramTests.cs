@@ -31,12 +31,14 @@ namespace JalviRen.Tests.Startup
         private static void Start(Action check)
         {
             MainForm before = Program.MainForm;
+            // Mono's WinForms hands every BackgroundWorker's result to one control, made on the
+            // first thread that used WinForms: in the program's own process, Main's thread. It is
+            // read here, so that when no test has used WinForms yet it is made on this thread and
+            // not on Main's, which ends with the test and would leave later tests' results unread.
+            FieldInfo invokeControl = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static);
+            object first = invokeControl.GetValue(null);
             Thread main = new Thread(() =>
             {
-                // Mono's WinForms hands every BackgroundWorker's result to one control, made on the
-                // first thread that used WinForms: in the program's own process, Main's thread.
-                FieldInfo invokeControl = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static);
-                object first = invokeControl.GetValue(null);
                 Control own = new Control();
                 own.CreateControl();
                 invokeControl.SetValue(null, own);
