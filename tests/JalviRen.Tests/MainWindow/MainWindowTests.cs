@@ -357,6 +357,9 @@ namespace JalviRen.Tests.MainWindow
             log.Source = ErrorHandler.EVENT_LOG_SOURCE;
             log.EnableRaisingEvents = true;
             EventLogTraceListener listener = new EventLogTraceListener(log);
+            // Trace's listeners are read afresh first: set up while another test had swapped the
+            // app config, they would be read again later, without this one.
+            Trace.Refresh();
             Trace.Listeners.Add(listener);
             field.SetValue(null, log);
             try
