@@ -129,6 +129,8 @@ namespace JalviRen.Tests.MainWindow
                 // the count of unsynced readings once the test's reading is stored.
                 Func<bool> stored = () => Scalar("SELECT COUNT(*) FROM [SensorData] JOIN [Sensor] ON [Sensor].[ID] = [Sensor] WHERE [Name] = 'S13-0'") == count;
                 tabs.SelectedTab = window.Get<TabPage>("tabGateway");
+                // The count goes up only while the tab shows, so it is read afresh as a click does.
+                typeof(MainForm).GetMethod("tabControl1_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window.Form, new object[] { tabs, EventArgs.Empty });
                 count = 1;
                 window.Plugin.Streams[0].Push(new TestReadingMsg(13, 0, 100, new DateTime(2024, 6, 1, 8, 0, 0)));
                 Window.Pump(() => stored() && queue.Text == AnalyticsSync.UploadCount().ToString(), "the unsynced count to go up");
