@@ -370,7 +370,7 @@ namespace JalviRen.Tests.MainWindow
                 {
                     ToolStripStatusLabel link = window.Get<ToolStripStatusLabel>("tsslErrors");
                     Trace.TraceInformation("nothing wrong");
-                    Window.Pump(() => log.Entries.Count == 1, "the information entry");
+                    Window.Pump(() => log.Entries.Cast<EventLogEntry>().Any(entry => entry.Message.Contains("nothing wrong")), "the information entry");
                     DateTime end = DateTime.UtcNow.AddSeconds(1);
                     Window.Pump(() => DateTime.UtcNow > end, "a second");
                     Assert.False(link.Visible);
