@@ -373,7 +373,9 @@ namespace JalviRen.Tests.MainWindow
                     Window.Pump(() => log.Entries.Cast<EventLogEntry>().Any(entry => entry.Message.Contains("nothing wrong")), "the information entry");
                     DateTime end = DateTime.UtcNow.AddSeconds(1);
                     Window.Pump(() => DateTime.UtcNow > end, "a second");
-                    Assert.False(link.Visible);
+                    // An information entry alone shows no link (another test's background task
+                    // may log an error meanwhile, which does).
+                    Assert.False(link.Visible && log.Entries.Cast<EventLogEntry>().All(entry => entry.EntryType == EventLogEntryType.Information));
 
                     ErrorHandler.Handle(new InvalidOperationException("boom"), false);
                     Window.Pump(() => link.Visible, "the Debug Log link");
