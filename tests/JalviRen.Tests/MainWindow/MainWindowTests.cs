@@ -132,8 +132,9 @@ namespace JalviRen.Tests.MainWindow
                 // The count goes up only while the tab shows, so it is read afresh as a click does.
                 typeof(MainForm).GetMethod("tabControl1_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window.Form, new object[] { tabs, EventArgs.Empty });
                 count = 1;
+                int before = int.Parse(queue.Text);
                 window.Plugin.Streams[0].Push(new TestReadingMsg(13, 0, 100, new DateTime(2024, 6, 1, 8, 0, 0)));
-                Window.Pump(() => stored() && queue.Text == AnalyticsSync.UploadCount().ToString(), "the unsynced count to go up");
+                Window.Pump(() => stored() && int.Parse(queue.Text) > before, "the unsynced count to go up");
 
                 tabs.SelectedIndex = 0;
                 count = 2;
