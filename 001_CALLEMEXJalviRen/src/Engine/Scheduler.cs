@@ -111,6 +111,9 @@ namespace CALLEMEX.JalviRen.Engine
                 return;
             try
             {
+                // A bus that may have no node awaiting a reply is not polled, nor its sensors read.
+                if (m_maxPending <= 0)
+                    return;
                 int jobID = AppSettings.ActiveJobID;
                 DateTime now = DateTime.UtcNow;
                 using (JalvirenDataContext db = Database.CreateDataContext())
