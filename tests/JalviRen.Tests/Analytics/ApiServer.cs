@@ -60,8 +60,15 @@ namespace JalviRen.Tests.Analytics
                 }
                 byte[] answer = Encoding.UTF8.GetBytes(xml);
                 context.Response.ContentType = "text/xml";
-                context.Response.OutputStream.Write(answer, 0, answer.Length);
-                context.Response.Close();
+                try
+                {
+                    context.Response.OutputStream.Write(answer, 0, answer.Length);
+                    context.Response.Close();
+                }
+                catch (IOException)
+                {
+                    // The client gave up waiting (a timeout test) and closed the connection.
+                }
             }
         }
 
