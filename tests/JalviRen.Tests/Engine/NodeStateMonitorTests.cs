@@ -40,7 +40,12 @@ namespace JalviRen.Tests.Engine
                 device.Push(new TestReadingMsg(12, 0, 10000, new DateTime(2024, 3, 1, 12, 0, 0)));
                 device.Push(new TestLogHeaderMsg(12, 60000));
                 device.Push(new TestStartLogMsg(12, 2));
-                MonitoringEngineTests.WaitFor(() => NodeStateMonitor.GetNodeState(12) == NodeState.TxLog, "TxLog");
+                // The state is set before the announced total, so both are waited for.
+                MonitoringEngineTests.WaitFor(() =>
+                {
+                    NodeStateMonitor.GetLogStatus(12, out received, out total, out duplicates);
+                    return NodeStateMonitor.GetNodeState(12) == NodeState.TxLog && total == 2;
+                }, "TxLog");
                 NodeStateMonitor.GetLogStatus(12, out received, out total, out duplicates);
                 Assert.Equal(new[] { 0, 2, 0 }, new[] { received, total, duplicates });
 
@@ -72,6 +77,8 @@ namespace JalviRen.Tests.Engine
             {
                 NodeStateMonitor.NodeStateChanged -= changed;
                 NodeStateMonitor.NodeLogProgress -= counted;
+                if (NodeStateMonitor.GetNodeState(12) != NodeState.Normal)
+                    NodeStateMonitor.SetNodeState(12, NodeState.Normal);
             }
 
             Assert.Equal(new[] { "12:TxLog", "12:TxLog", "12:Normal", "12:Diagnostics", "12:Normal" }, changes);

@@ -388,7 +388,9 @@ namespace JalviRen.Tests.MainWindow
                         dialog.Close();
                     });
                     Assert.Contains(messages, m => m.Contains("boom"));
-                    Assert.False(link.Visible);
+                    // Viewing hides the link, unless another error has been logged since.
+                    string[] others = log.Entries.Cast<EventLogEntry>().Where(entry => entry.EntryType != EventLogEntryType.Information && !entry.Message.Contains("boom")).Select(entry => entry.Message).ToArray();
+                    Assert.False(link.Visible && others.Length == 0);
                 }
             }
             finally
