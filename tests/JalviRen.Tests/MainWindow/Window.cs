@@ -36,6 +36,13 @@ namespace JalviRen.Tests.MainWindow
             foreach (string command in new[] { "cmdInsertReading", "cmdGetID", "cmdInsertSensor", "cmdGetTimer", "cmdGetLastReadingTime" })
                 typeof(CALLEMEX.JalviRen.Engine.EventHandler).GetField(command, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             MonitoringEngine.Start();
+            // The gateway's own node (PhyID 1) stores its five first readings as the engine
+            // starts; the window opens once they are in, as after the program's splash screen, so
+            // that they do not reach its lists while Mono creates their handles (Mono's
+            // InvokeRequired is false until a control's own handle exists).
+            DateTime end = DateTime.UtcNow.AddSeconds(5);
+            while (DateTime.UtcNow < end && TestDatabase.Count("SELECT COUNT(DISTINCT [Sensor]) FROM [SensorData] JOIN [Sensor] ON [Sensor].[ID] = [Sensor] JOIN [Node] ON [Node].[ID] = [NodeID] WHERE [PhyID] = 1") < 5)
+                Thread.Sleep(20);
             if (ErrorHandler.EventLog == null)
                 ErrorHandler.Initialize();
             // Mono hands every BackgroundWorker's result to one control of the first thread that
