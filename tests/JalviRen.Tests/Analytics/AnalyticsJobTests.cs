@@ -284,8 +284,14 @@ namespace JalviRen.Tests.Analytics
                 TestDatabase.Execute("INSERT INTO SensorAlarm (SensorID, AlarmID) VALUES (" + sensors[0] + ", (SELECT MAX(AlarmID) FROM Alarm))");
 
                 ManualResetEvent rescheduled = new ManualResetEvent(false);
-                bool deleting = false;
-                Action<string> status = s => deleting |= s == "Deleting exported readings";
+                bool succeeded = false, deleting = false;
+                // A tick that overlaps a running export fails at once and deletes too; only a
+                // delete after an upload has succeeded is waited for.
+                Action<string> status = s =>
+                {
+                    succeeded |= s == "Success";
+                    deleting |= succeeded && s == "Deleting exported readings";
+                };
                 System.Action next = () => { if (deleting) rescheduled.Set(); };
                 OnlineTaskManager.Init();
                 ScheduledSync.Init();
