@@ -89,8 +89,10 @@ namespace JalviRen.Tests.Devices
 				CanGetVersionMsg version = new CanGetVersionMsg(12);
 				stream.SendBlocking(version);
 				stream.SendBlocking(new CanSetNodeIDMsg(12, 0x010203));
-				// The node took its new address and answers from it (and so has logged every frame).
+				// The node took its new address and answers from it; the bus's log, read on
+				// another channel than the replies, is waited for up to that last frame.
 				stream.SendBlocking(new CanIdentifyMsg(0x010203));
+				Assert.True(bus.WaitFor(l => l.StartsWith("> T00010203"), 5000), "the identify frame in the bus log");
 
 				Assert.Equal(new[]
 				{
