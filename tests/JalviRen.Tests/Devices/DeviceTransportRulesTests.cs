@@ -134,7 +134,10 @@ namespace JalviRen.Tests.Devices
 					int silent = order.IndexOf(polls[0]);
 					if (silent < order.Count - 1)
 						Assert.True(seen[order[silent + 1]] - seen[polls[0]] > TimeSpan.FromSeconds(4));
-					Assert.Equal(1, bus.Sent.Count(s => s == polls[0]));
+					// Counted up to the first poll of the last sensor, since node 99 has its turn
+					// again after that (the log may be read a little later).
+					List<string> sent = bus.Sent;
+					Assert.Equal(1, sent.Take(polls.Max(p => sent.IndexOf(p)) + 1).Count(s => s == polls[0]));
 				}
 				finally
 				{
