@@ -108,8 +108,7 @@ namespace JalviRen.Tests.Devices
 					TestDatabase.Execute("INSERT INTO [Sensor] ([Name], [SensorType], [State], [PollingFreq], [Input], [WoodTypeID], [NodeID], [Created], [Modified], [Offset]) " +
 						"SELECT 'Polled', 0, 0, 0, " + sensor[1] + ", -1, [ID], '2020-01-01', '2020-01-01', 0 FROM [Node] WHERE [PhyID] = " + sensor[0]);
 				}
-				foreach (string command in new[] { "cmdInsertReading", "cmdGetID", "cmdInsertSensor", "cmdGetTimer", "cmdGetLastReadingTime" })
-					typeof(CALLEMEX.JalviRen.Engine.EventHandler).GetField(command, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+				JalviRen.Tests.Engine.EngineFixture.ForgetPreparedCommands();
 
 				MonitoringEngine.Start();
 				try

@@ -25,7 +25,6 @@ namespace JalviRen.Tests.Devices
 	/// </summary>
 	public sealed class DeviceProgram : IDisposable
 	{
-		private static readonly MethodInfo s_main = typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
 		public readonly DongleFolder Folder = new DongleFolder();
 		internal readonly CanTestBus Bus = new CanTestBus();
 		private readonly Dongle[] m_dongles;
@@ -42,33 +41,13 @@ namespace JalviRen.Tests.Devices
 			TestDatabase.Execute("INSERT INTO [Plugin] ([Name], [Settings]) VALUES ('CAN', '<Settings><Port>" + Bus.Port + "</Port></Settings>')");
 			TestDatabase.Reset();
 			// As EngineFixture: the event handler's commands are prepared again on this database.
-			foreach (string command in new[] { "cmdInsertReading", "cmdGetID", "cmdInsertSensor", "cmdGetTimer", "cmdGetLastReadingTime" })
-				typeof(CALLEMEX.JalviRen.Engine.EventHandler).GetField(command, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			JalviRen.Tests.Engine.EngineFixture.ForgetPreparedCommands();
 			// The plug-ins' assemblies are loaded, as the Plugins folder beside the exe has them loaded.
 			foreach (Type plugin in new[] { typeof(CALLEMEX.IO.WiKey.Plugin), typeof(CALLEMEX.IO.BiN.Plugin), typeof(CALLEMEX.IO.Gateway.Plugin) })
 				Assert.NotNull(plugin.Assembly);
 
 			MainForm before = Program.MainForm;
-			// As ProgramTests: Mono hands BackgroundWorker results to the first WinForms thread,
-			// which is to be this one, not Main's, which ends with the test.
-			FieldInfo invokeControl = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static);
-			object first = invokeControl.GetValue(null);
-			m_main = new Thread(() =>
-			{
-				Control own = new Control();
-				own.CreateControl();
-				invokeControl.SetValue(null, own);
-				try
-				{
-					s_main.Invoke(null, new object[] { new string[0] });
-				}
-				finally
-				{
-					invokeControl.SetValue(null, first);
-				}
-			});
-			m_main.SetApartmentState(ApartmentState.STA);
-			m_main.Start();
+			m_main = Startup.ProgramTests.StartMain();
 			MainForm form = null;
 			WaitFor(() => (form = Program.MainForm) != before && form.IsHandleCreated && form.Visible, "the main window", 60);
 			Form = form;

@@ -19,13 +19,22 @@ namespace JalviRen.Tests.Engine
             m_database = new TestDatabase();
             // The event handler prepares its commands once, on the database of its first run; an
             // engine that other tests ran before this one has left them on a database now gone.
-            foreach (string command in new[] { "cmdInsertReading", "cmdGetID", "cmdInsertSensor", "cmdGetTimer", "cmdGetLastReadingTime" })
-                typeof(CALLEMEX.JalviRen.Engine.EventHandler).GetField(command, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            ForgetPreparedCommands();
             MonitoringEngine.Start();
             Plugin = TestDevicePlugin.Current;
         }
 
         internal TestDevicePlugin Plugin { get; private set; }
+
+        /// <summary>
+        /// Drops the commands the event handler prepared on an earlier run's database, so that the
+        /// next engine run prepares them on the current one.
+        /// </summary>
+        internal static void ForgetPreparedCommands()
+        {
+            foreach (string command in new[] { "cmdInsertReading", "cmdGetID", "cmdInsertSensor", "cmdGetTimer", "cmdGetLastReadingTime" })
+                typeof(CALLEMEX.JalviRen.Engine.EventHandler).GetField(command, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
 
         /// <summary>
         /// The number of readings stored for the node.

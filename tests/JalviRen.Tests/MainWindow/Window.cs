@@ -33,8 +33,7 @@ namespace JalviRen.Tests.MainWindow
             m_database = new TestDatabase();
             seed();
             // The event handler prepares its commands once, on the database of its first run.
-            foreach (string command in new[] { "cmdInsertReading", "cmdGetID", "cmdInsertSensor", "cmdGetTimer", "cmdGetLastReadingTime" })
-                typeof(CALLEMEX.JalviRen.Engine.EventHandler).GetField(command, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            EngineFixture.ForgetPreparedCommands();
             MonitoringEngine.Start();
             // The gateway's own node (PhyID 1) stores its five first readings as the engine
             // starts; the window opens once they are in, as after the program's splash screen, so

@@ -77,8 +77,7 @@ namespace JalviRen.Tests.Monitors
                 settings.LoadXml(String.Format("<Settings><Enabled>True</Enabled><LogPath>{0}</LogPath></Settings>", m_path));
                 new MonitorSettingsManager(new CsvMonitor()).Settings = settings;
                 // As EngineFixture: the event handler's commands of an earlier engine run are dropped.
-                foreach (string command in new[] { "cmdInsertReading", "cmdGetID", "cmdInsertSensor", "cmdGetTimer", "cmdGetLastReadingTime" })
-                    typeof(CALLEMEX.JalviRen.Engine.EventHandler).GetField(command, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+                JalviRen.Tests.Engine.EngineFixture.ForgetPreparedCommands();
 
                 MonitoringEngine.Start();
                 try

@@ -25,12 +25,10 @@ namespace JalviRen.Tests.Startup
         private static readonly string s_lockPath = Path.Combine(Program.DataDirectory, "lock");
 
         /// <summary>
-        /// Runs Main on a thread of its own until its main window is shown, runs check, then
-        /// closes the window as File, Exit does once the prompt is answered, and waits for Main.
+        /// Starts Main on an STA thread of its own, as the program's process runs it.
         /// </summary>
-        private static void Start(Action check)
+        internal static Thread StartMain()
         {
-            MainForm before = Program.MainForm;
             // Mono's WinForms hands every BackgroundWorker's result to one control, made on the
             // first thread that used WinForms: in the program's own process, Main's thread. It is
             // read here, so that when no test has used WinForms yet it is made on this thread and
@@ -53,6 +51,17 @@ namespace JalviRen.Tests.Startup
             });
             main.SetApartmentState(ApartmentState.STA);
             main.Start();
+            return main;
+        }
+
+        /// <summary>
+        /// Runs Main on a thread of its own until its main window is shown, runs check, then
+        /// closes the window as File, Exit does once the prompt is answered, and waits for Main.
+        /// </summary>
+        private static void Start(Action check)
+        {
+            MainForm before = Program.MainForm;
+            Thread main = StartMain();
 
             DateTime end = DateTime.UtcNow.AddSeconds(60);
             MainForm form;
