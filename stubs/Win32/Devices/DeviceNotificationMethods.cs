@@ -11,6 +11,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -23,11 +24,6 @@ namespace CALLEMEX.JalviRen.Engine
     /// </summary>
     internal static class DeviceNotificationMethods
     {
-        /// <summary>
-        /// The device interface class of HID devices (GUID_DEVINTERFACE_HID).
-        /// </summary>
-        private static readonly Guid HID_INTERFACE_CLASS = new Guid("4d1e55b2-f16f-11cf-88cb-001111000030");
-
         private const int WM_DEVICECHANGE = 0x0219, DBT_DEVTYP_DEVICEINTERFACE = 5;
         private const int DBT_DEVICEARRIVAL = 0x8000, DBT_DEVICEREMOVECOMPLETE = 0x8004;
         private static readonly TimeSpan SCAN_PERIOD = TimeSpan.FromSeconds(1);
@@ -40,7 +36,7 @@ namespace CALLEMEX.JalviRen.Engine
         private class Registration
         {
             public IntPtr Window;
-            public Dictionary<string, string> Present;
+            public HashSet<string> Present;
             public System.Threading.Timer Timer;
         }
 
@@ -65,7 +61,7 @@ namespace CALLEMEX.JalviRen.Engine
         /// <summary>hid.dll HidD_GetHidGuid.</summary>
         internal static void HidD_GetHidGuid(ref Guid hidGuid)
         {
-            hidGuid = HID_INTERFACE_CLASS;
+            hidGuid = UsbHost.Hid.HidGuid;
         }
 
         /// <summary>user32 RegisterDeviceNotification: a new handle, or zero when there is no window.</summary>
@@ -109,13 +105,13 @@ namespace CALLEMEX.JalviRen.Engine
             {
                 try
                 {
-                    Dictionary<string, string> present = ListDongles();
-                    foreach (KeyValuePair<string, string> dongle in present)
-                        if (!registration.Present.ContainsKey(dongle.Key))
-                            Notify(registration.Window, DBT_DEVICEARRIVAL, dongle.Value);
-                    foreach (KeyValuePair<string, string> dongle in registration.Present)
-                        if (!present.ContainsKey(dongle.Key))
-                            Notify(registration.Window, DBT_DEVICEREMOVECOMPLETE, dongle.Value);
+                    HashSet<string> present = ListDongles();
+                    foreach (string dongle in present)
+                        if (!registration.Present.Contains(dongle))
+                            Notify(registration.Window, DBT_DEVICEARRIVAL, dongle);
+                    foreach (string dongle in registration.Present)
+                        if (!present.Contains(dongle))
+                            Notify(registration.Window, DBT_DEVICEREMOVECOMPLETE, dongle);
                     registration.Present = present;
                 }
                 catch (IOException)
@@ -128,36 +124,11 @@ namespace CALLEMEX.JalviRen.Engine
         }
 
         /// <summary>
-        /// The interface path of each plugged-in dongle, by its file: \\?\hid#vid_..&amp;pid_..#serial#{class}.
+        /// The interface path of each plugged-in dongle: \\?\hid#vid_..&amp;pid_..#serial#{class}.
         /// </summary>
-        private static Dictionary<string, string> ListDongles()
+        private static HashSet<string> ListDongles()
         {
-            Dictionary<string, string> result = new Dictionary<string, string>();
-            string folder = Environment.GetEnvironmentVariable("JALVIREN_USB_DIR");
-            if (string.IsNullOrEmpty(folder))
-                folder = Path.Combine(Path.GetTempPath(), "jalviren-usb");
-            if (!Directory.Exists(folder))
-                return result;
-            foreach (string file in Directory.GetFiles(folder, "*.dongle"))
-            {
-                Dictionary<string, string> values = new Dictionary<string, string>();
-                try
-                {
-                    foreach (string line in File.ReadAllLines(file))
-                    {
-                        int eq = line.IndexOf('=');
-                        if (eq > 0)
-                            values[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
-                    }
-                }
-                catch (IOException)
-                {
-                    continue;
-                }
-                if (values.ContainsKey("vid") && values.ContainsKey("pid") && values.ContainsKey("serial"))
-                    result[file] = (@"\\?\hid#vid_" + values["vid"] + "&pid_" + values["pid"] + "#" + values["serial"] + "#{" + HID_INTERFACE_CLASS + "}").ToLowerInvariant();
-            }
-            return result;
+            return new HashSet<string>(UsbHost.Dongles.List().Select(dongle => dongle.InterfacePath));
         }
 
         /// <summary>
@@ -174,7 +145,7 @@ namespace CALLEMEX.JalviRen.Engine
                 // As Windows counts it: three ints, the class GUID and the name with its terminator.
                 broadcast.dbcc_size = 28 + 2 * (interfacePath.Length + 1);
                 broadcast.dbcc_devicetype = DBT_DEVTYP_DEVICEINTERFACE;
-                broadcast.dbcc_classguid = HID_INTERFACE_CLASS.ToByteArray();
+                broadcast.dbcc_classguid = UsbHost.Hid.HidGuid.ToByteArray();
                 broadcast.dbcc_name = new char[255];
                 interfacePath.CopyTo(0, broadcast.dbcc_name, 0, interfacePath.Length);
                 IntPtr buffer = Marshal.AllocHGlobal(Marshal.SizeOf(broadcast));
