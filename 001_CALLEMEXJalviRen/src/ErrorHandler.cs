@@ -66,6 +66,16 @@ namespace CALLEMEX.JalviRen
             // once that log is full.
             Trace.Listeners.Add(eventLogListener);
         }
+
+        /// <summary>
+        /// Stops the event log raising events and closes it. Main calls this on each of its exits,
+        /// so that no log is left open for its finalizer, which fails at process end under Mono.
+        /// </summary>
+        internal static void Close()
+        {
+            eventLog.EnableRaisingEvents = false;
+            eventLog.Dispose();
+        }
         
         // Event handlers
         private static void Application_ThreadException(object sender, ThreadExceptionEventArgs e)

@@ -57,6 +57,7 @@ namespace CALLEMEX.JalviRen
             if (lockFile == null)
             {
                 // another instance exists
+                ErrorHandler.Close();
                 return;
             }
 
@@ -86,6 +87,7 @@ namespace CALLEMEX.JalviRen
                     {
                         ErrorHandler.Handle(ex, false);
                     }
+                    ErrorHandler.Close();
                     return;
                 }
                                
@@ -145,6 +147,7 @@ namespace CALLEMEX.JalviRen
 
                     Application.Exit();
 
+                    ErrorHandler.Close();
                     return;
                 }
                 catch (Exception e)
@@ -166,6 +169,7 @@ namespace CALLEMEX.JalviRen
 
                     Application.Exit();
 
+                    ErrorHandler.Close();
                     return;
                 }
                 
@@ -286,6 +290,7 @@ namespace CALLEMEX.JalviRen
                 // shutdown the system
                 Win32.Shutdown(true);
             }
+            ErrorHandler.Close();
         }
         internal static bool SuperUserMode
         {
