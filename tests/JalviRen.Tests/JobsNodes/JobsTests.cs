@@ -143,6 +143,9 @@ namespace JalviRen.Tests.JobsNodes
                 int row = tab.Jobs.Items.IndexOf(tab.Jobs.SelectedItems[0]);
                 Assert.Equal(new[] { "The default job cannot be renamed" }, Modal.Run(() => typeof(JobControl).GetMethod("lvwJobs_AfterLabelEdit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                     .Invoke(tab.Control, new object[] { tab.Jobs, new LabelEditEventArgs(row, "Renamed") }), Modal.Click("OK")));
+                // Under Mono the edit that BeforeLabelEdit cancels ends with no new name, and does
+                // nothing.
+                Assert.Empty(Modal.Run(() => tab.Jobs.Items[row].BeginEdit()));
                 Assert.Equal("Default", TestDatabase.Scalar("SELECT Name FROM Job WHERE ID = 0"));
             }
         }

@@ -258,6 +258,11 @@ namespace CALLEMEX.JalviRen.UI.Controls
             var item = lvwJobs.Items[e.Item]; 
             var job = (Job)item.Tag;
 
+            // An edit that ends without a new name (Mono raises one for the cancel in
+            // BeforeLabelEdit) does nothing.
+            if (e.Label == null)
+                return;
+
             // The default job is also blocked in BeforeLabelEdit. This check covers edits that
             // still arrive.
             if (job.ID == 0)
