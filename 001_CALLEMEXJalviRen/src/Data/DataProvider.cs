@@ -190,9 +190,9 @@ namespace CALLEMEX.JalviRen.Data
                 IQueryable<SensorAlarm> alarms = ctx.SensorAlarm.Where(sa => sa.SensorID == sensorId);
                 foreach (SensorAlarm alarm in alarms)
                 {
-                    // Reads the state of the earliest event by OnDate; with no events the alarm
+                    // Reads the state of the latest event by OnDate; with no events the alarm
                     // counts as off, and the OnSeconds window is used.
-                    bool alarmOn = alarm.Event.OrderBy(e => e.OnDate).Select(e => !e.OffDate.HasValue).FirstOrDefault();
+                    bool alarmOn = alarm.Event.OrderByDescending(e => e.OnDate).Select(e => !e.OffDate.HasValue).FirstOrDefault();
                     windows.Add(TimeSpan.FromSeconds(alarmOn ? alarm.Alarm.OffSeconds : alarm.Alarm.OnSeconds));
                 }
             }

@@ -243,11 +243,11 @@ namespace CALLEMEX.JalviRen.Engine
 					var minWindowStart = mustHaveDate;
 					foreach (var sa in sensorAlarms)
 					{
-						// True when the earliest event for this alarm is still open (no OffDate),
+						// True when the latest event for this alarm is still open (no OffDate),
 						// in which case the off delay applies instead of the on delay.
 						var hasPriorSpan = dc.Event
 							.Where(e => e.SensorAlarmID == sa.ID)
-							.OrderBy(e => e.OnDate)
+							.OrderByDescending(e => e.OnDate)
 							.Select(e => !e.OffDate.HasValue)
 							.FirstOrDefault();
 						// A delay of zero or less counts readings rather than seconds. For

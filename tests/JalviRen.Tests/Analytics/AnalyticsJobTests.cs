@@ -265,7 +265,8 @@ namespace JalviRen.Tests.Analytics
 
         /// <summary>
         /// The scheduled sync with delete on: once uploaded, readings older than the window go,
-        /// but a sensor whose alarm looks back two hours keeps the reading that span starts from.
+        /// but a sensor whose alarm is on (its latest event open) keeps the reading that its
+        /// two-hour off delay starts from.
         /// </summary>
         [Fact]
         public void ScheduledSyncDeletesUploadedReadingsOlderThanTheWindowExceptWhatAnAlarmNeeds()
@@ -280,8 +281,10 @@ namespace JalviRen.Tests.Analytics
                 foreach (int sensor in sensors)
                     foreach (int minutes in minutesAgo)
                         AddReading(sensor, now.AddMinutes(-minutes), minutes);
-                TestDatabase.Execute("INSERT INTO Alarm (AlarmName, OnValue, OffValue, WarningLevel, UseRawData, OnSeconds, OffSeconds, OnOperator, OffOperator, Created, Modified) VALUES ('Hot', 80, 70, 1, 0, 7200, 7200, 0, 0, '2020-01-02 03:04:05.000', '2020-01-02 03:04:05.000')");
+                TestDatabase.Execute("INSERT INTO Alarm (AlarmName, OnValue, OffValue, WarningLevel, UseRawData, OnSeconds, OffSeconds, OnOperator, OffOperator, Created, Modified) VALUES ('Hot', 80, 70, 1, 0, 600, 7200, 0, 0, '2020-01-02 03:04:05.000', '2020-01-02 03:04:05.000')");
                 TestDatabase.Execute("INSERT INTO SensorAlarm (SensorID, AlarmID) VALUES (" + sensors[0] + ", (SELECT MAX(AlarmID) FROM Alarm))");
+                TestDatabase.Execute("INSERT INTO Event (SensorAlarmID, OnDate, OffDate, ManualClear) VALUES ((SELECT MAX(ID) FROM SensorAlarm), '2020-01-02 03:04:05.000', '2020-01-02 04:04:05.000', 1)");
+                TestDatabase.Execute("INSERT INTO Event (SensorAlarmID, OnDate, ManualClear) VALUES ((SELECT MAX(ID) FROM SensorAlarm), '2020-01-03 03:04:05.000', 0)");
 
                 ManualResetEvent rescheduled = new ManualResetEvent(false);
                 bool succeeded = false, deleting = false;

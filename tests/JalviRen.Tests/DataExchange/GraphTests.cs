@@ -60,7 +60,7 @@ namespace JalviRen.Tests.DataExchange
         /// <summary>
         /// The main graph's provider: the window's readings with one on either side, a dark red
         /// band per alarm event ("[M]" when cleared by hand), and a yellow band for the window of
-        /// each linked alarm.
+        /// each linked alarm: its off delay, as its latest event is open.
         /// </summary>
         [Fact]
         public void DataProvider_GivesTheWindowsReadingsAndTheAlarmBands()
@@ -70,7 +70,7 @@ namespace JalviRen.Tests.DataExchange
                 Sensor t1 = AddNodeSeven(0)[0];
                 using (JalvirenDataContext db = Database.CreateDataContext())
                 {
-                    CALLEMEX.JalviRen.DB.Alarm alarm = new CALLEMEX.JalviRen.DB.Alarm { AlarmName = "Hot", OnValue = 5, OffValue = 0, WarningLevel = 1, OnSeconds = 600, OffSeconds = -5, Created = NOON, Modified = NOON };
+                    CALLEMEX.JalviRen.DB.Alarm alarm = new CALLEMEX.JalviRen.DB.Alarm { AlarmName = "Hot", OnValue = 5, OffValue = 0, WarningLevel = 1, OnSeconds = 600, OffSeconds = 300, Created = NOON, Modified = NOON };
                     db.Alarm.InsertOnSubmit(alarm);
                     db.SubmitChanges();
                     SensorAlarm link = new SensorAlarm { SensorID = t1.ID, AlarmID = alarm.AlarmID };
@@ -91,6 +91,7 @@ namespace JalviRen.Tests.DataExchange
                     List<TimeGraphBand> bands = provider.GetBands();
                     Assert.Equal(new[] { Color.DarkRed.ToArgb(), Color.DarkRed.ToArgb(), Color.FromArgb(50, Color.Yellow).ToArgb() }, bands.Select(b => ((Color)typeof(TimeGraphBand).GetProperty("Color", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(b)).ToArgb()));
                     Assert.Equal(new[] { "[M]", null, null }, bands.Select(b => b.Label));
+                    Assert.Equal(TimeSpan.FromSeconds(300), typeof(TimeGraphBand).GetField("m_window", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(bands[2]));
                 }
             }
         }
