@@ -94,15 +94,20 @@ namespace JalviRen.Tests.JobsNodes
 
         /// <summary>
         /// Calibrate... works out the offset that makes the readings in view average the actual
-        /// value, stores it and reconverts.
+        /// value, stores it and reconverts, as well as the wood moisture sensor that takes its
+        /// temperature from it.
         /// </summary>
         [Fact]
         public void CalibrateStoresTheOffsetForTheActualValue()
         {
             using (MainWindow window = new MainWindow())
             {
-                int a = MainWindow.SensorID(12, 0);
+                int a = MainWindow.SensorID(12, 0), wood = MainWindow.SensorID(12, 1);
                 MainWindow.AddReadings(a, 100, 200);
+                TestDatabase.Execute("UPDATE Sensor SET SensorType = 2, TempSensorID = " + a + " WHERE ID = " + wood);
+                MainWindow.AddReadings(wood, 20000, 20000);
+                CALLEMEX.JalviRen.DB.SensorData.Reconvert(wood);
+                double[] before = Converted(wood);
                 window.SelectRows(12);
                 window.SelectSensors(a);
                 window.Click("tsmiSensorCalibrate", Modal.Fill(form =>
@@ -113,6 +118,10 @@ namespace JalviRen.Tests.JobsNodes
 
                 Assert.Equal(-30L, Convert.ToInt64(TestDatabase.Scalar("SELECT [Offset] FROM Sensor WHERE ID = " + a)));
                 Assert.Equal(new[] { 70.0, 170.0 }, Converted(a));
+                double[] after = Converted(wood);
+                CALLEMEX.JalviRen.DB.SensorData.Reconvert(wood);
+                Assert.NotEqual(before, after);
+                Assert.Equal(Converted(wood), after);
             }
         }
 

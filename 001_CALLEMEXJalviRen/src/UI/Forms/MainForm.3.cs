@@ -118,6 +118,10 @@ namespace CALLEMEX.JalviRen.UI.Forms
 							// The argument is cast to int. sensor.ID is the value handed to
 							// ProgressForm along with the worker.
 							SensorData.Reconvert( (int)ev.Argument );
+							// The sensors that take their temperature from this one are reconverted too.
+							using ( JalvirenDataContext db = Database.CreateDataContext() )
+								foreach ( int id in db.Sensor.Where( s => s.TempSensorID == sensor.ID ).Select( s => s.ID ).ToList() )
+									SensorData.Reconvert( id );
 						}
 						catch ( Exception ex )
 						{
