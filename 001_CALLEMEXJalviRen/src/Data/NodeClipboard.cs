@@ -319,8 +319,8 @@ namespace CALLEMEX.JalviRen.Data
 		{
 			using (JalvirenDataContext ctx = Database.CreateDataContext())
 			{
-				// Only sensors are deleted here. Unlike Clear, this does not delete their alarm
-				// links first.
+				ctx.SensorAlarmTarget.DeleteAllOnSubmit(ctx.SensorAlarmTarget.Where(sat => sat.SensorAlarm.Sensor.Node.PhyID == DEFAULT_PHYID_ID && sat.SensorAlarm.Sensor.Node.JobID == 0));
+				ctx.SensorAlarm.DeleteAllOnSubmit(ctx.SensorAlarm.Where(sa => sa.Sensor.Node.PhyID == DEFAULT_PHYID_ID && sa.Sensor.Node.JobID == 0));
 				ctx.Sensor.DeleteAllOnSubmit(ctx.Sensor.Where(s => s.Node.PhyID == DEFAULT_PHYID_ID && s.Node.JobID == 0));
 				ctx.SubmitChanges();
 			}

@@ -103,7 +103,7 @@ namespace JalviRen.Tests.JobsNodes
 
         /// <summary>
         /// Snapshot Selected Node makes node 12 the template that a new node's first input takes,
-        /// and Clear empties it again.
+        /// and Clear empties it again, with the template's alarm links and their targets.
         /// </summary>
         [Fact]
         public void DefaultNodeSchemaIsTakenByNewInputsUntilCleared()
@@ -111,6 +111,10 @@ namespace JalviRen.Tests.JobsNodes
             using (MainWindow window = new MainWindow())
             {
                 TestDatabase.Execute("UPDATE Sensor SET Name = 'Wall', SensorType = 3 WHERE ID = " + MainWindow.SensorID(12, 0));
+                TestDatabase.Execute("INSERT INTO Alarm (AlarmName, OnValue, OffValue, WarningLevel, UseRawData, OnSeconds, OffSeconds, OnOperator, OffOperator, Created, Modified) VALUES ('High', 1, 0, 0, 0, 0, 0, 0, 0, '2024-01-01', '2024-01-01')");
+                TestDatabase.Execute("INSERT INTO SensorAlarm (SensorID, AlarmID) VALUES (" + MainWindow.SensorID(12, 0) + ", 1)");
+                TestDatabase.Execute("INSERT INTO Target (Name, TriggerOnAll, ClearOnAll) VALUES ('Ops', 0, 0)");
+                TestDatabase.Execute("INSERT INTO SensorAlarmTarget (SensorAlarmID, TargetID) VALUES (1, 1)");
                 window.SelectRows(12);
                 window.Click("tsmiDefaultNodeSet");
                 Assert.False(NodeClipboard.DefaultEmpty);
@@ -123,6 +127,8 @@ namespace JalviRen.Tests.JobsNodes
 
                 window.Click("tsmiDefaultNodeClear");
                 Assert.True(NodeClipboard.DefaultEmpty);
+                Assert.Equal(0, TestDatabase.Count("SELECT COUNT(*) FROM SensorAlarm WHERE SensorID NOT IN (SELECT ID FROM Sensor)"));
+                Assert.Equal(0, TestDatabase.Count("SELECT COUNT(*) FROM SensorAlarmTarget WHERE SensorAlarmID NOT IN (SELECT ID FROM SensorAlarm)"));
                 Assert.False(NodeClipboard.InsertDefaultSensor(nodeID, 1));
             }
         }
