@@ -441,8 +441,7 @@ namespace CALLEMEX.JalviRen.Engine
         }
 
         /// <summary>
-        /// The timer is stored in milliseconds here. HandleRTCChangedMsg stores seconds in the same
-        /// column.
+        /// The timer is stored in milliseconds here, as HandleRTCChangedMsg stores it.
         /// </summary>
         private static void HandleTimerChanged(CallemexIOStreamAdapter dev, TimerChangedMsg message) {
             using (SqlCeCommand cmd = Database.NewCommand("UPDATE Node SET Timer = @timer WHERE PhyID = @phyID AND JobID = @jobID")) {
@@ -673,11 +672,10 @@ namespace CALLEMEX.JalviRen.Engine
 
         private static void HandleRTCChangedMsg(CallemexIOStreamAdapter adapter, RTCChangedMsg msg) {
             using (JalvirenDataContext db = Database.CreateDataContext()) {
-                // Unlike HandleTimerChanged, the timer is saved in whole seconds, with the
-                // fraction truncated.
+                // As in HandleTimerChanged, the timer is saved in milliseconds.
                 JalviRen.DB.Node node = db.Node.SingleOrDefault(n => n.JobID == AppSettings.ActiveJobID && n.PhyID == (int)msg.Recipient);
                 if (node != null) {
-                    node.Timer = (long)msg.Timer.TotalSeconds;
+                    node.Timer = (long)msg.Timer.TotalMilliseconds;
                 }
                 db.SubmitChanges();
             }

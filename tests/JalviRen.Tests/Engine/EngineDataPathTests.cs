@@ -40,6 +40,20 @@ namespace JalviRen.Tests.Engine
         }
 
         /// <summary>
+        /// A node's new timer from a clock change is stored in milliseconds, as a timer change's
+        /// is, since the node's log readings are dated by it.
+        /// </summary>
+        [Fact]
+        public void ClockChangeStoresTheNodesTimerInMilliseconds()
+        {
+            m_engine.Plugin.Streams[1].Push(new TestReadingMsg(81, 0, 100, DateTime.UtcNow));
+            MonitoringEngineTests.WaitFor(() => EngineFixture.Readings(81) == 1, "the node to be registered");
+            m_engine.Plugin.Streams[1].Push(new TestRTCChangedMsg(81, TimeSpan.FromSeconds(90)));
+
+            MonitoringEngineTests.WaitFor(() => Convert.ToString(Data.TestDatabase.Scalar("SELECT Timer FROM Node WHERE PhyID = 81")) == "90000", "the timer to be stored");
+        }
+
+        /// <summary>
         /// An adapter of a stream that is no plug-in's, as DataImporter connects one, delivers its
         /// readings until its stream ends, and is no device of the Devices tab.
         /// </summary>

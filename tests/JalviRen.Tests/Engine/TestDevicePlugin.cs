@@ -166,4 +166,12 @@ namespace JalviRen.Tests.Engine
     {
         public TestEnterDiagnosticsMsg(uint nodeID) : base(nodeID) { }
     }
+
+    internal class TestRTCChangedMsg : RTCChangedMsg
+    {
+        public TestRTCChangedMsg(uint nodeID, TimeSpan timer) : base(nodeID)
+        {
+            Timer = timer;
+        }
+    }
 }
