@@ -212,8 +212,13 @@ namespace JalviRen.Tests.Devices
 			using (Screen screen = new Screen(m_bin, true))
 			{
 				screen.Click("bReading_Click");
-				Assert.InRange(uint.Parse(screen["tReading"]), 20400u, 21600u);
+				uint input1 = uint.Parse(screen["tReading"]);
+				Assert.InRange(input1, 19400u, 20600u);
 				Assert.InRange(uint.Parse(screen["tNoise"]), 1u, 29u);
+				// The node's second input reads about 1000 more than its first.
+				screen.Get<NumericUpDown>("nReadingChannel").Value = 2;
+				screen.Click("bReading_Click");
+				Assert.InRange(uint.Parse(screen["tReading"]) - input1, 500u, 1500u);
 			}
 		}
 

@@ -654,10 +654,8 @@ namespace CALLEMEX.IO.BiN.UI.Controls
 
         private void bReading_Click(object sender, EventArgs e)
         {
-            // The reading channel is fixed here at (byte)(-(-1)) = 1; the nReadingChannel selector
-            // is not read.
-            int mux = -1;
-            byte channelNum = (byte)(-mux);
+            // The selector's inputs start at 1 and the device's at 0, so 1 is subtracted.
+            byte channelNum = (byte)(nReadingChannel.Value - 1);
             busyStart();
             UsbGetReadingoMsg msg = new UsbGetReadingoMsg(nodeID, channelNum, Polarity.Both);
             // Tracks which message was in flight, so a timeout reports the request that actually
