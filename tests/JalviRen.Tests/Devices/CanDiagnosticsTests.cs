@@ -211,6 +211,15 @@ namespace JalviRen.Tests.Devices
 				ui.Click("bChannelSelGet");
 				Assert.True(ui.Get<CheckBox>("checkInput3").Checked && ui.Get<CheckBox>("checkInput17_20").Checked);
 				Assert.False(ui.Get<CheckBox>("checkInput1").Checked || ui.Get<CheckBox>("checkInput21_24").Checked);
+
+				// All Settings Set writes the channel mask with the rest.
+				ui.Click("bAllSettingsGet");
+				for (int rf = 11; rf <= 26; rf++)
+					ui.Get<CheckBox>("checkRF" + rf).Checked = rf == 19;
+				ui.Click("bAllSettingsSet");
+				ui.Click("bAllSettingsClear");
+				ui.Click("bChannelMaskGet");
+				Assert.Equal(new[] { 19 }, Enumerable.Range(11, 16).Where(rf => ui.Get<CheckBox>("checkRF" + rf).Checked));
 				Assert.Empty(ui.Messages);
 			});
 		}

@@ -239,6 +239,14 @@ namespace JalviRen.Tests.Devices
 				Assert.True(screen.Get<CheckBox>("checkConfRoot").Checked);
 				Assert.True(screen.Get<CheckBox>("checkInput3").Checked);
 				Assert.False(screen.Get<CheckBox>("checkInput1").Checked);
+
+				// All Settings Set writes the channel mask with the rest.
+				for (int rf = 11; rf <= 26; rf++)
+					screen.Check("checkRF" + rf, rf == 19);
+				screen.Click("bAllSettingsSet_Click");
+				screen.Click("bAllSettingsClear_Click");
+				screen.Click("bChannelMaskGet_Click");
+				Assert.Equal(new[] { 19 }, Enumerable.Range(11, 16).Where(rf => screen.Get<CheckBox>("checkRF" + rf).Checked));
 				Assert.Empty(screen.Messages);
 			}
 		}

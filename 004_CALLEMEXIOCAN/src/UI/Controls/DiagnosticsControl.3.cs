@@ -81,7 +81,7 @@ namespace CALLEMEX.IO.CAN.UI.Controls
 			bSetTimer_Click(this, EventArgs.Empty);
 			bChannelSelSet_Click(this, EventArgs.Empty);
 			bConfigSet_Click(this, EventArgs.Empty);
-			bChannelSelSet_Click(this, EventArgs.Empty);
+			bChannelMaskSet_Click(this, EventArgs.Empty);
 		}
 		
 		private void tTestingResult_KeyDown(object sender, KeyEventArgs e)

@@ -272,7 +272,7 @@ namespace CALLEMEX.IO.WiKey.UI.Controls
 			if (rTypeWiDAQ.Checked) {
 				bChannelSelSet_Click(this, EventArgs.Empty);
 				bConfigSet_Click(this, EventArgs.Empty);
-				bChannelSelSet_Click(this, EventArgs.Empty);
+				bChannelMaskSet_Click(this, EventArgs.Empty);
 	        }
         }
 
