@@ -148,6 +148,17 @@ namespace JalviRen.Tests.Devices
 				screen.Click("bTimeGet_Click");
 				Assert.Equal("1.5", screen["tTimer"]);
 				Assert.InRange(screen.Get<DateTimePicker>("dtpDate").Value, when, when.AddSeconds(5));
+
+				// In hex mode the node is shown as C.
+				DateTime later = when.AddDays(1);
+				screen.Get<RadioButton>("radioHex").Checked = true;
+				screen.Get<DateTimePicker>("dtpDate").Value = later;
+				screen.Get<DateTimePicker>("dtpTime").Value = later;
+				screen.Click("bTimeSet_Click");
+				screen.Get<DateTimePicker>("dtpDate").Value = DateTime.Today;
+				screen.Click("bTimeGet_Click");
+				Assert.InRange(screen.Get<DateTimePicker>("dtpDate").Value, later, later.AddSeconds(5));
+				Assert.Empty(screen.Messages);
 			}
 			using (Screen screen = new Screen(m_bin, false))
 			{

@@ -353,9 +353,7 @@ namespace CALLEMEX.IO.WiKey.UI.Controls
         private void bTimeGet_Click(object sender, EventArgs e)
         {
             UInt32 DeviceID = 0;
-            // This parse, unlike the others, uses no numStyle or cultureInfo, so the device ID is
-            // read with default number rules.
-            if (UInt32.TryParse(cboValue(cboDeviceID), out DeviceID)) {
+            if (UInt32.TryParse(cboValue(cboDeviceID), numStyle, cultureInfo, out DeviceID)) {
 	            busyStart();
 		        UsbGetTimeMsg msg = new UsbGetTimeMsg(DeviceID);
 	            try {
@@ -382,7 +380,7 @@ namespace CALLEMEX.IO.WiKey.UI.Controls
             TimeSpan time_of_day;
             DateTime just_date;
             UInt32 DeviceID = 0;
-            if (UInt32.TryParse(cboValue(cboDeviceID), out DeviceID)) {
+            if (UInt32.TryParse(cboValue(cboDeviceID), numStyle, cultureInfo, out DeviceID)) {
 				busyStart();
                 // The date comes from dtpDate and the time of day from dtpTime; both pickers hold
                 // a full DateTime, so each is reduced to its own part before combining.
