@@ -450,7 +450,7 @@ namespace CALLEMEX.IO.CAN
 					{
 						m_pendingUni.Remove(sender);
 						pending.Message.Read(pData + 1);
-						pending.Message.Received = DateTime.Now;
+						pending.Message.Received = DateTime.UtcNow;
 						if (pending.Blocking)
 						{
 							pending.WaitHandle.Set();
@@ -473,7 +473,7 @@ namespace CALLEMEX.IO.CAN
 						return;
 					}
 					msg.Read(pData + 1);
-					msg.Received = DateTime.Now;
+					msg.Received = DateTime.UtcNow;
 				}
 			}
 			enqueue(msg);

@@ -169,7 +169,7 @@ public partial class BiN
 		if (pending != null)
 		{
 			pending.Message.Read(report);
-			pending.Message.Received = DateTime.Now;
+			pending.Message.Received = DateTime.UtcNow;
 			if (pending.Blocking)
 			{
 				pending.WaitHandle.Set();
@@ -187,7 +187,7 @@ public partial class BiN
 			return;
 		}
 		msg.Read(report);
-		msg.Received = DateTime.Now;
+		msg.Received = DateTime.UtcNow;
 		enqueue(msg);
 	}
 

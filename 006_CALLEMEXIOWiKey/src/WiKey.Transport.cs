@@ -170,7 +170,7 @@ namespace CALLEMEX.IO.WiKey
             if (pending != null)
             {
                 pending.Message.Read(report);
-                pending.Message.Received = DateTime.Now;
+                pending.Message.Received = DateTime.UtcNow;
                 if (pending.Blocking)
                 {
                     pending.WaitHandle.Set();
@@ -188,7 +188,7 @@ namespace CALLEMEX.IO.WiKey
                 return;
             }
             msg.Read(report);
-            msg.Received = DateTime.Now;
+            msg.Received = DateTime.UtcNow;
             CALLEMEXQueryMsg query = msg as CALLEMEXQueryMsg;
             if (query == null)
             {

@@ -302,7 +302,7 @@ namespace CALLEMEX.IO.Gateway
 			GatewayReadingMsg msg = new GatewayReadingMsg(settings.PhyID);
 			msg.Input = (byte)sensor;
 			msg.Value = value;
-			msg.Received = DateTime.Now;
+			msg.Received = DateTime.UtcNow;
 			Enqueue(msg);
 		}
 

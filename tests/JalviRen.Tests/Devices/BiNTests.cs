@@ -43,7 +43,9 @@ namespace JalviRen.Tests.Devices
 				HashSet<uint> nodes = new HashSet<uint>();
 				while (nodes.Count < 2)
 				{
-					nodes.Add(((UsbAutonomousReadingoMsg)stream.Receive(TimeSpan.FromSeconds(2))).Recipient);
+					UsbAutonomousReadingoMsg reading = (UsbAutonomousReadingoMsg)stream.Receive(TimeSpan.FromSeconds(2));
+					Assert.Equal(DateTimeKind.Utc, reading.ReadingDate.Kind);
+					nodes.Add(reading.Recipient);
 				}
 				stream.TxFlash(1000, 12);
 				List<UsbLogReadingoMsg> log = new List<UsbLogReadingoMsg>();

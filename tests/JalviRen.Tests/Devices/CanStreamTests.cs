@@ -58,6 +58,7 @@ namespace JalviRen.Tests.Devices
 				{
 					Assert.Equal(new[] { "12/0", "12/1", "13/0" }, readings.Select(r => r.Recipient + "/" + r.Input).Distinct().OrderBy(s => s));
 					Assert.All(readings, r => Assert.Equal(Polarity.Positive, r.Polarity));
+					Assert.All(readings, r => Assert.Equal(DateTimeKind.Utc, r.ReadingDate.Kind));
 					Assert.InRange(readings.First(r => r.Recipient == 13).Value, 19900u, 20200u);
 					Assert.True(readings.Where(r => r.Recipient == 12 && r.Input == 0).Select(r => r.Value).Distinct().Count() > 1, "the readings do not change");
 				}
@@ -105,6 +106,7 @@ namespace JalviRen.Tests.Devices
 				}, bus.Sent.Take(6));
 				Assert.Equal(0xAB, read.Value);
 				Assert.InRange(reading.Value, 19900u, 20200u);
+				Assert.Equal(DateTimeKind.Utc, reading.ReadingDate.Kind);
 				Assert.Equal(new uint[] { 0x0102, 3, 4 }, new[] { version.FirmwareVersion, version.HardwareVersion, version.BootloaderVersion });
 			}
 		}

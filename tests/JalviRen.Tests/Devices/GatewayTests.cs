@@ -110,6 +110,7 @@ namespace JalviRen.Tests.Devices
 				lock (readings)
 				{
 					Assert.All(readings, r => Assert.Equal(5u, r.Recipient));
+					Assert.All(readings, r => Assert.Equal(DateTimeKind.Utc, r.ReadingDate.Kind));
 					Assert.Equal(new byte[] { 0, 1, 2, 3, 4 }, readings.Select(r => r.Input).Distinct().OrderBy(i => i));
 					Assert.Single(readings, r => r.Input == 0);
 					// With no power supplies listed, the machine is on mains.

@@ -63,6 +63,7 @@ namespace JalviRen.Tests.Devices
 					if (reading != null)
 					{
 						values[reading.Recipient] = reading.Value;
+						Assert.Equal(DateTimeKind.Utc, reading.ReadingDate.Kind);
 					}
 				}
 				Assert.Equal(new uint[] { 12, 13 }, values.Keys.OrderBy(n => n));
