@@ -258,14 +258,10 @@ namespace CALLEMEX.JalviRen.UI.Controls
             var item = lvwJobs.Items[e.Item]; 
             var job = (Job)item.Tag;
 
-            // An edit that ends without a new name (Mono raises one for the cancel in
-            // BeforeLabelEdit) does nothing.
-            if (e.Label == null)
-                return;
-
             // The default job is also blocked in BeforeLabelEdit. This check covers edits that
-            // still arrive.
-            if (job.ID == 0)
+            // still arrive with a new name; one that ends without a name (Mono raises one for
+            // that cancel) is left to the check below, which saves nothing.
+            if (job.ID == 0 && e.Label != null)
             {
                 MessageBox.Show("The default job cannot be renamed", "JalviRen");
                 e.CancelEdit = true;
