@@ -78,6 +78,28 @@ namespace JalviRen.Tests.Devices
 		}
 
 		/// <summary>
+		/// Switching the base keeps the selected node, also when its new form is another node's old
+		/// form (node 18 is 12 in hex).
+		/// </summary>
+		[Fact]
+		public void SwitchingTheBaseKeepsTheSelectedNode()
+		{
+			Run("13", (bus, ui) =>
+			{
+				ui.Get<TextBox>("tChangeID").Text = "18";
+				ui.Click("bChangeID");
+				ui.Click("bGetID");
+				ComboBox ids = ui.Get<ComboBox>("cboDeviceID");
+				ids.SelectedItem = "18";
+				ui.Get<RadioButton>("radioHex").Checked = true;
+				Assert.Equal("12", ids.SelectedItem);
+				ui.Get<RadioButton>("radioDec").Checked = true;
+				Assert.Equal("18", ids.SelectedItem);
+				Assert.Empty(ui.Messages);
+			});
+		}
+
+		/// <summary>
 		/// HW-11: channel, PAN (the low byte, in EEPROM at 262) and channel mask are written to the
 		/// node and read back.
 		/// </summary>

@@ -88,6 +88,29 @@ namespace JalviRen.Tests.Devices
 			}
 		}
 
+		/// <summary>
+		/// Switching the base keeps the selected node, also when its new form is another node's old
+		/// form (node 18 is 12 in hex).
+		/// </summary>
+		[Fact]
+		public void HW10_SwitchingTheBaseKeepsTheSelectedNode()
+		{
+			using (Screen screen = new Screen(m_wiKey, true))
+			{
+				screen["cboDeviceID"] = "13";
+				screen["tChangeID"] = "18";
+				screen.Click("bChangeID_Click");
+				screen.Click("bGetWirelessID_Click");
+				ComboBox ids = screen.Get<ComboBox>("cboDeviceID");
+				ids.SelectedItem = "18";
+				screen.Get<RadioButton>("radioHex").Checked = true;
+				Assert.Equal("12", ids.SelectedItem);
+				screen.Get<RadioButton>("radioDec").Checked = true;
+				Assert.Equal("18", ids.SelectedItem);
+				Assert.Empty(screen.Messages);
+			}
+		}
+
 		[Fact]
 		public void HW11_RadioSettingsAreWrittenAndReadBack()
 		{

@@ -286,12 +286,14 @@ namespace CALLEMEX.IO.CAN.UI.Controls
         /// </summary>
         private void _changeHexToDecCBO(ComboBox cbo, bool toHex)
         {
-            cbo.Text = _changeHexDexText(cbo.Text, toHex);
+            String text = cbo.Text;
 
             for (int i = 0; i < cbo.Items.Count; i++)
             {
                 cbo.Items[i] = _changeHexDexText((String)cbo.Items[i], toHex);
             }
+
+            cbo.Text = _changeHexDexText(text, toHex);
         }
 
         /// <summary>

@@ -181,11 +181,12 @@ namespace CALLEMEX.IO.WiKey.UI.Controls
 		}
 		private void _changeHexToDecCBO(ComboBox cbo, bool toHex)
 		{
-			cbo.Text = this._changeHexDexText(cbo.Text, toHex);
+			string text = cbo.Text;
 			for (int i = 0; i < cbo.Items.Count; i++)
 			{
 				cbo.Items[i] = this._changeHexDexText((string)cbo.Items[i], toHex);
 			}
+			cbo.Text = this._changeHexDexText(text, toHex);
 		}
 		/// <summary>
 		/// Converts between the decimal and hex display forms. Empty text stays empty, and any text
