@@ -81,8 +81,9 @@ namespace CALLEMEX.JalviRen.Actions
 
                     while (s_eventQueue.Count > 0)
                     {
-                        // An event is removed only after its actions are queued. On a lock timeout
-                        // it stays at the head, and this loop tries it again straight away.
+                        // An event is removed after its actions are queued, or dropped on any other
+                        // database error. On a lock timeout it stays at the head, and this loop
+                        // tries it again straight away.
                         EventInfo eventInfo = s_eventQueue.First.Value;
 
                         try
@@ -155,6 +156,11 @@ namespace CALLEMEX.JalviRen.Actions
                         catch (SqlCeLockTimeoutException ex)
                         {
                             ErrorHandler.Handle(ex, false);
+                        }
+                        catch (Exception ex)
+                        {
+                            ErrorHandler.Handle(ex, false);
+                            s_eventQueue.RemoveFirst();
                         }
                     }
 
