@@ -144,7 +144,7 @@ namespace CALLEMEX.JalviRen.Actions
 
         void IAction.HandleEvent(EventInfo info)
         {
-            string message = m_message;
+            string message = m_message ?? string.Empty;
 
             // Pages go out as one line. Line breaks that touch a space are folded into that space
             // first, so "a \r\nb" becomes "a b", while a bare "\r\n" still becomes two spaces.
