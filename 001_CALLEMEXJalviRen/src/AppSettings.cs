@@ -131,7 +131,6 @@ namespace CALLEMEX.JalviRen.Data
             {
                 if (s_cache == null)
                 {
-                    s_cache = new Dictionary<string, string>();
                     using (JalvirenDataContext dataContext = Database.CreateDataContext())
                     {
                         // ToDictionary throws if two rows share a Name, so setting names must be
