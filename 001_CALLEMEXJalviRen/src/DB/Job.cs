@@ -201,7 +201,7 @@ namespace CALLEMEX.JalviRen.DB {
 
 				// the sensor object references need to be set after we're sure all the new
 				// sensors are added / found
-				foreach (var copySensor in db.Sensor.Where(s => s.Node.JobID == sourceJobID && s.TempSensorID != null))
+				foreach (var copySensor in db.Sensor.Where(s => s.Node.JobID == sourceJobID && s.TempSensorID != null && s.Node.PhyID != 0 && s.TempSensor.Node.PhyID != 0))
 				{
 					var copyTempSensor = copySensor.TempSensor;
 					var sensor = inverseSensorMap[copySensor.Node.PhyID][copySensor.Input];
