@@ -44,8 +44,14 @@ namespace CALLEMEX.JalviRen.Data {
                                 orderby s.TempSensorID
                                 select s);
 
+                HashSet<int> exportedSensorIDs = new HashSet<int>(sensors.Select(s => s.ID));
                 foreach (Sensor sensor in sensors) {
-                    dataSet.Tables["Sensor"].Rows.Add(SensorToArray(sensor));
+                    object[] sensorRow = SensorToArray(sensor);
+                    // A temperature link to a sensor left out of the export is written as null.
+                    if (sensor.TempSensorID.HasValue && !exportedSensorIDs.Contains(sensor.TempSensorID.Value)) {
+                        sensorRow[9] = null;
+                    }
+                    dataSet.Tables["Sensor"].Rows.Add(sensorRow);
                 }
 
                 var groups = from g in dataContext.SensorGroup
@@ -57,7 +63,8 @@ namespace CALLEMEX.JalviRen.Data {
                 }
 
                 var sensorGroups = from sg in dataContext.SensorGroupRel
-                                   where sg.SensorGroup.JobID == AppSettings.ActiveJobID
+                                   where sg.SensorGroup.JobID == AppSettings.ActiveJobID &&
+                                   sg.Sensor.Node.Hidden == false
                                     select sg;
 
                 foreach (SensorGroupRel sgr in sensorGroups) {

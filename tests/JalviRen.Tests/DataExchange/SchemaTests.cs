@@ -22,7 +22,7 @@ namespace JalviRen.Tests.DataExchange
 
         /// <summary>
         /// In the active job: node 7 with sensors T1 and T2 (T2 corrected by T1's temperature), a
-        /// group holding T2, and a hidden node 8; an empty job B.
+        /// group holding T2 and the sensor of a hidden node 8; an empty job B.
         /// </summary>
         private static string ExportJobWithNodeSevenAndSwitchToJobB()
         {
@@ -35,14 +35,15 @@ namespace JalviRen.Tests.DataExchange
                 db.SubmitChanges();
                 Sensor t1 = DataExchangeDb.NewSensor(node.ID, 0, "T1");
                 Sensor t2 = DataExchangeDb.NewSensor(node.ID, 1, "T2");
-                db.Sensor.InsertAllOnSubmit(new[] { t1, t2, DataExchangeDb.NewSensor(hidden.ID, 0, "H") });
+                Sensor h = DataExchangeDb.NewSensor(hidden.ID, 0, "H");
+                db.Sensor.InsertAllOnSubmit(new[] { t1, t2, h });
                 db.SubmitChanges();
                 t2.TempSensorID = t1.ID;
                 t2.Offset = -12;
                 SensorGroup group = new SensorGroup { GroupName = "Kiln sensors", JobID = AppSettings.ActiveJobID, Created = NOON, Modified = NOON };
                 db.SensorGroup.InsertOnSubmit(group);
                 db.SubmitChanges();
-                db.SensorGroupRel.InsertOnSubmit(new SensorGroupRel { SensorID = t2.ID, SensorGroupID = group.GroupID });
+                db.SensorGroupRel.InsertAllOnSubmit(new[] { t2.ID, h.ID }.Select(id => new SensorGroupRel { SensorID = id, SensorGroupID = group.GroupID }));
                 db.SubmitChanges();
             }
 
