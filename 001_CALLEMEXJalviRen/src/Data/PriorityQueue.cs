@@ -122,8 +122,8 @@ namespace CALLEMEX.JalviRen.Data
         private static int Parent(int idx)
         {
             // With a root at index 0, children are at 2k+1 and 2k+2. For example, index 5 gives
-            // 5/2 = 2.
-            return (idx / 2);
+            // (5-1)/2 = 2.
+            return ((idx - 1) / 2);
         }
 
         private static int LeftChild(int idx)
