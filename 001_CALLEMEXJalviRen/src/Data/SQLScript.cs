@@ -112,9 +112,9 @@ namespace CALLEMEX.JalviRen.Data
 
                     //String -----------------------------------------------------
                     case ParseState.String:
-                        // A backslash is treated like a quote here: the next character decides
-                        // whether the string goes on, so "\'" stays inside the string.
-                        if ((cur == '\'') || (cur == '\\'))
+                        // Only a quote can end the string: the next character decides whether the
+                        // string goes on. A backslash is ordinary text.
+                        if (cur == '\'')
                         {
                             //possibly the end of the string ... need to check next char
                             state = ParseState.InStringAcceptsQuote;
@@ -287,7 +287,7 @@ namespace CALLEMEX.JalviRen.Data
             }
 
             //if command buffer was being built add last command
-            if (state == ParseState.Command)
+            if (state == ParseState.Command || state == ParseState.Comment || state == ParseState.InStringAcceptsQuote)
             {
                 if (!string.IsNullOrEmpty(commandStringBuilder.ToString().Trim(' ', '\t', '\n', '\r')))
                 {

@@ -32,6 +32,25 @@ namespace JalviRen.Tests.Data
             }
         }
 
+        /// <summary>
+        /// A backslash in a literal is plain text, and a last command without ';' is run also when
+        /// a comment ends the script.
+        /// </summary>
+        [Fact]
+        public void ABackslashStaysInItsStringAndTheLastCommandRunsBeforeATrailingComment()
+        {
+            using (new TestDatabase())
+            {
+                new SQLScript(
+                    "CREATE TABLE [Note] ([Text] nvarchar(40) NOT NULL);\n" +
+                    "INSERT INTO [Note] ([Text]) VALUES ('C:\\data;old');\n" +
+                    "INSERT INTO [Note] ([Text]) VALUES ('last') -- done").Run(Database.Connection);
+
+                Assert.Equal(1, TestDatabase.Count("SELECT COUNT(*) FROM Note WHERE Text = 'C:\\data;old'"));
+                Assert.Equal(1, TestDatabase.Count("SELECT COUNT(*) FROM Note WHERE Text = 'last'"));
+            }
+        }
+
         [Fact]
         public void AFailingCommandRollsTheScriptBackAndNamesItsSql()
         {
