@@ -597,7 +597,12 @@ namespace CALLEMEX.JalviRen.Engine
             if ((object)sensor.TempSensorID != null)
                 tempCompMap.Enqueue(new KeyValuePair<int, int>(depSensor.ID, sensor.TempSensorID.ID));
             else
+            {
+                if (depSensor.TempSensorID != null)
+                    reconvertSensors.Add(depSensor.ID);
+
                 depSensor.TempSensor = null;
+            }
 
             int origWoodSpeciesID = depSensor.WoodTypeID;
 
