@@ -176,13 +176,17 @@ namespace CALLEMEX.JalviRen.Engine
                             }
                             else
                             {
-                                WoodTypes wood = WoodTypes[s.WoodTypeID];
+                                WoodTypes wood;
+                                WoodTypes.TryGetValue(s.WoodTypeID, out wood);
                                 if (wood == null)
                                 {
                                     converted = 0;
                                 }
-                                a = System.Convert.ToDouble(wood.Value1);
-                                b = System.Convert.ToDouble(wood.Value2);
+                                else
+                                {
+                                    a = System.Convert.ToDouble(wood.Value1);
+                                    b = System.Convert.ToDouble(wood.Value2);
+                                }
                             }
                             converted = WoodSpeciesMoistureCalc(x, a, b, temp);
                             // The borate and default OSB corrections are applied after the species
