@@ -159,7 +159,7 @@ namespace CALLEMEX.JalviRen.Engine
                 else if (Header.dbch_devicetype == DBT_DEVTYP_PORT)
                 {
                     //	Structure with information for serial port.
-                    stringSize = Convert.ToInt32((Header.dbch_size - 16) / 2) - 1;
+                    stringSize = Convert.ToInt32((Header.dbch_size - 12) / 2) - 1;
                     PortBroadcast.dbcp_name = new char[stringSize];
 
                     Marshal.PtrToStructure(m.LParam, PortBroadcast);
@@ -284,7 +284,7 @@ namespace CALLEMEX.JalviRen.Engine
                 deviceNotificationHandle = RegisterDeviceNotification(formHandle, devBroadcastDeviceInterfaceBuffer, DEVICE_NOTIFY_WINDOW_HANDLE);
                 Marshal.PtrToStructure(devBroadcastDeviceInterfaceBuffer, devBroadcastDeviceInterface);
 
-                if (deviceNotificationHandle.ToInt32() == IntPtr.Zero.ToInt32())
+                if (deviceNotificationHandle == IntPtr.Zero)
                     return false;
                 else
                     return true;
