@@ -395,7 +395,7 @@ namespace CALLEMEX.JalviRen
                     lockFileStrm.Seek(0, SeekOrigin.Begin);
                     using (StreamReader sr = new StreamReader(lockFileStrm))
                     {
-                        winHandle = long.Parse(sr.ReadLine());
+                        long.TryParse(sr.ReadLine(), out winHandle);
                     }
                 }
                 IntPtr result = new IntPtr(winHandle);
