@@ -107,6 +107,13 @@ namespace CALLEMEX.JalviRen.UI.Controls
             foreach (int sID in sIDs)
             {
                 SensorGauge gauge = (SensorGauge)flpSensors.Controls[sID.ToString()];
+                if (gauge == null)
+                    continue;
+                int gaugeIndex = flpSensors.Controls.IndexOf(gauge);
+                if (gaugeIndex == lastSelectedIndex)
+                    lastSelectedIndex = -1;
+                else if (gaugeIndex < lastSelectedIndex)
+                    lastSelectedIndex--;
                 // Removing a selected gauge changes SelectedSensors, so the event is raised once
                 // after the whole batch rather than per gauge.
                 selectedChanged |= gauge.Selected;
