@@ -336,6 +336,7 @@ namespace CALLEMEX.JalviRen.UI.Controls
                         // All tile colours are reset, so any alarm red and the selection highlight
                         // disappear.
                         value.ForeColor = header.ForeColor = panel.BackColor = Color.Empty;
+                        value.Text = STR_NO_VALUE;
                     }
 
                     hasLastReading = false;
