@@ -17,12 +17,12 @@ namespace CALLEMEX.JalviRen.UI.Controls
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public int? TargetID
         {
-            // Reading the ID disposes the context and opens a new one, so the next assignment
+            // Assigning the ID disposes the context and opens a new one, so the assignment
             // queries a fresh context instead of the previous one's cached entities.
-            get { db.Dispose(); db = Data.Database.CreateDataContext(); return target != null ? (int?)target.ID : null; }
+            get { return target != null ? (int?)target.ID : null; }
             // SingleOrDefault yields null when no row matches, which leaves the fields disabled,
             // and throws if several rows match.
-            set { target = value != null ? db.Target.Where(t => t.ID == value.Value).SingleOrDefault() : null; RefreshFields(); }
+            set { db.Dispose(); db = Data.Database.CreateDataContext(); target = value != null ? db.Target.Where(t => t.ID == value.Value).SingleOrDefault() : null; RefreshFields(); }
         }
 
         public bool ReadOnly
