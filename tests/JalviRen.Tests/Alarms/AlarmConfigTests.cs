@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using CALLEMEX.JalviRen.UI.Forms;
 using JalviRen.Tests.Data;
+using JalviRen.Tests.JobsNodes;
 using JalviRen.Tests.UI;
 using Xunit;
 
@@ -49,6 +51,30 @@ namespace JalviRen.Tests.Alarms
                 Assert.Equal(1, TestDatabase.Count("SELECT COUNT(*) FROM Alarm WHERE AlarmName = 'Hot' AND OnOperator = 5 AND OnValue = 30 AND OnSeconds = 60 "
                     + "AND OffOperator = 0 AND OffValue = 28 AND OffSeconds = -5 AND WarningLevel = 3"));
                 Assert.Equal("Hot", updated.AlarmName);
+            }
+        }
+
+        /// <summary>
+        /// Cancel after an edit asks first; declining keeps the form open, so its Save still stores
+        /// the edit.
+        /// </summary>
+        [Fact]
+        public void CancelDeclinedKeepsTheFormOpen()
+        {
+            using (new TestDatabase())
+            using (AlarmConfig form = new AlarmConfig())
+            {
+                List<string> messages = Modal.Run(() => form.ShowDialog(),
+                    Modal.Fill(f =>
+                    {
+                        DialogRunner.Find<TextBox>(f, "txtName").Text = "Hot";
+                        DialogRunner.Find<CheckBox>(f, "chkRawData").Checked = true;
+                    }, "Cancel"),
+                    Modal.Click("No"),
+                    Modal.Click("Save"));
+
+                Assert.Equal(new[] { "You will lose all changes if you cancel. Are you sure you want to cancel?" }, messages);
+                Assert.Equal(1, TestDatabase.Count("SELECT COUNT(*) FROM Alarm WHERE AlarmName = 'Hot'"));
             }
         }
     }

@@ -192,6 +192,9 @@ namespace CALLEMEX.JalviRen.UI.Forms
 
 			//This call is required by the Windows Form Designer.
 			InitializeComponent();
+			// btnCancel_Click decides whether the form closes; as the CancelButton the button was given
+			// the Cancel result, which would close it even when the user declines.
+			btnCancel.DialogResult = DialogResult.None;
 			InitializeComboBoxes();
 			InitializeForm();
 
