@@ -701,8 +701,8 @@ namespace CALLEMEX.JalviRen.UI.Forms
                                     // Job renumbering
                                     using (SqlCeCommand cmdRenumberJob = Database.NewCommand("UPDATE Job SET ID = @destID WHERE ID = @srcID", trans))
                                     {
-                                        cmdRenumberJob.Parameters.Add("srcID", System.Data.SqlDbType.Int);
-                                        cmdRenumberJob.Parameters.Add("destID", System.Data.SqlDbType.Int);
+                                        cmdRenumberJob.Parameters.Add("@srcID", System.Data.SqlDbType.Int);
+                                        cmdRenumberJob.Parameters.Add("@destID", System.Data.SqlDbType.Int);
                                         cmdRenumberJob.Prepare();
 
                                         foreach (int id in importJobs)
