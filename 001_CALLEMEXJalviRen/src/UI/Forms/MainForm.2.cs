@@ -579,6 +579,10 @@ namespace CALLEMEX.JalviRen.UI.Forms
 		private void RefreshEvents(Converter<IQueryable<DB.Event>, IOrderedQueryable<DB.Event>> orderProvider)
 		{
 			// (bg worker ok) show progress bar after x milliseconds, because query could be slow
+			if (bgLoadEvents.IsBusy)
+			{
+				return;
+			}
 			lvwEvents.Enabled = false;
 			lvwEvents.Items.Clear();
 
