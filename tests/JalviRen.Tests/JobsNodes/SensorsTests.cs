@@ -93,6 +93,31 @@ namespace JalviRen.Tests.JobsNodes
         }
 
         /// <summary>
+        /// Configure... on two temperature sensors whose offsets differ applies the type and the
+        /// comments, and each keeps its offset.
+        /// </summary>
+        [Fact]
+        public void ConfigureTemperatureSensorsWithDifferentOffsets()
+        {
+            using (MainWindow window = new MainWindow())
+            {
+                int a = MainWindow.SensorID(12, 0), b = MainWindow.SensorID(12, 1);
+                TestDatabase.Execute("UPDATE Sensor SET SensorType = 3, [Offset] = 10 WHERE ID = " + a);
+                TestDatabase.Execute("UPDATE Sensor SET SensorType = 3 WHERE ID = " + b);
+                window.SelectRows(12);
+                window.SelectSensors(a, b);
+                window.Click("tsmiSensorConfigure", Modal.Fill(form =>
+                {
+                    Modal.Find<CheckBox>(form, "chkApplyComments").Checked = true;
+                    Modal.Find<TextBox>(form, "txtComments").Text = "Kiln";
+                }, "Save"));
+
+                Assert.Equal(2, TestDatabase.Count("SELECT COUNT(*) FROM Sensor WHERE Comments = 'Kiln' AND SensorType = 3 AND ID IN (" + a + ", " + b + ")"));
+                Assert.Equal(10L, Convert.ToInt64(TestDatabase.Scalar("SELECT [Offset] FROM Sensor WHERE ID = " + a)));
+            }
+        }
+
+        /// <summary>
         /// Calibrate... works out the offset that makes the readings in view average the actual
         /// value, stores it and reconverts, as well as the wood moisture sensor that takes its
         /// temperature from it.

@@ -474,13 +474,14 @@ namespace CALLEMEX.JalviRen.UI.Forms
                     var curIDs = sensors.ConvertAll<int>(s => s.ID);
 
                     // A temperature sensor that keeps its type and offset does not change its
-                    // readings, so its dependents are left out. txtOffset must parse as a long
-                    // here, otherwise long.Parse throws.
+                    // readings, so its dependents are left out. An offset that is not applied
+                    // is kept; an applied one must parse as a long, otherwise long.Parse throws.
                     if (selectedSensorType.IsTemperature)
                     {
                         foreach (var s in sensors)
                         {
-                            if (s.SensorType == selectedSensorType.ID && s.Offset == long.Parse(txtOffset.Text))
+                            if (s.SensorType == selectedSensorType.ID
+                                && (!chkApplyOffset.Checked || s.Offset == long.Parse(txtOffset.Text)))
                             {
                                 curIDs.Remove(s.ID);
                             }
