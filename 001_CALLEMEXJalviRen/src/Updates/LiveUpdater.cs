@@ -200,7 +200,7 @@ namespace CALLEMEX.JalviRen.Updates
                 if (nav.MoveToChild("Version", ""))
                 {
                     string version = nav.Value;
-                    while (!Regex.IsMatch(version, @"^\d+\.\d+\.\d+\.\d+$"))
+                    while (Regex.IsMatch(version, @"^\d+(\.\d+){0,2}$"))
                     {
                         version += ".0";
                     }
