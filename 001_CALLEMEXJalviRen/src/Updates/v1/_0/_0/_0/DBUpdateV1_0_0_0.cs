@@ -18,12 +18,13 @@ namespace CALLEMEX.JalviRen.Updates.v1._0._0._0
         public override void Run(SqlCeConnection conn, SqlCeTransaction tx, string productDir)
         {
             TimeSpan localUTCOffset = TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now);
+            string offsetMinutes = ((int)Math.Round(-localUTCOffset.TotalMinutes)).ToString(CultureInfo.InvariantCulture);
 
             using (SqlCeCommand dropPKCmd = new SqlCeCommand("ALTER TABLE SensorData DROP CONSTRAINT PK_SensorData", conn, tx))
                 dropPKCmd.ExecuteNonQuery();
 
             //then do the date adjustment
-            using (SqlCeCommand timeAdjCmd = new SqlCeCommand(String.Format("UPDATE SensorData SET [Date] = DATEADD(hour, {0}, [Date])", -localUTCOffset.TotalHours), conn, tx))
+            using (SqlCeCommand timeAdjCmd = new SqlCeCommand(String.Format("UPDATE SensorData SET [Date] = DATEADD(minute, {0}, [Date])", offsetMinutes), conn, tx))
             {
                 timeAdjCmd.ExecuteNonQuery();
             }
@@ -32,32 +33,32 @@ namespace CALLEMEX.JalviRen.Updates.v1._0._0._0
             using (SqlCeCommand addPkCmd = new SqlCeCommand("ALTER TABLE SensorData ADD CONSTRAINT PK_SensorData PRIMARY KEY (Sensor, [Date])", conn, tx))
                 addPkCmd.ExecuteNonQuery();
 
-            using (SqlCeCommand tblJobAdjCmd = new SqlCeCommand(String.Format("UPDATE Job SET Created = DATEADD(hour, {0}, Created), Modified = DATEADD(hour, {0}, Modified)", -localUTCOffset.TotalHours), conn, tx))
+            using (SqlCeCommand tblJobAdjCmd = new SqlCeCommand(String.Format("UPDATE Job SET Created = DATEADD(minute, {0}, Created), Modified = DATEADD(minute, {0}, Modified)", offsetMinutes), conn, tx))
             {
                 tblJobAdjCmd.ExecuteNonQuery();
             }
 
-            using (SqlCeCommand tblNodeAdjCmd = new SqlCeCommand(String.Format("UPDATE Node SET Created = DATEADD(hour, {0}, Created), Modified = DATEADD(hour, {0}, Modified)", -localUTCOffset.TotalHours), conn, tx))
+            using (SqlCeCommand tblNodeAdjCmd = new SqlCeCommand(String.Format("UPDATE Node SET Created = DATEADD(minute, {0}, Created), Modified = DATEADD(minute, {0}, Modified)", offsetMinutes), conn, tx))
             {
                 tblNodeAdjCmd.ExecuteNonQuery();
             }
 
-            using (SqlCeCommand tblSensorAdjCmd = new SqlCeCommand(String.Format("UPDATE Sensor SET Created = DATEADD(hour, {0}, Created), Modified = DATEADD(hour, {0}, Modified)", -localUTCOffset.TotalHours), conn, tx))
+            using (SqlCeCommand tblSensorAdjCmd = new SqlCeCommand(String.Format("UPDATE Sensor SET Created = DATEADD(minute, {0}, Created), Modified = DATEADD(minute, {0}, Modified)", offsetMinutes), conn, tx))
             {
                 tblSensorAdjCmd.ExecuteNonQuery();
             }
 
-            using (SqlCeCommand tblSensorGroupAdjCmd = new SqlCeCommand(String.Format("UPDATE SensorGroup SET Created = DATEADD(hour, {0}, Created), Modified = DATEADD(hour, {0}, Modified)", -localUTCOffset.TotalHours), conn, tx))
+            using (SqlCeCommand tblSensorGroupAdjCmd = new SqlCeCommand(String.Format("UPDATE SensorGroup SET Created = DATEADD(minute, {0}, Created), Modified = DATEADD(minute, {0}, Modified)", offsetMinutes), conn, tx))
             {
                 tblSensorGroupAdjCmd.ExecuteNonQuery();
             }
 
-            using (SqlCeCommand tblEventAdjCmd = new SqlCeCommand(String.Format("UPDATE Event SET OnDate = DATEADD(hour, {0}, OnDate)", -localUTCOffset.TotalHours), conn, tx))
+            using (SqlCeCommand tblEventAdjCmd = new SqlCeCommand(String.Format("UPDATE Event SET OnDate = DATEADD(minute, {0}, OnDate)", offsetMinutes), conn, tx))
             {
                 tblEventAdjCmd.ExecuteNonQuery();
             }
 
-            using (SqlCeCommand tblOffEventAdjCmd = new SqlCeCommand(String.Format("UPDATE Event SET OffDate = DATEADD(hour, {0}, OffDate) WHERE OffDate IS NOT NULL", -localUTCOffset.TotalHours), conn, tx))
+            using (SqlCeCommand tblOffEventAdjCmd = new SqlCeCommand(String.Format("UPDATE Event SET OffDate = DATEADD(minute, {0}, OffDate) WHERE OffDate IS NOT NULL", offsetMinutes), conn, tx))
             {
                 tblOffEventAdjCmd.ExecuteNonQuery();
             }
