@@ -19,7 +19,7 @@ namespace CALLEMEX.JalviRen.Updates.v1._0._0._788
             using (SqlCeCommand alterCmd = conn.CreateCommand())
             {
                 alterCmd.Transaction = tx;
-                alterCmd.CommandText = "ALTER TABLE Device ADD COLUMN Timer BIGINT";
+                alterCmd.CommandText = "ALTER TABLE Device ADD Timer BIGINT";
                 alterCmd.ExecuteNonQuery();
             }
 
