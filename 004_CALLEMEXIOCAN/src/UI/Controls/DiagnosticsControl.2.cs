@@ -592,6 +592,8 @@ namespace CALLEMEX.IO.CAN.UI.Controls
                 // Setting the resolver to null stops the reader from fetching external DTDs or
                 // entities that the file refers to.
                 reader.XmlResolver = null;
+                try
+                {
                 while (reader.Read())
                 {
                     switch (reader.NodeType)
@@ -716,9 +718,16 @@ namespace CALLEMEX.IO.CAN.UI.Controls
                             break;
                     }
                 }
-                // The reader is closed only on this path. An exception thrown by Read() before
-                // this line would leave it open and the panel busy.
-                reader.Close();
+                }
+                catch (Exception)
+                {
+                    readSuccessful = false;
+                }
+                finally
+                {
+                    // The reader is closed on every path, including when Read() throws.
+                    reader.Close();
+                }
                 if (readSuccessful)
                 {
                     if (UInt32.TryParse(cboValue(cboDeviceID), numStyle, cultureInfo, out result))
