@@ -19,7 +19,7 @@ namespace CALLEMEX.IO.CAN.UI.Controls
     {
         private IContainer components;
 
-        private static NumberStyles numStyle;
+        private NumberStyles numStyle;
 
         private int radix;
         private CultureInfo cultureInfo;
@@ -867,6 +867,18 @@ namespace CALLEMEX.IO.CAN.UI.Controls
                   break;
               }
             }
+          }
+          catch (XmlException)
+          {
+            MessageBox.Show("Failed to parse xml file.");
+            busyEnd();
+            return;
+          }
+          catch (IOException)
+          {
+            MessageBox.Show("Failed to open xml file.");
+            busyEnd();
+            return;
           }
           finally
           {
