@@ -167,6 +167,7 @@ public partial class BiN : ICallemexIOStream, IWiDAQConfig, INetworkProvider, ID
 		if (handle != (void*)-1)
 		{
 			Module1.CloseHandle(handle);
+			m_handle = (void*)-1;
 		}
 		// Pending requests are dropped without a timeout message, so anyone still waiting in
 		// SendBlocking gets a TimeoutException instead.
@@ -174,6 +175,13 @@ public partial class BiN : ICallemexIOStream, IWiDAQConfig, INetworkProvider, ID
 		if (m_outQueue != null)
 		{
 			Monitor.Enter(m_outQueue);
+			foreach (PendingMsg queued in m_outQueue)
+			{
+				if (queued.Message is CALLEMEXBroadcastMsg)
+				{
+					queued.WaitHandle.Set();
+				}
+			}
 			m_outQueue.Clear();
 			Monitor.Exit(m_outQueue);
 		}
@@ -186,6 +194,7 @@ public partial class BiN : ICallemexIOStream, IWiDAQConfig, INetworkProvider, ID
 		PendingMsg pendingBcast = m_pendingBcast;
 		if (pendingBcast != null)
 		{
+			pendingBcast.WaitHandle.Set();
 			IDisposable disposable = pendingBcast as IDisposable;
 			disposable?.Dispose();
 			m_pendingBcast = null;
@@ -295,6 +304,10 @@ public partial class BiN : ICallemexIOStream, IWiDAQConfig, INetworkProvider, ID
 			if (failed)
 			{
 				Debug.WriteLineIf(true, "A2: There was an error sending a message");
+				if (broadcastMsg != null)
+				{
+					pendingMsg.WaitHandle.Set();
+				}
 			}
 			Monitor.Exit(m_pendingUni);
 		}
@@ -513,12 +526,28 @@ public partial class BiN : ICallemexIOStream, IWiDAQConfig, INetworkProvider, ID
 		Monitor.Pulse(m_outQueue);
 		Monitor.Exit(m_outQueue);
 		TimeSpan timeoutPeriod = msg.TimeoutPeriod;
-		// Waits up to the message's own TimeoutPeriod.
-		bool signalled = pendingMsg.WaitHandle.WaitOne(timeoutPeriod, exitContext: false);
+		// Waits up to the message's own TimeoutPeriod after it has left the queue.
+		bool queued;
+		bool signalled;
+		do
+		{
+			queued = isQueued(pendingMsg);
+			signalled = pendingMsg.WaitHandle.WaitOne(timeoutPeriod, exitContext: false);
+		}
+		while (!signalled && queued);
 		if (!signalled)
 		{
 			throw new TimeoutException("The node did not respond in time");
 		}
+	}
+
+	
+	private bool isQueued(PendingMsg pendingMsg)
+	{
+		Monitor.Enter(m_outQueue);
+		bool queued = m_outQueue.Contains(pendingMsg);
+		Monitor.Exit(m_outQueue);
+		return queued;
 	}
 
 	
