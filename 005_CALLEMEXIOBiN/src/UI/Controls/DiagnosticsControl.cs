@@ -10,7 +10,7 @@ namespace CALLEMEX.IO.BiN.UI.Controls
     {
         private System.ComponentModel.IContainer components;
 
-        private static System.Globalization.NumberStyles numStyle = System.Globalization.NumberStyles.Any;   // for parsing string as an integer
+        private System.Globalization.NumberStyles numStyle = System.Globalization.NumberStyles.Any;   // for parsing string as an integer
         private int radix;                                                  // for converting UInt32 to string (as a binary integer)
 
         private bool superUser;
