@@ -62,9 +62,9 @@ namespace CALLEMEX.IO.WiKey
         {
             int index;
             CALLEMEX.IO.WiKey.WiKey item = null;
-            // Only paths with this USB vendor/product pair are considered. The match is
-            // case-sensitive, unlike the path comparison below.
-            if (devicePath.Contains("VID_04D8&PID_FE5A"))
+            // Only paths with this USB vendor/product pair are considered. The match ignores
+            // case, like the path comparison below.
+            if (devicePath.IndexOf("VID_04D8&PID_FE5A", StringComparison.OrdinalIgnoreCase) >= 0)
             {
                 List<DevInterface> list = (List<DevInterface>) CALLEMEX.IO.WiKey.WiKey.GetDevices();
                 index = 0;
