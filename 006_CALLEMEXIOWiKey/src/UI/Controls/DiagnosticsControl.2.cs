@@ -190,6 +190,8 @@ namespace CALLEMEX.IO.WiKey.UI.Controls
                 // Clearing the resolver keeps the reader from fetching external DTDs or entities
                 // named in the file.
                 xml.XmlResolver = null;
+                try
+                {
                 if (xml.Read())
                 {
                     do
@@ -251,6 +253,11 @@ namespace CALLEMEX.IO.WiKey.UI.Controls
                         }
 
                     } while (xml.Read());
+                }
+                }
+                catch (XmlException)
+                {
+                    xmlparse = false;
                 }
 
                 xml.Close();
@@ -990,6 +997,8 @@ namespace CALLEMEX.IO.WiKey.UI.Controls
 
                 xml = new XmlTextReader(tTestingFile.Text);
                 xml.XmlResolver = null;
+                try
+                {
                 if (xml.Read())
                 {
                     do
@@ -1123,6 +1132,11 @@ namespace CALLEMEX.IO.WiKey.UI.Controls
                         }
 
                     } while (xml.Read());
+                }
+                }
+                catch (XmlException)
+                {
+                    xmlparse = false;
                 }
 
                 xml.Close();
