@@ -444,6 +444,7 @@ namespace CALLEMEX.IO.WiKey.UI.Controls
             			// transmitted in that case.
             			if (msg.Status != 0) {
             				System.Windows.Forms.MessageBox.Show("WiDAQ was unable to enter into remote upgrade mode.");
+            				busyEnd();
             			} else {
 							RU_last_address = start_addr;
 							last_crc_remainder = crc_remainder;
