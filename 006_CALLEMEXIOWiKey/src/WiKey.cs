@@ -82,6 +82,7 @@ namespace CALLEMEX.IO.WiKey
             if (this.m_handle != (void*) -1)
             {
                 Module1.CloseHandle(this.m_handle);
+                this.m_handle = (void*) -1;
             }
             if (this.m_pendingUni != null)
             {
@@ -90,6 +91,13 @@ namespace CALLEMEX.IO.WiKey
             if (this.m_outQueue != null)
             {
                 Monitor.Enter(this.m_outQueue);
+                foreach (PendingMsg queued in this.m_outQueue)
+                {
+                    if (queued.Message is CALLEMEXBroadcastMsg)
+                    {
+                        queued.WaitHandle.Set();
+                    }
+                }
                 this.m_outQueue.Clear();
                 Monitor.Exit(this.m_outQueue);
             }
@@ -102,7 +110,8 @@ namespace CALLEMEX.IO.WiKey
             if (this.m_pendingBcast != null)
             {
                 // PendingMsg is disposed only if it implements IDisposable. The broadcast slot is
-                // then dropped without setting its wait handle.
+                // then dropped once its wait handle has been set.
+                this.m_pendingBcast.WaitHandle.Set();
                 IDisposable disposable = this.m_pendingBcast as IDisposable;
                 if (disposable != null)
                 {
@@ -176,8 +185,8 @@ namespace CALLEMEX.IO.WiKey
             this.m_outQueue.Add(item);
             Monitor.Pulse(this.m_outQueue);
             Monitor.Exit(this.m_outQueue);
-            // Blocks with no timeout until cleanTimeouts sets the handle when the broadcast's
-            // Timeout passes. Replies gather on the message meanwhile.
+            // Blocks with no timeout until the handle is set, normally by cleanTimeouts when the
+            // broadcast's Timeout passes. Replies gather on the message meanwhile.
             item.WaitHandle.WaitOne();
         }
 
@@ -261,8 +270,8 @@ namespace CALLEMEX.IO.WiKey
         }
 
         /// <summary>
-        /// Waits up to msg.TimeoutPeriod for the reply and throws TimeoutException if none comes.
-        /// Reply fields are read from msg after this returns.
+        /// Waits up to msg.TimeoutPeriod, after the message has left the queue, for the reply and
+        /// throws TimeoutException if none comes. Reply fields are read from msg after this returns.
         /// </summary>
         public virtual void SendBlocking(CALLEMEXUnicastMsg msg)
         {
@@ -271,10 +280,26 @@ namespace CALLEMEX.IO.WiKey
             this.m_outQueue.Add(item);
             Monitor.Pulse(this.m_outQueue);
             Monitor.Exit(this.m_outQueue);
-            if (!item.WaitHandle.WaitOne(msg.TimeoutPeriod, false))
+            bool queued;
+            bool signalled;
+            do
+            {
+                queued = this.isQueued(item);
+                signalled = item.WaitHandle.WaitOne(msg.TimeoutPeriod, false);
+            }
+            while (!signalled && queued);
+            if (!signalled)
             {
                 throw new TimeoutException("The node did not respond in time");
             }
+        }
+
+        private bool isQueued(PendingMsg item)
+        {
+            Monitor.Enter(this.m_outQueue);
+            bool queued = this.m_outQueue.Contains(item);
+            Monitor.Exit(this.m_outQueue);
+            return queued;
         }
 
         private void startIOProc()
@@ -474,6 +499,10 @@ namespace CALLEMEX.IO.WiKey
                 else
                 {
                     failed = 1;
+                    if (bcastMsg != null)
+                    {
+                        nextMsg.WaitHandle.Set();
+                    }
                 }
                 Debug.WriteLineIf(failed != 0, "WiKey: There was an error sending a message");
                 Monitor.Exit(this.m_pendingUni);
