@@ -792,6 +792,7 @@ namespace CALLEMEX.Analytics
                 if (reading != null)
                     result.Add(reading);
             }
+            reader.Close();
             // Sort reading from earliest to latest
             result.Sort((r1, r2) => r1.Timestamp.CompareTo(r2.Timestamp));
             return result;
