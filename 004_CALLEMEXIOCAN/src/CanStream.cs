@@ -194,7 +194,19 @@ namespace CALLEMEX.IO.CAN
 		{
 			PendingMsg item = new PendingMsg(msg, true);
 			queue(item);
-			if (!item.WaitHandle.WaitOne(msg.TimeoutPeriod, false))
+			// The wait starts again while the request is still queued behind another one to its node.
+			bool queued;
+			bool signalled;
+			do
+			{
+				lock (m_outQueue)
+				{
+					queued = m_outQueue.Contains(item);
+				}
+				signalled = item.WaitHandle.WaitOne(msg.TimeoutPeriod, false);
+			}
+			while (!signalled && queued);
+			if (!signalled)
 			{
 				throw new TimeoutException("The node did not respond in time");
 			}
@@ -372,6 +384,10 @@ namespace CALLEMEX.IO.CAN
 				catch (IOException e)
 				{
 					Debug.WriteLine("CAN: There was an error sending a message: " + e.Message);
+					if (next.Message is CALLEMEXBroadcastMsg)
+					{
+						next.WaitHandle.Set();
+					}
 					return;
 				}
 				if (next.Message is CALLEMEXQueryMsg)
