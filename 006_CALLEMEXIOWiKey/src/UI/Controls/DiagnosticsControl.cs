@@ -14,11 +14,7 @@ namespace CALLEMEX.IO.WiKey.UI.Controls
 	public partial class DiagnosticsControl : UserControl
 	{
 		private IContainer components;
-		/// <summary>
-		/// Static, so every instance shares it and the most recent radio-button change decides how
-		/// all instances parse input.
-		/// </summary>
-		private static NumberStyles numStyle;
+		private NumberStyles numStyle;
 		private int radix;
 		private uint RU_last_address;
 		private CultureInfo cultureInfo;
