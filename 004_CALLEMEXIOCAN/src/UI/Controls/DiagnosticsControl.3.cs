@@ -392,6 +392,7 @@ namespace CALLEMEX.IO.CAN.UI.Controls
 				if (0 != msg.Status)
 				{
 					MessageBox.Show("WiDAQ was unable to enter into remote upgrade mode.");
+					busyEnd();
 				}
 				else
 				{
