@@ -62,9 +62,9 @@ namespace CALLEMEX.IO.BiN
         {
             int index;
             BiN item = null;
-            // Only paths with this USB vendor/product pair are considered. The match is
-            // case-sensitive, unlike the path comparison below.
-            if (devicePath.Contains("VID_04D8&PID_FE5B"))
+            // Only paths with this USB vendor/product pair are considered. The match ignores
+            // case, like the path comparison below.
+            if (devicePath.IndexOf("VID_04D8&PID_FE5B", StringComparison.OrdinalIgnoreCase) >= 0)
             {
                 List<DevInterface> list = (List<DevInterface>) BiN.GetDevices();
                 index = 0;
