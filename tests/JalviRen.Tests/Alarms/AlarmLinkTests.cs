@@ -10,7 +10,7 @@ using Xunit;
 namespace JalviRen.Tests.Alarms
 {
     /// <summary>
-    /// AL-2: the sensor context menu's Alarms items link an alarm to the selected sensors, and
+    /// The sensor context menu's Alarms items link an alarm to the selected sensors, and
     /// unlink it, with its events, once the user confirms.
     /// </summary>
     public class AlarmLinkTests

@@ -44,7 +44,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		/// <summary>
-		/// HW-8: the privileged groups are enabled only in super-user mode.
+		/// The privileged groups are enabled only in super-user mode.
 		/// </summary>
 		[Fact]
 		public void PrivilegedGroupsAreEnabledOnlyForTheSuperUser()
@@ -62,7 +62,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		/// <summary>
-		/// HW-10: Get ID lists the nodes that answer the identify broadcast and selects the first.
+		/// Get ID lists the nodes that answer the identify broadcast and selects the first.
 		/// </summary>
 		[Fact]
 		public void GetIdListsTheNodesOnTheBus()
@@ -100,7 +100,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		/// <summary>
-		/// HW-11: channel, PAN (the low byte, in EEPROM at 262) and channel mask are written to the
+		/// Channel, PAN (the low byte, in EEPROM at 262) and channel mask are written to the
 		/// node and read back.
 		/// </summary>
 		[Fact]
@@ -132,7 +132,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		/// <summary>
-		/// HW-12: the timer is typed in seconds, sent in milliseconds and shown back in seconds;
+		/// The timer is typed in seconds, sent in milliseconds and shown back in seconds;
 		/// less than 0.2 s is refused.
 		/// </summary>
 		[Fact]
@@ -155,7 +155,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		/// <summary>
-		/// HW-13 and HW-14: a node given a new ID reports under it; a reset node restarts and
+		/// A node given a new ID reports under it; a reset node restarts and
 		/// announces its firmware version.
 		/// </summary>
 		[Fact]
@@ -177,7 +177,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		/// <summary>
-		/// HW-15: a spot reading and the noise of panel input 1 (device input 0), shown in the base
+		/// A spot reading and the noise of panel input 1 (device input 0), shown in the base
 		/// chosen.
 		/// </summary>
 		[Fact]
@@ -197,7 +197,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		/// <summary>
-		/// HW-16: configuration flags, an input's configuration and the input selection are
+		/// Configuration flags, an input's configuration and the input selection are
 		/// written to the node's EEPROM and read back into the boxes.
 		/// </summary>
 		[Fact]
@@ -247,7 +247,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		/// <summary>
-		/// HW-17: a 32-bit word goes to four addresses low byte first and reads back whole; a
+		/// A 32-bit word goes to four addresses low byte first and reads back whole; a
 		/// configuration file writes each of its pairs, and a value past a byte rejects the file.
 		/// </summary>
 		[Fact]
@@ -290,7 +290,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		/// <summary>
-		/// HW-18: the full memory read saves each EEPROM byte from 0xF0 to 0x240 to the file chosen.
+		/// The full memory read saves each EEPROM byte from 0xF0 to 0x240 to the file chosen.
 		/// </summary>
 		[Fact]
 		public void FullMemoryReadSavesEveryAddress()
@@ -316,7 +316,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		/// <summary>
-		/// HW-19: a test script runs reading, noise and message tests against the node and reports
+		/// A test script runs reading, noise and message tests against the node and reports
 		/// each as passed or failed.
 		/// </summary>
 		[Fact]
@@ -352,7 +352,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		/// <summary>
-		/// HW-20: the image's two regions are written to the node; its CRC matches the one kept
+		/// The image's two regions are written to the node; its CRC matches the one kept
 		/// while sending, so Program commits it; a CRC that differs is refused.
 		/// </summary>
 		[Fact]

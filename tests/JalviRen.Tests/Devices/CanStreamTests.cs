@@ -12,7 +12,7 @@ namespace JalviRen.Tests.Devices
 	public class CanStreamTests
 	{
 		/// <summary>
-		/// HW-1 and HW-2: the plug-in stores empty settings on first run, lists a device for every
+		/// The plug-in stores empty settings on first run, lists a device for every
 		/// port its settings name, takes a named port that comes back, and lets one go.
 		/// </summary>
 		[Fact]
@@ -35,7 +35,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		/// <summary>
-		/// HW-3 and HW-4: once connected, both stand-in nodes' own readings come through the
+		/// Once connected, both stand-in nodes' own readings come through the
 		/// adapter as the engine reads them, with values that change; after Disconnect the adapter
 		/// channel is closed and nothing more comes. A port that is not there does not connect.
 		/// </summary>

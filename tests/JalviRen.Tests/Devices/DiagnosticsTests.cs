@@ -59,7 +59,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		[Fact]
-		public void HW8_ScreensOpenWithThePrivilegedGroupsForTheSuperUserOnly()
+		public void ScreensOpenWithThePrivilegedGroupsForTheSuperUserOnly()
 		{
 			using (Screen user = new Screen(m_wiKey, false))
 			using (Screen superUser = new Screen(m_wiKey, true))
@@ -76,7 +76,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		[Fact]
-		public void HW10_TheDongleAndTheWirelessNodesAreFound()
+		public void TheDongleAndTheWirelessNodesAreFound()
 		{
 			using (Screen screen = new Screen(m_wiKey, false))
 			{
@@ -93,7 +93,7 @@ namespace JalviRen.Tests.Devices
 		/// form (node 18 is 12 in hex).
 		/// </summary>
 		[Fact]
-		public void HW10_SwitchingTheBaseKeepsTheSelectedNode()
+		public void SwitchingTheBaseKeepsTheSelectedNode()
 		{
 			using (Screen screen = new Screen(m_wiKey, true))
 			{
@@ -112,7 +112,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		[Fact]
-		public void HW11_RadioSettingsAreWrittenAndReadBack()
+		public void RadioSettingsAreWrittenAndReadBack()
 		{
 			using (Screen screen = WiKeyScreen(false))
 			{
@@ -155,7 +155,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		[Fact]
-		public void HW12_TheNodeTimerAndClockAreSetAndReadBack()
+		public void TheNodeTimerAndClockAreSetAndReadBack()
 		{
 			DateTime when = new DateTime(2022, 5, 6, 7, 8, 9);
 			using (Screen screen = WiKeyScreen(false))
@@ -199,7 +199,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		[Fact]
-		public void HW13_ANodeTakesItsNewIdentity()
+		public void ANodeTakesItsNewIdentity()
 		{
 			using (Screen screen = WiKeyScreen(true))
 			{
@@ -220,7 +220,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		[Fact]
-		public void HW14_ResetIsAnsweredByTheNode()
+		public void ResetIsAnsweredByTheNode()
 		{
 			using (Screen screen = new Screen(m_bin, false))
 			{
@@ -235,7 +235,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		[Fact]
-		public void HW15_ASpotReadingAndItsNoiseAreShown()
+		public void ASpotReadingAndItsNoiseAreShown()
 		{
 			using (Screen screen = WiKeyScreen(false))
 			{
@@ -257,7 +257,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		[Fact]
-		public void HW16_ConfigurationFlagsAndInputSelectionAreStoredInTheNode()
+		public void ConfigurationFlagsAndInputSelectionAreStoredInTheNode()
 		{
 			using (Screen screen = WiKeyScreen(false))
 			{
@@ -286,7 +286,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		[Fact]
-		public void HW17_MemoryWordsAndAConfigurationFileAreWritten()
+		public void MemoryWordsAndAConfigurationFileAreWritten()
 		{
 			using (Screen screen = WiKeyScreen(true))
 			{
@@ -320,7 +320,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		[Fact]
-		public void HW18_TheNodesMemoryIsDumpedToAFile()
+		public void TheNodesMemoryIsDumpedToAFile()
 		{
 			// The file dialog keeps the folder it saved in for the next one, so it is one that stays.
 			string file = Path.Combine(Path.GetTempPath(), "12_memory_dec.xml");
@@ -344,7 +344,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		[Fact]
-		public void HW19_AScriptedTestReportsEachCheck()
+		public void AScriptedTestReportsEachCheck()
 		{
 			using (Screen screen = WiKeyScreen(true))
 			{
@@ -363,7 +363,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		[Fact]
-		public void HW20_AFirmwareImageIsProgrammedOnlyWhenTheCrcsMatch()
+		public void AFirmwareImageIsProgrammedOnlyWhenTheCrcsMatch()
 		{
 			string image = File("image.hex", string.Join("\n",
 				":10104000000102030405060708090A0B0C0D0E0F00",
@@ -391,7 +391,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		[Fact]
-		public void HW21_ARemoteNodesLogIsSentAgainOrErased()
+		public void ARemoteNodesLogIsSentAgainOrErased()
 		{
 			using (Screen screen = new Screen(m_bin, false))
 			{

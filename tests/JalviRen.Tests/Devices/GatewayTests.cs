@@ -34,7 +34,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		/// <summary>
-		/// HW-1 and HW-22: the device stores default settings on first run; its settings panel
+		/// The device stores default settings on first run; its settings panel
 		/// shows them, Apply stores what was edited (intervals in minutes or seconds, kept in
 		/// milliseconds) and Revert brings back what is stored.
 		/// </summary>
@@ -76,7 +76,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		/// <summary>
-		/// HW-23: once connected, the virtual node reports this machine's power, database size,
+		/// Once connected, the virtual node reports this machine's power, database size,
 		/// free disk, free memory and CPU use as its five inputs, again at each interval, and
 		/// nothing after Disconnect.
 		/// </summary>

@@ -149,7 +149,7 @@ namespace JalviRen.Tests.Devices
 	}
 
 	/// <summary>
-	/// The Devices tab's jobs (HW-1 to HW-7, HW-22, HW-23) in the running program, each through the
+	/// The Devices tab's jobs in the running program, each through the
 	/// tab's own buttons and the plug-ins as the engine loaded them.
 	/// </summary>
 	public class ProgramDeviceJobsTests : IClassFixture<DeviceProgram>
@@ -167,7 +167,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		[Fact]
-		public void HW1_EachPluginsDevicesAreRegisteredAndListed()
+		public void EachPluginsDevicesAreRegisteredAndListed()
 		{
 			string[] names = m_program.On(() => m_program.Get<ListView>("lvwDevices").Items.Cast<ListViewItem>().Select(i => ((ICallemexIOStream)i.Tag).Name).ToArray());
 			Assert.Superset(new HashSet<string> { "Gateway", "1000", "2000", m_program.Bus.Port }, new HashSet<string>(names));
@@ -178,7 +178,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		[Fact]
-		public void HW2_ADonglePluggedWhileRunningIsListedAndDroppedWhenUnplugged()
+		public void ADonglePluggedWhileRunningIsListedAndDroppedWhenUnplugged()
 		{
 			Dongle dongle = new Dongle(DongleKind.WiKey, "7", 1007, new uint[] { 27 }, 1000);
 			dongle.Start(0);
@@ -197,7 +197,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		[Fact]
-		public void HW3_DisconnectAndConnectFromTheDevicesTab()
+		public void DisconnectAndConnectFromTheDevicesTab()
 		{
 			ListViewItem row = m_program.Row<CALLEMEX.IO.BiN.BiN>();
 			ICallemexIOStream bin = (ICallemexIOStream)row.Tag;
@@ -217,7 +217,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		[Fact]
-		public void HW4_ReadingsOfEveryDevicesNodesAreStoredUnderNewNodesOfTheActiveJob()
+		public void ReadingsOfEveryDevicesNodesAreStoredUnderNewNodesOfTheActiveJob()
 		{
 			int[] nodes = { 12, 13, 22, 23, 32, 33 };
 			DeviceProgram.WaitFor(() => nodes.All(n => Readings(n) > 0), "readings of every node", 20);
@@ -229,7 +229,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		[Fact]
-		public void HW5_PollingSettingsTakeOnlyAPositiveNumberAndTheBusIsPolled()
+		public void PollingSettingsTakeOnlyAPositiveNumberAndTheBusIsPolled()
 		{
 			ListViewItem row = m_program.Row<CanStream>();
 			m_program.Click(row, null);
@@ -254,7 +254,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		[Fact]
-		public void HW6_TheTimerIsSetOnTheDongleStoredAndShown()
+		public void TheTimerIsSetOnTheDongleStoredAndShown()
 		{
 			ListViewItem row = m_program.Row<WiKey>();
 			WiKey wikey = (WiKey)row.Tag;
@@ -269,7 +269,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		[Fact]
-		public void HW7_ARenamedDeviceKeepsItsNewName()
+		public void ARenamedDeviceKeepsItsNewName()
 		{
 			ListViewItem row = m_program.Row<CALLEMEX.IO.BiN.BiN>();
 			m_program.Click(row, "tsbDeviceRename");
@@ -285,7 +285,7 @@ namespace JalviRen.Tests.Devices
 		}
 
 		[Fact]
-		public void HW22_HW23_TheGatewaysDiagnosticsSetItsVirtualNodeWhichThenReports()
+		public void TheGatewaysDiagnosticsSetItsVirtualNodeWhichThenReports()
 		{
 			ListViewItem row = m_program.Row<GatewayStream>();
 			m_program.Click(row, "tsbDeviceDiagnostics");

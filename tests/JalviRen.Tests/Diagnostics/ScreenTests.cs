@@ -43,11 +43,11 @@ namespace JalviRen.Tests.Diagnostics
 		}
 
 		/// <summary>
-		/// HW-8: the WiKey's Time and Remote Upgrade groups open for the super-user only; the BiN
+		/// The WiKey's Time and Remote Upgrade groups open for the super-user only; the BiN
 		/// screen is as tall as its last group shown, Reading for the super-user, RTC otherwise.
 		/// </summary>
 		[Fact]
-		public void HW8_TheSuperUsersGroupsCanBeReached()
+		public void TheSuperUsersGroupsCanBeReached()
 		{
 			foreach (bool superUser in new[] { false, true })
 			{
@@ -63,12 +63,12 @@ namespace JalviRen.Tests.Diagnostics
 		}
 
 		/// <summary>
-		/// HW-9: a node whose configuration asks for its mailbox gets the command that the network
+		/// A node whose configuration asks for its mailbox gets the command that the network
 		/// provider leaves for it and carries it out: told to retransmit, it sends its whole log and
 		/// ends it; told to enter diagnostics, it says that it has.
 		/// </summary>
 		[Fact]
-		public void HW9_NodesCollectTheirMailboxCommandsWhenTheyAsk()
+		public void NodesCollectTheirMailboxCommandsWhenTheyAsk()
 		{
 			m_wiKey.NetworkProvider = request => request.NetworkCommand = (byte)(request.Recipient == 12 ? CommandType.StartLog : CommandType.EnterDiagnostics);
 			using (Screen screen = new Screen(m_wiKey, false))
@@ -101,11 +101,11 @@ namespace JalviRen.Tests.Diagnostics
 		}
 
 		/// <summary>
-		/// HW-17 and HW-18: the full memory read holds the configuration that the screen wrote, so
+		/// The full memory read holds the configuration that the screen wrote, so
 		/// the file written back as a configuration file restores it.
 		/// </summary>
 		[Fact]
-		public void HW18_AMemoryDumpWrittenBackRestoresTheConfiguration()
+		public void AMemoryDumpWrittenBackRestoresTheConfiguration()
 		{
 			string file = Path.Combine(Path.GetTempPath(), "12_memory_dec.xml");
 			File.Delete(file);

@@ -10,7 +10,7 @@ using Xunit;
 namespace JalviRen.Tests.JobsNodes
 {
     /// <summary>
-    /// Raw readings to engineering units (JN-17) by the sensor's type, offset, wood species and
+    /// Raw readings to engineering units by the sensor's type, offset, wood species and
     /// linked temperature, for one reading and for a sensor's history.
     /// </summary>
     public class ConversionTests
@@ -90,7 +90,7 @@ namespace JalviRen.Tests.JobsNodes
 
     /// <summary>
     /// A node and its inputs registered on their first reading through the running engine
-    /// (JN-11), named and typed by the node type, a moisture input linked to its node's
+    ///, named and typed by the node type, a moisture input linked to its node's
     /// temperature input when that came first.
     /// </summary>
     [Collection("Engine data path")]

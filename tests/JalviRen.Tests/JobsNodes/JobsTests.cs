@@ -10,7 +10,7 @@ using Xunit;
 namespace JalviRen.Tests.JobsNodes
 {
     /// <summary>
-    /// The Jobs tab (JN-1 to JN-6): JobControl on a shown form, its buttons and menu items
+    /// The Jobs tab: JobControl on a shown form, its buttons and menu items
     /// clicked and its dialogs filled in as a user does.
     /// </summary>
     public class JobsTests

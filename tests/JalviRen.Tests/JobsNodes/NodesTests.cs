@@ -11,7 +11,7 @@ using Xunit;
 namespace JalviRen.Tests.JobsNodes
 {
     /// <summary>
-    /// The node list of the main window (JN-7 to JN-10, JN-16): its File menu and context menus
+    /// The node list of the main window: its File menu and context menus
     /// clicked, and their dialogs filled in, as a user does.
     /// </summary>
     public class NodesTests

@@ -9,7 +9,7 @@ using Xunit;
 namespace JalviRen.Tests.JobsNodes
 {
     /// <summary>
-    /// The sensor list of the main window (JN-12 to JN-15): its menus clicked and their dialogs
+    /// The sensor list of the main window: its menus clicked and their dialogs
     /// filled in as a user does; a change of conversion reconverts the stored readings.
     /// </summary>
     public class SensorsTests

@@ -56,7 +56,7 @@ namespace JalviRen.Tests.MainWindow
         }
 
         /// <summary>
-        /// MW-1: the job's nodes with the alarm icon on the one with an open event, the sensors of
+        /// The job's nodes with the alarm icon on the one with an open event, the sensors of
         /// the selected node, a header click's sort mark; then groups after the "all" row, and a
         /// group without sensors shows none.
         /// </summary>
@@ -108,7 +108,7 @@ namespace JalviRen.Tests.MainWindow
         }
 
         /// <summary>
-        /// MW-2: the status bar names the active job and the Jobs tab counts its sensors, open
+        /// The status bar names the active job and the Jobs tab counts its sensors, open
         /// alarms and unsynced readings; a reading while the tab is shown adds one, and one that
         /// comes while another tab is shown is counted when the tab is clicked.
         /// </summary>
@@ -149,7 +149,7 @@ namespace JalviRen.Tests.MainWindow
         }
 
         /// <summary>
-        /// MW-3: the events tab lists the job's events, open ones pink; a reading that clears the
+        /// The events tab lists the job's events, open ones pink; a reading that clears the
         /// alarm fills in Time Cleared and takes the pink away, and one that sets it again adds a
         /// pink row at the top. A header click reloads them in its order.
         /// </summary>
@@ -181,7 +181,7 @@ namespace JalviRen.Tests.MainWindow
         }
 
         /// <summary>
-        /// MW-4: while the job has an open event the window shows the alarm state and the node
+        /// While the job has an open event the window shows the alarm state and the node
         /// its alarm icon, and the window and tray icons change together. (Without a window
         /// manager, as under Xvfb, a window cannot be minimised, so the balloon is not reached.)
         /// </summary>
@@ -206,7 +206,7 @@ namespace JalviRen.Tests.MainWindow
         }
 
         /// <summary>
-        /// MW-5: a node sending its log shows TxLog in green with a progress pop-up until its
+        /// A node sending its log shows TxLog in green with a progress pop-up until its
         /// EndLog; a node in diagnostics shows cyan.
         /// </summary>
         [Fact]
@@ -242,7 +242,7 @@ namespace JalviRen.Tests.MainWindow
         }
 
         /// <summary>
-        /// MW-6: View > Touchscreen stores TouchUI, switches the image list and the tab size, and
+        /// View > Touchscreen stores TouchUI, switches the image list and the tab size, and
         /// the next window starts in it.
         /// </summary>
         [Fact]
@@ -264,7 +264,7 @@ namespace JalviRen.Tests.MainWindow
         }
 
         /// <summary>
-        /// MW-7: View > Full Screen takes the border off and fills the screen; Alt+Enter brings
+        /// View > Full Screen takes the border off and fills the screen; Alt+Enter brings
         /// the window back as it was.
         /// </summary>
         [Fact]
@@ -287,7 +287,7 @@ namespace JalviRen.Tests.MainWindow
         }
 
         /// <summary>
-        /// MW-8: the Graph and Alarms buttons collapse and open their panes and store the choice;
+        /// The Graph and Alarms buttons collapse and open their panes and store the choice;
         /// Raw Data switches the sensor view to raw counts.
         /// </summary>
         [Fact]
@@ -309,7 +309,7 @@ namespace JalviRen.Tests.MainWindow
         }
 
         /// <summary>
-        /// MW-9: View > Settings... refuses a password without a user and keeps the dialog open;
+        /// View > Settings... refuses a password without a user and keeps the dialog open;
         /// a user and password are stored together, and enabling the scheduled sync starts the
         /// status bar's countdown.
         /// </summary>
@@ -341,7 +341,7 @@ namespace JalviRen.Tests.MainWindow
         }
 
         /// <summary>
-        /// MW-10: an error that JalviRen logs shows the status bar's Debug Log link, and the link
+        /// An error that JalviRen logs shows the status bar's Debug Log link, and the link
         /// opens the log with the error in it; an information entry shows no link. The log is a
         /// Mono local-file event log here, as MONO_EVENTLOG_TYPE makes it for the program.
         /// </summary>
@@ -404,7 +404,7 @@ namespace JalviRen.Tests.MainWindow
         }
 
         /// <summary>
-        /// MW-11: Help > About shows the splash screen as the About box; Help > Manual, with no
+        /// Help > About shows the splash screen as the About box; Help > Manual, with no
         /// Manual.pdf beside the running exe (the test runner's), says it cannot open it.
         /// </summary>
         [Fact]

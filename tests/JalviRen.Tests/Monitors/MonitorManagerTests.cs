@@ -64,7 +64,7 @@ namespace JalviRen.Tests.Monitors
         }
 
         /// <summary>
-        /// MO-1 to MO-3 as the engine joins them: the CSV monitor, configured earlier, is loaded at
+        /// As the engine joins them: the CSV monitor, configured earlier, is loaded at
         /// the engine's start with its settings from the Monitor table, writes every stored
         /// reading, and lets go of its file when the engine stops.
         /// </summary>

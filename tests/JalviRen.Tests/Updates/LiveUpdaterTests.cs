@@ -79,7 +79,7 @@ namespace JalviRen.Tests.Updates
         }
 
         /// <summary>
-        /// UP-1: the newest newer version of an installed product, by Major.Minor and Revision, a
+        /// The newest newer version of an installed product, by Major.Minor and Revision, a
         /// product not installed, and none when the installed version is the newest.
         /// </summary>
         [Fact]
@@ -125,7 +125,7 @@ namespace JalviRen.Tests.Updates
         }
 
         /// <summary>
-        /// UP-3's download: the content, the numbered scripts and the further files in their folders
+        /// An update's download: the content, the numbered scripts and the further files in their folders
         /// under the product and version; a product name that leads out of the folder is refused.
         /// </summary>
         [Fact]
@@ -148,7 +148,7 @@ namespace JalviRen.Tests.Updates
         }
 
         /// <summary>
-        /// UP-2: the prompt of the check at start-up counts down and closes with Cancel.
+        /// The prompt of the check at start-up counts down and closes with Cancel.
         /// </summary>
         [Fact]
         public void StartupPrompt_CountsDownAndCancels()
@@ -170,7 +170,7 @@ namespace JalviRen.Tests.Updates
         }
 
         /// <summary>
-        /// ST-3, as the updater restarts the program with its own process ID: the program waits for
+        /// As the updater restarts the program with its own process ID: the program waits for
         /// that process to end, then has ReplaceUpdater.exe put Update.exe.update in Update.exe's
         /// place, before it opens its database. Run from a copy of the program's folder.
         /// </summary>
