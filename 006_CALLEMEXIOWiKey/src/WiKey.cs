@@ -164,18 +164,18 @@ namespace CALLEMEX.IO.WiKey
         /// </summary>
         public virtual int Connect()
         {
-            int num2;
-            bool flag = this.openIO();
-            if (flag)
+            int result;
+            bool opened = this.openIO();
+            if (opened)
             {
                 this.sendConnect(true);
-                num2 = 1;
+                result = 1;
             }
             else
             {
-                num2 = -1;
+                result = -1;
             }
-            return num2;
+            return result;
         }
 
         public virtual void Broadcast(CALLEMEXBroadcastMsg msg)
@@ -304,12 +304,9 @@ namespace CALLEMEX.IO.WiKey
 
         private void startIOProc()
         {
-            ThreadStart start = new ThreadStart(this.ReadProc);
-            ThreadStart start2 = new ThreadStart(this.WriteProc);
-            ThreadStart start3 = new ThreadStart(this.CleanupProc);
-            this.m_readThread = new Thread(start);
-            this.m_writeThread = new Thread(start2);
-            this.m_cleanupThread = new Thread(start3);
+            this.m_readThread = new Thread(this.ReadProc);
+            this.m_writeThread = new Thread(this.WriteProc);
+            this.m_cleanupThread = new Thread(this.CleanupProc);
             this.m_readThread.IsBackground = true;
             this.m_writeThread.IsBackground = true;
             this.m_cleanupThread.IsBackground = true;

@@ -749,8 +749,7 @@ namespace CALLEMEX.IO.CAN.UI.Controls
                                     try
                                     {
                                         stream.SendBlocking(msgo);
-                                        int num = progressTesting.Value;
-                                        progressTesting.Value = num + 1;
+                                        progressTesting.Value++;
                                         double value = msgo.Value;
                                         // The error is relative to the expected value. Example:
                                         // measured 1020 against expected 1000 gives 2.00%. An
@@ -791,8 +790,7 @@ namespace CALLEMEX.IO.CAN.UI.Controls
                                     try
                                     {
                                         stream.SendBlocking(msgn);
-                                        int num = progressTesting.Value;
-                                        progressTesting.Value = num + 1;
+                                        progressTesting.Value++;
                                         double value = msgn.Value;
                                         double errorPercent = Math.Abs((value / runningTest.expectedValue) - (1)) * 100;
                                         double expectedLimitMax = ((double)runningTest.tolerance / 100 + 1) * runningTest.expectedValue;
@@ -823,8 +821,7 @@ namespace CALLEMEX.IO.CAN.UI.Controls
                                     // A message test stops the run until the user closes the box,
                                     // for example to change the wiring between measurements.
                                     MessageBox.Show(currentTest.message);
-                                    int num2 = progressTesting.Value;
-                                    progressTesting.Value = num2 + 1;
+                                    progressTesting.Value++;
                                     runningTest = null;
                                 break;
                             }

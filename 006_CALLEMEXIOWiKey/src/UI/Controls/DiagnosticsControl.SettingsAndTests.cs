@@ -171,7 +171,6 @@ namespace CALLEMEX.IO.WiKey.UI.Controls
             bool result = true;
             XmlTextReader xml;
             Queue<WiDAQMemory> memoryQueue;
-            int prog;
             // addrNext and valueNext mark that the next text node belongs to an Address or Value
             // element. They are only cleared after a successful parse.
             bool addrNext = false, valueNext = false, xmlparse=true;
@@ -288,9 +287,7 @@ namespace CALLEMEX.IO.WiKey.UI.Controls
                                 msg = new UsbWriteMemoryMsg(dest, MemoryType.NodeMemory, mem.address, mem.value);                                                                   
 
                                 stream.SendBlocking(msg);
-                                prog = progressConfigXML.Value;
-                                prog++;
-                                progressConfigXML.Value = prog;
+                                progressConfigXML.Value++;
                             }
 
                         }
@@ -1169,9 +1166,7 @@ namespace CALLEMEX.IO.WiKey.UI.Controls
                                 {
                                     stream.SendBlocking(rMsg);
 
-                                    int prog = progressTesting.Value;
-                                    prog++;
-                                    progressTesting.Value = prog;
+                                    progressTesting.Value++;
 
                                     reading = rMsg.Value;
                                     // Error percent is |reading/expected - 1| x 100. For example,
@@ -1227,9 +1222,7 @@ namespace CALLEMEX.IO.WiKey.UI.Controls
                                 {
                                     stream.SendBlocking(nMsg);
 
-                                    int prog = progressTesting.Value;
-                                    prog++;
-                                    progressTesting.Value = prog;
+                                    progressTesting.Value++;
                                     test2 = nMsg.Value;
                                     // Noise tests use the same error and pass band rules as
                                     // reading tests.
