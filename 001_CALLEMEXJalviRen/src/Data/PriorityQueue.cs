@@ -15,12 +15,12 @@ namespace CALLEMEX.JalviRen.Data
             DESCENDING
         };
 
-        private List<T> i = null;
+        private List<T> heap = null;
         private Order order = Order.ASCENDING;
 
         public PriorityQueue(Order order)
         {
-            i = new List<T>();
+            heap = new List<T>();
             this.order = order;
         }
 
@@ -30,19 +30,19 @@ namespace CALLEMEX.JalviRen.Data
                 throw new NullReferenceException("cannot insert null values");
 
             int c, p;
-            c = i.Count;
+            c = heap.Count;
             p = Parent(c);
 
-            i.Add(default(T));
+            heap.Add(default(T));
             // This moves the parent down into the hole until the value is no smaller than its
             // parent. With DESCENDING the comparison is ignored.
-            while (c > 0 && (value.CompareTo(i[p]) < 0 || this.order == Order.DESCENDING))
+            while (c > 0 && (value.CompareTo(heap[p]) < 0 || this.order == Order.DESCENDING))
             {
-                i[c] = i[p];
+                heap[c] = heap[p];
                 c = p;
                 p = Parent(c);
             }
-            i[c] = value;
+            heap[c] = value;
         }
 
         public void Remove(T value)
@@ -53,62 +53,62 @@ namespace CALLEMEX.JalviRen.Data
         public T Pop()
         {
             // On an empty queue this returns default(T), which is null because T is a class.
-            T ret = (i.Count > 0 ? i[0] : default(T));
+            T ret = (heap.Count > 0 ? heap[0] : default(T));
 
-            if (i.Count == 1)
+            if (heap.Count == 1)
             {
-                i.RemoveAt(0);
+                heap.RemoveAt(0);
             }
-            else if (i.Count > 1)
+            else if (heap.Count > 1)
             {
                 // The last element is taken out and sifted down from the root into the gap.
-                T end = i[i.Count - 1];
-                i.RemoveAt(i.Count - 1);
+                T end = heap[heap.Count - 1];
+                heap.RemoveAt(heap.Count - 1);
                 int k = 0;
-                bool l = false;
-                while (k <= i.Count && !l)
+                bool placed = false;
+                while (k <= heap.Count && !placed)
                 {
                     int lc, rc;
                     lc = LeftChild(k);
 
-                    if (lc < i.Count)
+                    if (lc < heap.Count)
                     {
                         rc = RightChild(k);
-                        if (end.CompareTo(i[lc]) > 0 || this.order == Order.DESCENDING)
+                        if (end.CompareTo(heap[lc]) > 0 || this.order == Order.DESCENDING)
                         {
-                            if (rc < i.Count && (end.CompareTo(i[rc]) > 0 || this.order == Order.DESCENDING))
+                            if (rc < heap.Count && (end.CompareTo(heap[rc]) > 0 || this.order == Order.DESCENDING))
                             {
                                 // When both children are smaller than the moved element, the
                                 // smaller child moves up, so the heap order holds.
-                                if (i[lc].CompareTo(i[rc]) < 0 || this.order == Order.DESCENDING)
+                                if (heap[lc].CompareTo(heap[rc]) < 0 || this.order == Order.DESCENDING)
                                 {
-                                    i[k] = i[lc];
+                                    heap[k] = heap[lc];
                                     k = lc;
                                 }
                                 else
                                 {
-                                    i[k] = i[rc];
+                                    heap[k] = heap[rc];
                                     k = rc;
                                 }
                             }
                             else
                             {
-                                i[k] = i[lc];
+                                heap[k] = heap[lc];
                                 k = lc;
                             }
                         }
-                        else if (rc < i.Count && (end.CompareTo(i[rc]) > 0 || this.order == Order.DESCENDING))
+                        else if (rc < heap.Count && (end.CompareTo(heap[rc]) > 0 || this.order == Order.DESCENDING))
                         {
-                            i[k] = i[rc];
+                            heap[k] = heap[rc];
                             k = rc;
                         }
                         else
-                            l = true;
+                            placed = true;
                     }
                     else
-                        l = true;
+                        placed = true;
                 }
-                i[k] = end;
+                heap[k] = end;
             }
             return ret;
         }
@@ -116,7 +116,7 @@ namespace CALLEMEX.JalviRen.Data
         public T Peek()
         {
             
-            return ((i.Count > 0) ? i[0] : default(T));
+            return ((heap.Count > 0) ? heap[0] : default(T));
         }
 
         private static int Parent(int idx)
