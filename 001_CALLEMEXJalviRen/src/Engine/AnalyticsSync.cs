@@ -626,7 +626,7 @@ namespace CALLEMEX.JalviRen.Engine
             {
                 depSensor.Custom1 = sensor.Custom1;
 
-                if (depSensor.Type == SensorTypeEnum.Multi || (depSensor.Type == SensorTypeEnum.Voltage && depSensor.WoodTypeID == 31))
+                if (depSensor.Type == SensorTypeEnum.Multi || (depSensor.Type == SensorTypeEnum.Voltage && depSensor.WoodTypeID == Converter.WOOD_TYPE_CUSTOM_A_B))
                     if (!reconvertSensors.Contains(depSensor.ID))
                         reconvertSensors.Add(depSensor.ID);
             }
@@ -635,7 +635,7 @@ namespace CALLEMEX.JalviRen.Engine
             {
                 depSensor.Custom2 = sensor.Custom2;
 
-                if (depSensor.Type == SensorTypeEnum.Multi || (depSensor.Type == SensorTypeEnum.Voltage && depSensor.WoodTypeID == 31))
+                if (depSensor.Type == SensorTypeEnum.Multi || (depSensor.Type == SensorTypeEnum.Voltage && depSensor.WoodTypeID == Converter.WOOD_TYPE_CUSTOM_A_B))
                     if (!reconvertSensors.Contains(depSensor.ID))
                         reconvertSensors.Add(depSensor.ID);
             }
