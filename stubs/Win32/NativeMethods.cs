@@ -4,7 +4,7 @@
 // the host of these calls and is not rebuilt; under Mono this plain stand-in lets the program's
 // code run: it acts on this process's own forms through Windows Forms, keeps the execution state
 // that it is given, delivers no message to another process and only records a shutdown request.
-// It is compiled into CALLEMEX.Common.dll (see 012_CALLEMEXCommon/CALLEMEX.Common.csproj).
+// It is compiled into CALLEMEX.Common.dll (see CALLEMEX.Common/CALLEMEX.Common.csproj).
 using System;
 using System.Diagnostics;
 using System.Linq;

@@ -7,7 +7,7 @@
 // $JALVIREN_USB_DIR that stubs/UsbHost lists) and, as Windows does for a HID interface, hands the
 // window's WndProc a WM_DEVICECHANGE with DBT_DEVICEARRIVAL or DBT_DEVICEREMOVECOMPLETE and the
 // interface's path for each dongle that came or went. No other device is noticed.
-// It is compiled into JalviRen.exe (see 001_CALLEMEXJalviRen/JalviRen.csproj).
+// It is compiled into JalviRen.exe (see CALLEMEX.JalviRen/JalviRen.csproj).
 using System;
 using System.Collections.Generic;
 using System.IO;

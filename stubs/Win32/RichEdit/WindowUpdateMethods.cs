@@ -3,7 +3,7 @@
 // the host of these calls and is not rebuilt; under Mono this plain stand-in acts on the controls
 // of this process through Windows Forms: it keeps the one locked window and repaints it when it is
 // unlocked, and reads or sets a rich text box's scroll position from its text's position.
-// It is compiled into CALLEMEX.JalviRen.Actions.dll (see 008_CALLEMEXJalviRenActions).
+// It is compiled into CALLEMEX.JalviRen.Actions.dll (see CALLEMEX.JalviRen.Actions).
 using System;
 using System.Drawing;
 using System.Windows.Forms;

@@ -177,7 +177,7 @@ namespace JalviRen.Tests.Updates
         [Fact]
         public void Launch_AfterTheUpdaterEnds_ReplacesUpdateExeWithUpdateExeUpdate()
         {
-            string build = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "001_CALLEMEXJalviRen", "bin", "Debug"));
+            string build = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "CALLEMEX.JalviRen", "bin", "Debug"));
             string app = Path.Combine(m_dir, "app");
             foreach (string file in Directory.GetFiles(build))
             {
