@@ -37,7 +37,7 @@ namespace CALLEMEX.Analytics.Synchronization
         public override bool Equals(object obj)
         {
             SyncID other = obj as SyncID;
-            return (object)other != null && other.type == this.type && other.id == this.id;
+            return other != null && other.type == this.type && other.id == this.id;
         }
 
         public override int GetHashCode()

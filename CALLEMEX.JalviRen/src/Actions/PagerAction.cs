@@ -214,7 +214,7 @@ namespace CALLEMEX.JalviRen.Actions
             get
             {
                 // Shared by all instances and created on first use.
-                if ((object)s_icon == null)
+                if (s_icon == null)
                     s_icon = Properties.Resources.Pager.ToBitmap();
 
                 return s_icon;

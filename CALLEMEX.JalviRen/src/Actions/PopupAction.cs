@@ -66,7 +66,7 @@ namespace CALLEMEX.JalviRen.Actions
                 "Threshold Window: $(Window)\r\n" +
                 "Reading: $(Reading)";
 
-            if ((object)settingsManager != null)
+            if (settingsManager != null)
             {
                 XmlDocument settings = settingsManager.Settings;
 
@@ -163,7 +163,7 @@ namespace CALLEMEX.JalviRen.Actions
             get
             {
                 // Shared by all instances and created on first use.
-                if ((object)s_icon == null)
+                if (s_icon == null)
                     s_icon = Properties.Resources.Popup.ToBitmap();
 
                 return s_icon;

@@ -593,8 +593,7 @@ namespace CALLEMEX.JalviRen.Engine
             else
                 depSensor.NodeID = db.Node.Where(n => (n.AnalyticsID == sensor.Node.GID.Value)).Select(n => n.ID).Single();
 
-            // A cast to object compares by reference, which avoids any overloaded == on SyncID.
-            if ((object)sensor.TempSensorID != null)
+            if (sensor.TempSensorID != null)
                 tempCompMap.Enqueue(new KeyValuePair<int, int>(depSensor.ID, sensor.TempSensorID.ID));
             else
             {
