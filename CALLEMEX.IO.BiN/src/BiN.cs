@@ -527,27 +527,10 @@ public partial class BiN : ICallemexIOStream, IWiDAQConfig, INetworkProvider, ID
 		Monitor.Exit(m_outQueue);
 		TimeSpan timeoutPeriod = msg.TimeoutPeriod;
 		// Waits up to the message's own TimeoutPeriod after it has left the queue.
-		bool queued;
-		bool signalled;
-		do
-		{
-			queued = isQueued(pendingMsg);
-			signalled = pendingMsg.WaitHandle.WaitOne(timeoutPeriod, exitContext: false);
-		}
-		while (!signalled && queued);
-		if (!signalled)
+		if (!pendingMsg.WaitAfterQueue(m_outQueue, timeoutPeriod))
 		{
 			throw new TimeoutException("The node did not respond in time");
 		}
-	}
-
-	
-	private bool isQueued(PendingMsg pendingMsg)
-	{
-		Monitor.Enter(m_outQueue);
-		bool queued = m_outQueue.Contains(pendingMsg);
-		Monitor.Exit(m_outQueue);
-		return queued;
 	}
 
 	

@@ -194,19 +194,7 @@ namespace CALLEMEX.IO.CAN
 		{
 			PendingMsg item = new PendingMsg(msg, true);
 			queue(item);
-			// The wait starts again while the request is still queued behind another one to its node.
-			bool queued;
-			bool signalled;
-			do
-			{
-				lock (m_outQueue)
-				{
-					queued = m_outQueue.Contains(item);
-				}
-				signalled = item.WaitHandle.WaitOne(msg.TimeoutPeriod, false);
-			}
-			while (!signalled && queued);
-			if (!signalled)
+			if (!item.WaitAfterQueue(m_outQueue, msg.TimeoutPeriod))
 			{
 				throw new TimeoutException("The node did not respond in time");
 			}

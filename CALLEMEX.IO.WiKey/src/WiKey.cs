@@ -280,26 +280,10 @@ namespace CALLEMEX.IO.WiKey
             this.m_outQueue.Add(item);
             Monitor.Pulse(this.m_outQueue);
             Monitor.Exit(this.m_outQueue);
-            bool queued;
-            bool signalled;
-            do
-            {
-                queued = this.isQueued(item);
-                signalled = item.WaitHandle.WaitOne(msg.TimeoutPeriod, false);
-            }
-            while (!signalled && queued);
-            if (!signalled)
+            if (!item.WaitAfterQueue(this.m_outQueue, msg.TimeoutPeriod))
             {
                 throw new TimeoutException("The node did not respond in time");
             }
-        }
-
-        private bool isQueued(PendingMsg item)
-        {
-            Monitor.Enter(this.m_outQueue);
-            bool queued = this.m_outQueue.Contains(item);
-            Monitor.Exit(this.m_outQueue);
-            return queued;
         }
 
         private void startIOProc()

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 
 namespace CALLEMEX.IO
@@ -47,6 +48,27 @@ namespace CALLEMEX.IO
 		public EventWaitHandle WaitHandle
 		{
 			get { return m_WaitHandle; }
+		}
+
+		/// <summary>
+		/// Waits up to timeout for WaitHandle, and again while this message is still in outQueue
+		/// (locked on itself) behind another request to its node, so the time counts from when it
+		/// leaves the queue. Returns whether the handle was set.
+		/// </summary>
+		public bool WaitAfterQueue(List<PendingMsg> outQueue, TimeSpan timeout)
+		{
+			bool queued;
+			bool signalled;
+			do
+			{
+				lock (outQueue)
+				{
+					queued = outQueue.Contains(this);
+				}
+				signalled = m_WaitHandle.WaitOne(timeout, false);
+			}
+			while (!signalled && queued);
+			return signalled;
 		}
 	}
 }
