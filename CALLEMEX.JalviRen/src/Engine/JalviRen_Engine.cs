@@ -177,12 +177,8 @@ namespace CALLEMEX.JalviRen.Engine
                             else
                             {
                                 WoodTypes wood;
-                                WoodTypes.TryGetValue(s.WoodTypeID, out wood);
-                                if (wood == null)
-                                {
-                                    converted = 0;
-                                }
-                                else
+                                // A species missing from the cached table keeps the default a and b.
+                                if (WoodTypes.TryGetValue(s.WoodTypeID, out wood))
                                 {
                                     a = System.Convert.ToDouble(wood.Value1);
                                     b = System.Convert.ToDouble(wood.Value2);
