@@ -42,7 +42,7 @@ namespace CALLEMEX.JalviRen.Data {
                                 where s.Node.Hidden == false && 
                                 s.Node.JobID == AppSettings.ActiveJobID 
                                 orderby s.TempSensorID
-                                select s);
+                                select s).ToList();
 
                 HashSet<int> exportedSensorIDs = new HashSet<int>(sensors.Select(s => s.ID));
                 foreach (Sensor sensor in sensors) {
