@@ -67,8 +67,8 @@ namespace JalviRen.Tests.Alarms
                 List<string> messages = Modal.Run(() => form.ShowDialog(),
                     Modal.Fill(f =>
                     {
-                        DialogRunner.Find<TextBox>(f, "txtName").Text = "Hot";
-                        DialogRunner.Find<CheckBox>(f, "chkRawData").Checked = true;
+                        Modal.Find<TextBox>(f, "txtName").Text = "Hot";
+                        Modal.Find<CheckBox>(f, "chkRawData").Checked = true;
                     }, "Cancel"),
                     Modal.Click("No"),
                     Modal.Click("Save"));
