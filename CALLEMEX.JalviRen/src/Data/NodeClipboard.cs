@@ -381,9 +381,7 @@ namespace CALLEMEX.JalviRen.Data
 			using (JalvirenDataContext ctx = Database.CreateDataContext())
 			{
 				ctx.ObjectTrackingEnabled = false;
-				// This looks up the default node by the active job, while SaveAsDefault,
-				// DefaultEmpty and InsertDefaultSensor use job 0.
-				sourceNodeID = ctx.Node.Where(n => n.PhyID == DEFAULT_PHYID_ID && n.JobID == AppSettings.ActiveJobID).Select(n => n.ID).Single();
+				sourceNodeID = ctx.Node.Where(n => n.PhyID == DEFAULT_PHYID_ID && n.JobID == 0).Select(n => n.ID).Single();
 			}
 			CopyNode(sourceNodeID, targetNodeID);
 		}

@@ -103,7 +103,8 @@ namespace JalviRen.Tests.JobsNodes
 
         /// <summary>
         /// Snapshot Selected Node makes node 12 the template that a new node's first input takes,
-        /// and Clear empties it again, with the template's alarm links and their targets.
+        /// also a node of another job, and Clear empties it again, with the template's alarm links
+        /// and their targets.
         /// </summary>
         [Fact]
         public void DefaultNodeSchemaIsTakenByNewInputsUntilCleared()
@@ -124,6 +125,15 @@ namespace JalviRen.Tests.JobsNodes
                 Assert.True(NodeClipboard.InsertDefaultSensor(nodeID, 0));
                 Assert.Equal("Wall", TestDatabase.Scalar("SELECT Name FROM Sensor WHERE ID = " + MainWindow.SensorID(77, 0)));
                 Assert.Equal(3, Convert.ToInt32(TestDatabase.Scalar("SELECT SensorType FROM Sensor WHERE ID = " + MainWindow.SensorID(77, 0))));
+
+                // Loading the template onto a node of another active job takes job 0's template.
+                TestDatabase.Execute("INSERT INTO Job (ID, Name, Created, Modified, Archived) VALUES (5, 'North Site', '2024-01-01', '2024-01-01', 0)");
+                AppSettings.ActiveJobID = 5;
+                MainWindow.AddNode(78);
+                int otherJobNodeID = Convert.ToInt32(TestDatabase.Scalar("SELECT ID FROM Node WHERE PhyID = 78"));
+                NodeClipboard.LoadFromDefault(otherJobNodeID);
+                AppSettings.ActiveJobID = 0;
+                Assert.Equal("Wall", TestDatabase.Scalar("SELECT Name FROM Sensor WHERE Input = 0 AND NodeID = " + otherJobNodeID));
 
                 window.Click("tsmiDefaultNodeClear");
                 Assert.True(NodeClipboard.DefaultEmpty);
