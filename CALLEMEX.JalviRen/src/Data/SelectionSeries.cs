@@ -32,8 +32,8 @@ namespace CALLEMEX.JalviRen.Data
             // Adding a group that is already selected does nothing and raises no event.
             if (m_groupIDs.Contains(groupID)) { return; }
 
-            // The group is only recorded while someone listens to SensorsAdded; with no subscriber
-            // this method leaves m_groupIDs unchanged.
+            // The new sensors are only queried while someone listens to SensorsAdded; the group is
+            // recorded either way.
             if (SensorsAdded != null)
             {
                 using (JalvirenDataContext db = Database.CreateDataContext())
@@ -52,13 +52,16 @@ namespace CALLEMEX.JalviRen.Data
                     m_groupIDs.Add(groupID);
                 }
             }
+            else
+                m_groupIDs.Add(groupID);
         }
 
         public void RemoveGroup(int groupID)
         {
             if (!m_groupIDs.Contains(groupID)) { return; }
 
-            // As with AddGroup, the group is only removed while SensorsRemoved has subscribers.
+            // As with AddGroup, the removed sensors are only queried while SensorsRemoved has
+            // subscribers.
             if (sensorRemovedSubscribers != null)
             {
                 List<int> removedIDs = null;
@@ -81,6 +84,8 @@ namespace CALLEMEX.JalviRen.Data
                 foreach (var subscriber in sensorRemovedSubscribers)
                     subscriber(removedIDs);
             }
+            else
+                m_groupIDs.Remove(groupID);
         }
 
 

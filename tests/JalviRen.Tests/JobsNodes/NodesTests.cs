@@ -162,6 +162,15 @@ namespace JalviRen.Tests.JobsNodes
                 window.Click("tsmiCtxtNewGroup", Modal.Fill(form => Modal.Find<TextBox>(form, "txtValue").Text = "North", "OK"));
                 Assert.Equal(0, TestDatabase.Count("SELECT COUNT(*) FROM SensorGroupRel r JOIN SensorGroup g ON r.SensorGroupID = g.GroupID WHERE g.GroupName = 'South'"));
                 Assert.Equal(2, TestDatabase.Count("SELECT COUNT(*) FROM SensorGroupRel r JOIN SensorGroup g ON r.SensorGroupID = g.GroupID WHERE g.GroupName = 'North'"));
+                using (MultiGroupSelection selection = new MultiGroupSelection(new int[0]))
+                {
+                    // A selection that nobody listens to yet still holds the groups it is given.
+                    int north = Convert.ToInt32(TestDatabase.Scalar("SELECT GroupID FROM SensorGroup WHERE GroupName = 'North'"));
+                    selection.AddGroup(north);
+                    Assert.Equal(new[] { a, b }, selection.GetSensorIDs().OrderBy(id => id));
+                    selection.RemoveGroup(north);
+                    Assert.Empty(selection.GetSensorIDs());
+                }
 
                 ToolStripMenuItem south = window.Item<ToolStripMenuItem>("tsmiGroup").DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "South");
                 south.PerformClick();
