@@ -33,8 +33,8 @@ namespace CALLEMEX.JalviRen.Data
 
 				Export(writer, query, markAsExported, progress);
 
-				// SubmitChanges runs on this context, but the rows are read through it and the
-				// lookups use a separate context.
+				// SubmitChanges saves the Exported marks, as the rows are read through this
+				// context; the lookups use a separate context.
 				ctx.SubmitChanges();
 			}
 		}
@@ -121,6 +121,9 @@ namespace CALLEMEX.JalviRen.Data
 							sd.Date.ToLocalTime(), sd.Date, sd.Value, sd.Converted
 							)
 						);
+
+					if (markAsExported)
+						sd.Exported = true;
 
 					count++;
 					if (progress != null)

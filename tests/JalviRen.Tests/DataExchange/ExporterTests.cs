@@ -69,7 +69,8 @@ namespace JalviRen.Tests.DataExchange
 
         /// <summary>
         /// Nested job, node, sensor and reading elements with escaped names; the chosen sensors
-        /// only; nothing at all for a period without readings.
+        /// only; nothing at all for a period without readings; the readings written are marked
+        /// exported when asked.
         /// </summary>
         [Fact]
         public void Xml_NestsTheChosenSensorsReadingsAndIsEmptyWithoutReadings()
@@ -85,6 +86,10 @@ namespace JalviRen.Tests.DataExchange
                     "<reading><date><local>" + NOON.AddHours(1).ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss") + "</local><UTC>2024-03-05 13:00:00</UTC></date><raw>1</raw><converted>1.5</converted></reading>" +
                     "</sensor></node></job>", xml);
                 Assert.Equal("", Export(w => XmlExporter.Export(w, NOON.AddDays(1), NOON.AddDays(2), null, false, null)));
+
+                Assert.Equal(0, TestDatabase.Count("SELECT COUNT(*) FROM SensorData WHERE Exported = 1"));
+                Export(w => XmlExporter.Export(w, NOON.AddMinutes(-1), NOON.AddHours(1), new[] { sensorID }, true, null));
+                Assert.Equal(2, TestDatabase.Count("SELECT COUNT(*) FROM SensorData WHERE Exported = 1"));
             }
         }
     }
