@@ -142,6 +142,10 @@ namespace CALLEMEX.JalviRen.Engine
 							OnStatusChanged("Deleting exported readings");
 							DeleteUploadedData();
 						}
+						catch (Exception ex)
+						{
+							ErrorHandler.Handle(ex, false);
+						}
 						finally
 						{
 							OnProgressChanged(success ? 100 : -1);
@@ -178,17 +182,26 @@ namespace CALLEMEX.JalviRen.Engine
 		private static void exportTimer_Elapsed(object o, ElapsedEventArgs e)
 		{
 			// The timer is stopped first so a long check or export cannot be entered twice by
-			// overlapping ticks.
+			// overlapping ticks; an error in either schedules the next tick before the timer
+			// swallows it.
 			exportTimer.Enabled = false;
-			// A tick with no pending readings still exports when the job, nodes or sensors
-			// changed, so schema edits reach the service.
-			if (HasExportData() || SchemaChanged())
-				Export();
-			else
+			try
 			{
-				exportTimer.Enabled = AppSettings.ScheduledExportEnabled;
-				nextExport = DateTimeOffset.Now.Add(Frequency);
-				OnNextExportChanged();
+				// A tick with no pending readings still exports when the job, nodes or sensors
+				// changed, so schema edits reach the service.
+				if (HasExportData() || SchemaChanged())
+					Export();
+				else
+				{
+					exportTimer.Enabled = AppSettings.ScheduledExportEnabled;
+					nextExport = DateTimeOffset.Now.Add(Frequency);
+					OnNextExportChanged();
+				}
+			}
+			catch
+			{
+				ScheduleNextExport();
+				throw;
 			}
 		}
 
