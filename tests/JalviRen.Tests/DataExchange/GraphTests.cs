@@ -217,7 +217,8 @@ namespace JalviRen.Tests.DataExchange
 
         /// <summary>
         /// The restoration panel of one node: each slot shows its input's latest converted value
-        /// with its unit, "---" where the node has no such sensor.
+        /// with its unit, "---" where the node has no such sensor, in red while an alarm of its
+        /// sensor is on.
         /// </summary>
         [Fact]
         public void RestorationGauge_ShowsTheSlotsOfTheNode()
@@ -236,6 +237,17 @@ namespace JalviRen.Tests.DataExchange
                     Assert.Equal((172.0).ToString("0.0") + "°C", Find<Label>(gauge, "lblT1").Text);
                     Assert.Equal((62.0).ToString("0.0") + "%", Find<Label>(gauge, "lblRH").Text);
                     Assert.Equal("---", Find<Label>(gauge, "lblMC1").Text);
+
+                    // With T1 chosen, the node shown again keeps the value of RH, whose alarm is
+                    // on, in red.
+                    typeof(RestorationGuage).GetMethod("T1_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(gauge, new object[] { null, EventArgs.Empty });
+                    TestDatabase.Execute("INSERT INTO Alarm (AlarmName, OnValue, OffValue, WarningLevel, UseRawData, OnSeconds, OffSeconds, OnOperator, OffOperator, Created, Modified) VALUES ('Wet', 50, 40, 1, 0, 0, 0, 0, 0, '2024-01-01', '2024-01-01')");
+                    TestDatabase.Execute("INSERT INTO SensorAlarm (SensorID, AlarmID) VALUES (" + sensors[0].ID + ", (SELECT MAX(AlarmID) FROM Alarm))");
+                    TestDatabase.Execute("INSERT INTO Event (SensorAlarmID, OnDate, ManualClear) VALUES ((SELECT MAX(ID) FROM SensorAlarm), '2024-01-02', 0)");
+                    gauge.NodeID = null;
+                    gauge.NodeID = sensors[0].NodeID;
+                    Assert.Equal(Color.Red, Find<Label>(gauge, "lblRH").ForeColor);
+                    Assert.Equal(SystemColors.HighlightText, Find<Label>(gauge, "lblT1").ForeColor);
                 }
             }
         }

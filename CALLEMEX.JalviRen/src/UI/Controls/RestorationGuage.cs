@@ -495,7 +495,9 @@ namespace CALLEMEX.JalviRen.UI.Controls
             {
                 RestorationSensor rs = (RestorationSensor)arrTmp.GetValue(i);
                 GetControls(rs, out panel, out pb, out header, out value);
-                header.ForeColor = value.ForeColor = panel.BackColor = Color.Empty;
+                header.ForeColor = panel.BackColor = Color.Empty;
+                if (value.ForeColor == SystemColors.HighlightText)
+                    value.ForeColor = Color.Empty;
 
                 // Refresh repaints immediately instead of waiting for the next paint message.
                 panel.Refresh();
@@ -508,8 +510,8 @@ namespace CALLEMEX.JalviRen.UI.Controls
 
         private void SelectSensor(RestorationSensor whichSensor)
         {
-            // Clearing all tiles first ensures only one tile is highlighted. It also resets the
-            // value colours, including alarm red.
+            // Clearing all tiles first ensures only one tile is highlighted. A value keeps its
+            // alarm red; only the highlighted value's colour is reset.
             DeselectSensors();
 
             Panel panel;
