@@ -297,10 +297,12 @@ namespace CALLEMEX.JalviRen.Updates
             string updatePath = CombineWithin(path, String.Format("{0}\\{1}", update.Product.Name, update.NewVersion));
             string fileDir = Path.Combine(updatePath, "files");
             string sqlDir = Path.Combine(Path.Combine(updatePath, "scripts"), "sql");
+            string pythonDir = Path.Combine(Path.Combine(updatePath, "scripts"), "python");
             string dynamicDir = Path.Combine(updatePath, "dynamic");
 
             DownloadFile(fileDir, update.UpdateContentURI);
             DownloadFiles(sqlDir, update.UpdateSQLScriptURIs);
+            DownloadFiles(pythonDir, update.UpdatePythonScriptURIs);
             DownloadFiles(dynamicDir, update.UpdateDynamicURIs);
         }
 

@@ -3,14 +3,14 @@
  * and Program.LaunchUpdater starts it as
  *   Update.exe <pid> "<download folder>"
  * after LiveUpdater.DownloadUpdate filled the folder as <Product>\<Version>\files\<content>,
- * \scripts\sql\<scripts> and \dynamic\<files>. It
+ * \scripts\sql\<scripts>, \scripts\python\<scripts> and \dynamic\<files>. It
  * 1. waits for process <pid> (JalviRen) to exit;
  * 2. puts every file of a "files" or "dynamic" folder into its own folder: a .zip is unpacked
  *    there keeping its paths, any other file is copied there under its name (for "dynamic", the
  *    name without the number LiveUpdater put in front of it). A new Update.exe is written as
  *    Update.exe.update, since the running updater cannot replace itself: JalviRen swaps it in
  *    with ReplaceUpdater.exe at its next start;
- * 3. runs no SQL script: JalviRen upgrades its database itself at start (DBUpdater);
+ * 3. runs no SQL or Python script: JalviRen upgrades its database itself at start (DBUpdater);
  * 4. starts Autoupdate.xml's /AutoUpdate/Product/Executable again with its own process ID as the
  *    argument, so that JalviRen waits for it to exit before it replaces it;
  * 5. exits with 0, or with 1 when the update could not be put in place (JalviRen is started

@@ -132,6 +132,8 @@ namespace JalviRen.Tests.Updates
         public void DownloadUpdate_FillsFilesScriptsAndDynamic_RefusesAPathOutsideTheFolder()
         {
             Offer("JalviRen", "1.3.0.900");
+            Directory.CreateDirectory(Path.Combine(m_dir, "server", "JalviRen", "1.3.0.900", "python"));
+            File.WriteAllText(Path.Combine(m_dir, "server", "JalviRen", "1.3.0.900", "python", "fix.py"), "pass");
             ProductUpdate update = Check(m_uri, "JalviRen", new Version(1, 2, 0, 824));
             string download = Path.Combine(m_dir, "download");
 
@@ -140,6 +142,7 @@ namespace JalviRen.Tests.Updates
             string root = Path.Combine(download, "JalviRen", "1.3.0.900");
             Assert.Equal("1.3.0.900", File.ReadAllText(Path.Combine(root, "files", "JalviRen-1.3.0.900.zip")));
             Assert.Equal("SELECT 1;", File.ReadAllText(Path.Combine(root, "scripts", "sql", "001-upgrade.sql")));
+            Assert.Equal("pass", File.ReadAllText(Path.Combine(root, "scripts", "python", "0fix.py")));
             Assert.Equal("extra", File.ReadAllText(Path.Combine(root, "dynamic", "0extra.txt")));
 
             ProductUpdate outside = new ProductUpdate(new Product("../x", null), update.NewVersion, update.UpdateContentURI,
