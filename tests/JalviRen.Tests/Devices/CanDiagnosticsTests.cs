@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using CALLEMEX.IO;
@@ -390,6 +391,48 @@ namespace JalviRen.Tests.Devices
 					ui.Click("bRUProgramImage");
 					Assert.Equal(new[] { "Finished Program", "Failed CRC check." }, ui.Messages);
 					Assert.Equal(1, bus.Sent.Count(f => f == "T0000000D134"));
+				});
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+		}
+
+		/// <summary>
+		/// A node that stops answering once the upgrade has begun (it is given another ID) ends it
+		/// with a message when every address set has timed out; it answers again only long after.
+		/// </summary>
+		[Fact]
+		public void RemoteUpgradeEndsWhenTheNodeStopsAnswering()
+		{
+			string file = Path.GetTempFileName();
+			try
+			{
+				StringBuilder hex = new StringBuilder();
+				for (int address = 0x1040; address < 0x2040; address += 16)
+					hex.AppendLine(HexRecord(address, 0, new byte[16]));
+				File.WriteAllText(file, hex.ToString() + ":00000001FF");
+				Run("13", (bus, ui) =>
+				{
+					ui.Get<TextBox>("tRUFile").Text = file;
+					ui.Get<TextBox>("tRUFlashStart").Text = "4160";
+					ui.Get<TextBox>("tRUFlashEnd").Text = "8256";
+					ManualResetEvent ended = new ManualResetEvent(false);
+					Thread pause = new Thread(() =>
+					{
+						if (bus.WaitFor(l => l.StartsWith("> T0000000D431"), 10000))
+						{
+							bus.Stream.Send(new CanSetNodeIDMsg(13, 99));
+							ended.WaitOne(100000);
+							bus.Stream.Send(new CanSetNodeIDMsg(99, 13));
+						}
+					});
+					pause.Start();
+					ui.Click("bRUProgram");
+					ended.Set();
+					pause.Join();
+					Assert.Equal(new[] { "Remote upgrade timed out" }, ui.Messages);
 				});
 			}
 			finally

@@ -217,8 +217,7 @@ namespace CALLEMEX.IO.CAN.UI.Controls
 			return true;
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
-		private bool transmithex(string filename, uint nodeid, uint start, uint end, uint @base, uint address_offset)
+		private int transmithex(string filename, uint nodeid, uint start, uint end, uint @base, uint address_offset)
 		{
 			System.IO.FileStream f = new System.IO.FileStream (filename, System.IO.FileMode.Open);
 			System.IO.StreamReader s = new System.IO.StreamReader(f);
@@ -233,16 +232,17 @@ namespace CALLEMEX.IO.CAN.UI.Controls
 			uint write_address_offset;
 			uint write_address;
 			string extended_hex_back = "";
+			int addressResult;
 			RU_last_address = start;
 			// Maps the image address onto the device write address, e.g. start 0x1040, base
 			// 0x1040, offset 0 gives 0; start 0xf00000, base 0xf00000, offset 0xdd00 gives 0xdd00.
 			write_address_offset = (address_offset + (start - @base));
 			write_address = write_address_offset;
-			if (0 != sendRUAddress (nodeid, write_address_offset, 4))
+			if (0 != (addressResult = sendRUAddress (nodeid, write_address_offset, 4)))
 			{
 				s.Close ();
 				f.Close ();
-				return true;
+				return addressResult;
 			}
 			do
 			{
@@ -271,11 +271,11 @@ namespace CALLEMEX.IO.CAN.UI.Controls
 					// as it was here.
 					if (0 == (hex_address & 0xff))
 					{
-						if (0 != sendRUAddress (nodeid, write_address, 4))
+						if (0 != (addressResult = sendRUAddress (nodeid, write_address, 4)))
 						{
 							s.Close ();
 							f.Close ();
-							return true;
+							return addressResult;
 						}
 						last_crc_remainder = crc_remainder;
 						RU_last_address = hex_address;
@@ -306,7 +306,7 @@ namespace CALLEMEX.IO.CAN.UI.Controls
 								{
 									s.Close ();
 									f.Close ();
-									return true;
+									return 1;
 								}
 								write_address += (uint) msg.Length;
 								msg.Length = 0;
@@ -321,7 +321,7 @@ namespace CALLEMEX.IO.CAN.UI.Controls
 						{
 							s.Close ();
 							f.Close ();
-							return true;
+							return 1;
 						}
 						write_address += (uint) msg.Length;
 						msg.Length = 0;
@@ -330,7 +330,7 @@ namespace CALLEMEX.IO.CAN.UI.Controls
 			} while (true);
 			s.Close ();
 			f.Close ();
-			return false;
+			return 0;
 		}
 
 		private void bRUFileSel_Click(object sender, EventArgs e)
@@ -402,7 +402,7 @@ namespace CALLEMEX.IO.CAN.UI.Controls
 					// at the last checkpoint with the CRC restored to its value there.
 					do
 					{
-						rv = transmithex (tRUFile.Text, deviceid, RU_last_address, end, 0x1040, 0x0000) ? 1 : 0;
+						rv = transmithex (tRUFile.Text, deviceid, RU_last_address, end, 0x1040, 0x0000);
 						switch (rv)
 						{
 							case 1:
@@ -426,7 +426,7 @@ namespace CALLEMEX.IO.CAN.UI.Controls
 						                 RU_last_address,
 						                 0xf000f0,
 						                 0xf00000,
-						                 0x00dd00) ? 1 : 0;
+						                 0x00dd00);
 						switch (i)
 						{
 							case 1:

@@ -448,11 +448,17 @@ namespace CALLEMEX.IO.WiKey.UI.Controls
             			} else {
 							RU_last_address = start_addr;
 							last_crc_remainder = crc_remainder;
-							// The loop repeats while transmithex returns true; each pass resumes
+							// The loop repeats while transmithex returns 1; each pass resumes
 							// from RU_last_address, and crc_remainder is reset to
 							// last_crc_remainder so a retried chunk is not folded into the CRC
-							// twice.
-							while (transmithex(tRUFile.Text, DeviceID, RU_last_address, end_addr, 0x1040, 0x0)) {
+							// twice. A 2, every address set timed out, ends the upgrade.
+							int rv;
+							while (0 != (rv = transmithex(tRUFile.Text, DeviceID, RU_last_address, end_addr, 0x1040, 0x0))) {
+								if (2 == rv) {
+									System.Windows.Forms.MessageBox.Show("Remote upgrade timed out");
+									busyEnd();
+									return;
+								}
 								// Progress is measured from 0x1040, so it matches the bar only
 								// when tRUFlashStart is 0x1040.
 								progressRU.Value = (int)RU_last_address - 0x1040;
@@ -463,7 +469,12 @@ namespace CALLEMEX.IO.WiKey.UI.Controls
 							// over from the first pass rather than restarting.
 							RU_last_address = 0xF00000;
 							last_crc_remainder = crc_remainder;
-							while (transmithex(tRUFile.Text, DeviceID, RU_last_address, 0xF000F0, 0xF00000, 0xDD00)) {
+							while (0 != (rv = transmithex(tRUFile.Text, DeviceID, RU_last_address, 0xF000F0, 0xF00000, 0xDD00))) {
+								if (2 == rv) {
+									System.Windows.Forms.MessageBox.Show("Remote upgrade timed out");
+									busyEnd();
+									return;
+								}
 				        		// Continues the bar past the main range: at RU_last_address
 				        		// 0xF00000 the value is (end - start) + 8.
 				        		progressRU.Value = (int)(RU_last_address + (end_addr - start_addr)) - 0xEFFFF8;

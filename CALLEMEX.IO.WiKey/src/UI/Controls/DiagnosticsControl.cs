@@ -324,11 +324,10 @@ namespace CALLEMEX.IO.WiKey.UI.Controls
 		}
 		/// <summary>
 		/// Streams an Intel-HEX image to the node and folds every byte inside [start, end) into
-		/// crc_remainder. Returns true when the transfer was abandoned, which happens if an address
-		/// set fails after 4 tries or a data message times out. Returns false when the whole file
-		/// was read.
+		/// crc_remainder. Returns sendRUAddress's 1 or 2 when an address set fails after 4 tries, 1
+		/// when a data message times out, and 0 when the whole file was read.
 		/// </summary>
-		private bool transmithex(string filename, uint nodeid, uint start, uint end, uint @base, uint address_offset)
+		private int transmithex(string filename, uint nodeid, uint start, uint end, uint @base, uint address_offset)
 		{
 			FileStream FILE_IN = new FileStream(filename, System.IO.FileMode.Open);
 			System.IO.StreamReader FILE_inp = new System.IO.StreamReader(FILE_IN);
@@ -344,9 +343,10 @@ namespace CALLEMEX.IO.WiKey.UI.Controls
 				// = 0x1400.
 				uint base_address = address_offset + (start - @base);
 				uint cur_address = base_address;
-				if (0 != this.sendRUAddress(nodeid, base_address, 4))
+				int addressResult;
+				if (0 != (addressResult = this.sendRUAddress(nodeid, base_address, 4)))
 				{
-					return true;
+					return addressResult;
 				}
 				string readbuf;
 				// Each line needs at least 9 characters (':', length, address, type), or Substring
@@ -386,9 +386,9 @@ namespace CALLEMEX.IO.WiKey.UI.Controls
 							// boundary.
 							if (0u == (data_addr & 255u))
 							{
-								if (0 != this.sendRUAddress(nodeid, cur_address, 4))
+								if (0 != (addressResult = this.sendRUAddress(nodeid, cur_address, 4)))
 								{
-									return true;
+									return addressResult;
 								}
 								this.last_crc_remainder = this.crc_remainder;
 								this.RU_last_address = data_addr;
@@ -447,7 +447,7 @@ namespace CALLEMEX.IO.WiKey.UI.Controls
 									{
 										if (!this.sendRUCmd(msg))
 										{
-											return true;
+											return 1;
 										}
 										// Moves the device address on by the 8 bytes just sent,
 										// before Length is cleared.
@@ -465,7 +465,7 @@ namespace CALLEMEX.IO.WiKey.UI.Controls
 							{
 								if (!this.sendRUCmd(msg))
 								{
-									return true;
+									return 1;
 								}
 								cur_address = msg.Length + cur_address;
 								msg.Length = 0;
@@ -473,7 +473,7 @@ namespace CALLEMEX.IO.WiKey.UI.Controls
 						}
 					}
 				}
-				return false;
+				return 0;
 			}
 			finally
 			{
