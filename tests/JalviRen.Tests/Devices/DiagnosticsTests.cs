@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -397,7 +398,13 @@ namespace JalviRen.Tests.Devices
 			{
 				screen["tRemoteNodeID"] = "12";
 				screen.Click("bTxFlash_Click");
-				Assert.Equal(12u, ((BiN.UsbLogReadingoMsg)m_bin.Receive(TimeSpan.FromSeconds(1))).Recipient);
+				List<CALLEMEXMsg> received = new List<CALLEMEXMsg>();
+				for (CALLEMEXMsg msg; (msg = m_bin.Receive(TimeSpan.FromSeconds(1))) != null; )
+					received.Add(msg);
+				Assert.Equal(12u, ((BiN.UsbLogReadingoMsg)received[0]).Recipient);
+				// The log comes once: no input's reading at the same offset comes twice.
+				List<BiN.UsbLogReadingoMsg> log = received.OfType<BiN.UsbLogReadingoMsg>().ToList();
+				Assert.Equal(log.Count, log.Select(r => r.Input + "/" + r.Offset).Distinct().Count());
 				screen.Click("bEraseFlash_Click");
 				while (m_bin.Receive(TimeSpan.FromMilliseconds(300)) != null)
 				{

@@ -518,7 +518,6 @@ namespace CALLEMEX.IO.BiN.UI.Controls
                 try
                 {
                     stream.SendBlocking(msg);
-                    sendNoResponse(msg);
                 }
                 catch (TimeoutException)
                 {
@@ -542,7 +541,6 @@ namespace CALLEMEX.IO.BiN.UI.Controls
                 try
                 {
                     stream.SendBlocking(msg);
-                    sendNoResponse(msg);
                 }
                 catch (TimeoutException)
                 {
