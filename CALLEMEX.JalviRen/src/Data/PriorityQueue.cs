@@ -35,8 +35,8 @@ namespace CALLEMEX.JalviRen.Data
 
             heap.Add(default(T));
             // This moves the parent down into the hole until the value is no smaller than its
-            // parent. With DESCENDING the comparison is ignored.
-            while (c > 0 && (value.CompareTo(heap[p]) < 0 || this.order == Order.DESCENDING))
+            // parent, by the queue's order.
+            while (c > 0 && Compare(value, heap[p]) < 0)
             {
                 heap[c] = heap[p];
                 c = p;
@@ -74,13 +74,13 @@ namespace CALLEMEX.JalviRen.Data
                     if (lc < heap.Count)
                     {
                         rc = RightChild(k);
-                        if (end.CompareTo(heap[lc]) > 0 || this.order == Order.DESCENDING)
+                        if (Compare(end, heap[lc]) > 0)
                         {
-                            if (rc < heap.Count && (end.CompareTo(heap[rc]) > 0 || this.order == Order.DESCENDING))
+                            if (rc < heap.Count && Compare(end, heap[rc]) > 0)
                             {
                                 // When both children are smaller than the moved element, the
                                 // smaller child moves up, so the heap order holds.
-                                if (heap[lc].CompareTo(heap[rc]) < 0 || this.order == Order.DESCENDING)
+                                if (Compare(heap[lc], heap[rc]) < 0)
                                 {
                                     heap[k] = heap[lc];
                                     k = lc;
@@ -97,7 +97,7 @@ namespace CALLEMEX.JalviRen.Data
                                 k = lc;
                             }
                         }
-                        else if (rc < heap.Count && (end.CompareTo(heap[rc]) > 0 || this.order == Order.DESCENDING))
+                        else if (rc < heap.Count && Compare(end, heap[rc]) > 0)
                         {
                             heap[k] = heap[rc];
                             k = rc;
@@ -117,6 +117,14 @@ namespace CALLEMEX.JalviRen.Data
         {
             
             return ((heap.Count > 0) ? heap[0] : default(T));
+        }
+
+        /// <summary>
+        /// CompareTo for ASCENDING, reversed for DESCENDING, so the root is the largest value.
+        /// </summary>
+        private int Compare(T a, T b)
+        {
+            return (order == Order.DESCENDING ? b.CompareTo(a) : a.CompareTo(b));
         }
 
         private static int Parent(int idx)
