@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using CALLEMEX.IO;
@@ -388,6 +389,39 @@ namespace JalviRen.Tests.Devices
 				screen["tRemoteCRC"] = "1";
 				screen.Click("bRUProgramImage_Click");
 				Assert.Equal("Failed CRC check.", screen.Messages.Last());
+			}
+		}
+
+		/// <summary>
+		/// A node that stops answering once the upgrade has begun (it is given another ID) ends it
+		/// with a message when every address set has timed out; it answers again only long after.
+		/// </summary>
+		[Fact]
+		public void AFirmwareUpgradeEndsWhenTheNodeStopsAnswering()
+		{
+			string image = File("large.hex", string.Join("\n", Enumerable.Range(0, 256).Select(i => string.Format(":10{0:X4}00{1}00", 0x1040 + 16 * i, new string('0', 32)))
+				.Concat(new[] { ":00000001FF" })));
+			using (Screen screen = WiKeyScreen(true))
+			{
+				screen["tRUFile"] = image;
+				screen["tRUFlashStart"] = "4160";
+				screen["tRUFlashEnd"] = "8256";
+				ProgressBar progress = screen.Get<ProgressBar>("progressRU");
+				ManualResetEvent ended = new ManualResetEvent(false);
+				Thread silence = new Thread(() =>
+				{
+					while (progress.Value == 0 && !ended.WaitOne(10))
+					{
+					}
+					m_wiKey.Send(new UsbSetNodeIDMsg(12, 99));
+					ended.WaitOne(100000);
+					m_wiKey.Send(new UsbSetNodeIDMsg(99, 12));
+				});
+				silence.Start();
+				screen.Click("bRUProgram_Click");
+				ended.Set();
+				silence.Join();
+				Assert.Equal(new[] { "Remote upgrade timed out" }, screen.Messages);
 			}
 		}
 
