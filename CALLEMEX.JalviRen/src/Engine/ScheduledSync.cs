@@ -192,11 +192,7 @@ namespace CALLEMEX.JalviRen.Engine
 				if (HasExportData() || SchemaChanged())
 					Export();
 				else
-				{
-					exportTimer.Enabled = AppSettings.ScheduledExportEnabled;
-					nextExport = DateTimeOffset.Now.Add(Frequency);
-					OnNextExportChanged();
-				}
+					ScheduleNextExport();
 			}
 			catch
 			{
